@@ -1,0 +1,12 @@
+namespace CyvaLio.Controls
+{
+    /// <summary>
+    /// Solid is 0, so an unset stroke type is Solid.
+    /// </summary>
+    public enum StrokeType
+    {
+        Solid,
+        Dotted,
+        Dashed
+    }
+}

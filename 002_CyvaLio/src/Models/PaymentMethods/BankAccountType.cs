@@ -1,0 +1,8 @@
+namespace CyvaLio.Models.PaymentMethods
+{
+    public enum BankAccountType
+    {
+        New,
+        Primary
+    }
+}
