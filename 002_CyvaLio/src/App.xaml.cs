@@ -435,7 +435,7 @@ namespace CyvaLio
         }
 
 
-        public static async Task<(bool, string)> LoginByCredentials(LoginRequest request, bool subscribePushNotifications = true, int customerID = 0)
+        public static async Task<(bool Success, string Error)> LoginByCredentials(LoginRequest request, bool subscribePushNotifications = true, int customerID = 0)
         {
             try
             {

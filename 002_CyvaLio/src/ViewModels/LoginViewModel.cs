@@ -160,8 +160,8 @@ namespace CyvaLio.ViewModels
 					{
 						UserName = Username,
 						Password = Password,
-						AppBuildVersion = Settings.BuildInfo.VersionNumber,
-						Environment = Settings.ApiSettings.TargetEnvironment,
+						AppBuildVersion = CyvaLio.Settings.BuildInfo.VersionNumber,
+						Environment = CyvaLio.Settings.ApiSettings.TargetEnvironment,
 					});
 
 				if (loginResult.Success == true)
@@ -275,7 +275,7 @@ namespace CyvaLio.ViewModels
 
 			// Only sets the target; the next LoginRequest reads it, so the choice must be made
 			// before pressing login.
-			Settings.ApiSettings.TargetEnvironment = e.EnvironmentType;
+			CyvaLio.Settings.ApiSettings.TargetEnvironment = e.EnvironmentType;
 		}
 	}
 }

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 
-using Exigo_MobileApiModels.Shared;
-using Exigo_MobileApiModels.RequestModels;
+using Solnenia_MobileApiModels.Shared;
+using Solnenia_MobileApiModels.RequestModels;
 
 using CyvaLio.Models;
 using CyvaLio.Models.Commissions;

@@ -169,7 +169,7 @@ namespace CyvaLio.ViewModels.Settings
                     Password = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Password))
                 }, false, App.Identity.CustomerID);
 
-                if (dataValidatio.success)
+                if (dataValidatio.Success)
                 {
                     // Credentials are stored only after the server accepts them.
                     _biometricLoginHelper.ActivateBiometricLogin(Username, Password);
@@ -181,7 +181,7 @@ namespace CyvaLio.ViewModels.Settings
                 }
                 else //Show error and Deactivate the login
                 {
-                    await Alert.DisplayAlert(Labels.LoginFailed, dataValidatio.message, Labels.OK);
+                    await Alert.DisplayAlert(Labels.LoginFailed, dataValidatio.Error, Labels.OK);
                     IsBiometricLoginActivated = false;
                 }
             }

@@ -1,4 +1,4 @@
-using Exigo_MobileApiModels.Shared;
+using Solnenia_MobileApiModels.Shared;
 
 namespace CyvaLio.Models.PaymentMethods.Interfaces
 {

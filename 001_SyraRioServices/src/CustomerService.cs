@@ -1,0 +1,69 @@
+using CyvaLio.Models.Customers;
+using CyvaLio.WebService;
+using SyraRio.Extensions;
+using SyraRio.Interfaces;
+using Solnenia_MobileApiModels.RequestModels;
+using Solnenia_MobileApiModels.ResponseModels;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace SyraRio.Services
+{
+    /// <summary>
+    /// A non-success status gives a reply with empty lists, or false for the writes.
+    /// </summary>
+    public class CustomerService : ICustomerService
+    {
+        private readonly HttpClient _client;
+
+        public CustomerService(HttpClient client)
+        {
+            _client = client;
+        }
+
+        public async Task<GetCustomersReply> GetCustomers(int customerID)
+        {
+            return await _client.GetJsonAsync<GetCustomersReply>($"customer/getCustomers?customerID={customerID}")
+                ?? new GetCustomersReply { Customers = new CustomerReply[0] };
+        }
+
+        public async Task<GetCustomerWallItemsReply> GetCustomerWallItems()
+        {
+            return await _client.GetJsonAsync<GetCustomerWallItemsReply>("customer/getCustomerWallItems")
+                ?? new GetCustomerWallItemsReply { CustomerWallItems = new CustomerWallItemReply[0] };
+        }
+
+        public async Task<GetCustomerWallItemsReply> GetCustomerWallDownlineItems(int customerID)
+        {
+            return await _client.GetJsonAsync<GetCustomerWallItemsReply>($"customer/getCustomerWallDownlineItems?customerID={customerID}")
+                ?? new GetCustomerWallItemsReply { CustomerWallItems = new CustomerWallItemReply[0] };
+        }
+
+        /// <summary>
+        /// An empty slot comes back as a null card.
+        /// </summary>
+        public async Task<GetCustomerBillingReply> GetCustomerBilling()
+        {
+            return await _client.GetJsonAsync<GetCustomerBillingReply>("customer/getCustomerBilling")
+                ?? new GetCustomerBillingReply();
+        }
+
+        public async Task<bool> UpdateCustomer(UpdateCustomerMobileRequest request)
+        {
+            return await _client.PostJsonAsync<bool>("customer/updateCustomer", request);
+        }
+
+        /// <summary>
+        /// A null PayableToName leaves the saved name as it is.
+        /// </summary>
+        public async Task<bool> UpdateCustomerPayable(UpdateCustomerRequest request)
+        {
+            return await _client.PostJsonAsync<bool>("customer/updateCustomerPayable", request);
+        }
+
+        public async Task<CustomerSite> GetCustomerSite(int customerID)
+        {
+            return await _client.GetJsonAsync<CustomerSite>($"customer/getCustomerSite?customerID={customerID}");
+        }
+    }
+}

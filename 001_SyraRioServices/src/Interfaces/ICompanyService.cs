@@ -1,0 +1,11 @@
+using Solnenia_MobileApiModels.ResponseModels;
+using System.Threading.Tasks;
+
+namespace SyraRio.Interfaces
+{
+    public interface ICompanyService
+    {
+        Task<GetCompanyNewsReply> GetCompanyNews();
+        Task<GetCompanyNewsItemReply> GetCompanyNewsItem(int newsId);
+    }
+}

@@ -1,0 +1,11 @@
+using Solnenia_MobileApiModels.ResponseModels;
+using System.Threading.Tasks;
+
+namespace SyraRio.Interfaces
+{
+    public interface IRegionsService
+    {
+        Task<CountryReply[]> GetCountries();
+        Task<RegionsReply[]> GetRegions(string countryCode);
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+
+namespace Solnenia_MobileApiModels.ResponseModels
+{
+    public class CompanyNewsReply
+    {
+        public int NewsId { get; set; }
+        public string Description { get; set; }
+        public DateTime CreatedDate { get; set; }
+    }
+
+    public class GetCompanyNewsReply
+    {
+        public IEnumerable<CompanyNewsReply> CompanyNews { get; set; }
+    }
+
+    public class GetCompanyNewsItemReply
+    {
+        public string Description { get; set; }
+        /// <summary>
+        /// The news item's HTML.
+        /// </summary>
+        public string Content { get; set; }
+        public DateTime CreatedDate { get; set; }
+    }
+
+    public class ReportDefinitionReply
+    {
+        public Guid ReportId { get; set; }
+        public string Title { get; set; }
+        public string Description { get; set; }
+        public string Url { get; set; }
+    }
+}
