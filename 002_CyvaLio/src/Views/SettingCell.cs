@@ -1,7 +1,6 @@
 using CyvaLio.Controls;
 using CyvaLio.Styles;
 using FFImageLoading.Forms;
-using SkiaSharp.Views.Forms;
 using Xamarin.Forms;
 
 namespace CyvaLio.Views
