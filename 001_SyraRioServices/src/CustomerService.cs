@@ -65,5 +65,18 @@ namespace SyraRio.Services
         {
             return await _client.GetJsonAsync<CustomerSite>($"customer/getCustomerSite?customerID={customerID}");
         }
+
+        /// <summary>
+        /// The signed-in member's new photo, sent as base64 in the JSON body.
+        /// </summary>
+        public async Task<bool> SetCustomerAvatar(byte[] image)
+        {
+            return await _client.PostJsonAsync<bool>("customer/setAvatar", new { Image = image });
+        }
+
+        public async Task<bool> RemoveCustomerAvatar()
+        {
+            return await _client.PostJsonAsync<bool>("customer/removeAvatar", new { });
+        }
     }
 }

@@ -29,10 +29,11 @@ namespace Backend
             var state = new State(Path.Combine(AppContext.BaseDirectory, "data.json"));
             app.Use(async (ctx, next) =>
             {
-                // Only sign-in and refresh go without a token.
+                // Only sign-in, refresh and the members' photos, which image views load without
+                // the token, go without one.
                 var path = ctx.Request.Path.Value.ToLowerInvariant();
                 var auth = ctx.Request.Headers.Authorization.ToString();
-                if (path == "/login/login" || path == "/login/refresh")
+                if (path == "/login/login" || path == "/login/refresh" || path == "/customer/avatar")
                 {
                     await next();
                 }
@@ -112,6 +113,14 @@ namespace Backend
                 }
                 return Results.Json(true);
             }));
+            customer.MapGet("avatar", (int customerID) => Lock(() =>
+                Results.File(s.Avatars.TryGetValue(customerID, out var image) ? image : BlankImage, "image/png")));
+            customer.MapPost("setAvatar", (HttpContext c, JsonObject r) => Lock(() =>
+            {
+                s.Avatars[Me(c)] = Convert.FromBase64String((string)r["Image"]);
+                return Results.Json(true);
+            }));
+            customer.MapPost("removeAvatar", (HttpContext c) => Lock(() => Results.Json(s.Avatars.Remove(Me(c)))));
             customer.MapGet("getCustomerSite", (int customerID) => Lock(() =>
                 s.Customer(customerID) is JsonObject x ? Results.Json(new JsonObject { ["WebAlias"] = (string)x["WebAlias"] }) : Results.NotFound()));
 
@@ -230,6 +239,11 @@ namespace Backend
             app.MapGet("challenge/getchallenges", (HttpContext c) => Lock(() => Results.Json(s.Clone(s.Mine("Challenges", Me(c))))));
         }
 
+        /// <summary>
+        /// The photo of a member who has none: one transparent pixel.
+        /// </summary>
+        static readonly byte[] BlankImage = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+
         static bool Same(JsonNode id, string other) => Guid.TryParse(other, out var g) && Guid.Parse((string)id) == g;
 
         /// <summary>
@@ -251,6 +265,7 @@ namespace Backend
         readonly Dictionary<string, int> _tokens = new Dictionary<string, int>();
         readonly Dictionary<string, int> _refreshTokens = new Dictionary<string, int>();
         readonly Dictionary<string, string> _cardTokens = new Dictionary<string, string>();
+        public readonly Dictionary<int, byte[]> Avatars = new Dictionary<int, byte[]>();
 
         public State(string dataFile)
         {

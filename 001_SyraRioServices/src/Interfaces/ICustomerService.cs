@@ -15,5 +15,7 @@ namespace SyraRio.Interfaces
         Task<bool> UpdateCustomer(UpdateCustomerMobileRequest request);
         Task<bool> UpdateCustomerPayable(UpdateCustomerRequest request);
         Task<CustomerSite> GetCustomerSite(int customerID);
+        Task<bool> SetCustomerAvatar(byte[] image);
+        Task<bool> RemoveCustomerAvatar();
     }
 }

@@ -33,3 +33,14 @@ namespace CyvaLio.Settings
         public static int VersionNumber { get; set; }
     }
 }
+
+namespace CyvaLio.Settings
+{
+    public static class PushNotificationSettings
+    {
+        /// <summary>
+        /// The company the device registers for, as the server knows it.
+        /// </summary>
+        public const string CompanyId = "17";
+    }
+}

@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 
 using FFImageLoading.Work;
-using Xamarin.Forms.PlatformConfiguration.Internals;
 using Task = System.Threading.Tasks.Task;
 
 namespace CyvaLio.Services.ImageCropper
@@ -16,6 +15,6 @@ namespace CyvaLio.Services.ImageCropper
 
     public interface IImageCropperWrapper
     {
-        void ShowFromFile(CyvaLio.ImageCropper imageCropper, string imageFile);
+        void ShowFromFile(ImageCropper imageCropper, string imageFile);
     }
 }

@@ -130,13 +130,13 @@ namespace CyvaLio.ViewModels.Settings
                     // preview.
                     Colors.DarkT();
                     App.Settings.SetCurrentTheme("DarkT", false);
-                    DependencyService.Get<IDarkMode>().SetDarkMode(true);
+                    DependencyService.Get<IDarkMode>().SetDarkMode(true, Colors.NavigationBarAndTabbedPageColor);
                 }
                 else if ((string)App.Settings.GetCurrentTheme() == "DarkT" && !enable)
                 {
                     Colors.LightT();
                     App.Settings.SetCurrentTheme("LightT", false);
-                    DependencyService.Get<IDarkMode>().SetDarkMode(false);
+                    DependencyService.Get<IDarkMode>().SetDarkMode(false, Colors.NavigationBarAndTabbedPageColor);
                 }
                 else if ((string)App.Settings.GetCurrentTheme() == "LightT" || (string)App.Settings.GetCurrentTheme() == "DarkT")
                 {
@@ -146,7 +146,7 @@ namespace CyvaLio.ViewModels.Settings
                 {
                     Colors.LightT();
                     App.Settings.SetCurrentTheme("LightT", false);
-                    DependencyService.Get<IDarkMode>().SetDarkMode(false);
+                    DependencyService.Get<IDarkMode>().SetDarkMode(false, Colors.NavigationBarAndTabbedPageColor);
                 }
                 RefreshApp(enable);
             }

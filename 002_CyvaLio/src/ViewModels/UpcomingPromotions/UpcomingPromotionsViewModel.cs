@@ -142,7 +142,7 @@ namespace CyvaLio.ViewModels.UpcomingPromotions
                 // the market.
                 var result = await App.MobileApi.RanksService.GetNewStepUps(
                     App.Identity.CustomerID,
-                    Lookups.PeriodTypes.GetMarketPeriodType(App.Identity.Country),
+                    CyvaLio.Settings.Lookups.PeriodTypes.GetMarketPeriodType(App.Identity.Country),
                     App.Identity.Country,
                     _periodTime,
                     _titlesView,
@@ -159,7 +159,7 @@ namespace CyvaLio.ViewModels.UpcomingPromotions
                             ImageSource = GlobalUtilities.GetCustomerAvatarUrl(item.CustomerID, GlobalUtilities.AvatarType.Default, false),
                             DisplayName = item.DisplayName,
                             RankID = item.RankID,
-                            RankDescription = Lookups.Ranks.GetDescription(item.RankID, 0),
+                            RankDescription = CyvaLio.Settings.Lookups.Ranks.GetDescription(item.RankID, 0),
                             StepUpMonth = item.StepUpMonth
                         }
                     );

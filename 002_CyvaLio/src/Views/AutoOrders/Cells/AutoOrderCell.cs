@@ -32,7 +32,7 @@ namespace CyvaLio.Views.AutoOrders.Cells
             {
                 // The value is unboxed straight to int, so the bound AutoOrderStatusID must be an
                 // int.
-                return Lookups.AutoOrderStatuses.GetDescription((int)value).ToUpper();
+                return CyvaLio.Settings.Lookups.AutoOrderStatuses.GetDescription((int)value).ToUpper();
             }
 
             public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
