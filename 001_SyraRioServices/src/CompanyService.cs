@@ -1,6 +1,7 @@
 using SyraRio.Extensions;
 using SyraRio.Interfaces;
 using Solnenia_MobileApiModels.ResponseModels;
+using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -27,6 +28,14 @@ namespace SyraRio.Services
         public async Task<GetCompanyNewsItemReply> GetCompanyNewsItem(int newsId)
         {
             return await _client.GetJsonAsync<GetCompanyNewsItemReply>($"company/getCompanyNewsItem?newsID={newsId}");
+        }
+
+        /// <summary>
+        /// The dashboard's banners; an empty list on a non-success status.
+        /// </summary>
+        public async Task<List<BannerReply>> GetBanners()
+        {
+            return await _client.GetJsonAsync<List<BannerReply>>("company/getBanners") ?? new List<BannerReply>();
         }
     }
 }

@@ -4,6 +4,7 @@ using SyraRio.Extensions;
 using SyraRio.Interfaces;
 using Solnenia_MobileApiModels.RequestModels;
 using Solnenia_MobileApiModels.ResponseModels;
+using Solnenia_MobileApiModels.Shared;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -77,6 +78,27 @@ namespace SyraRio.Services
         public async Task<bool> RemoveCustomerAvatar()
         {
             return await _client.PostJsonAsync<bool>("customer/removeAvatar", new { });
+        }
+
+        /// <summary>
+        /// The signed-in member's orders, newest first; page 1 is the first.
+        /// </summary>
+        public async Task<OrderReply[]> GetOrders(int page, int rowCount)
+        {
+            return await _client.GetJsonAsync<OrderReply[]>($"customer/getOrders?page={page}&rowCount={rowCount}") ?? new OrderReply[0];
+        }
+
+        public async Task<AutoOrderReply[]> GetAutoOrders(int page, int rowCount)
+        {
+            return await _client.GetJsonAsync<AutoOrderReply[]>($"customer/getAutoOrders?page={page}&rowCount={rowCount}") ?? new AutoOrderReply[0];
+        }
+
+        /// <summary>
+        /// Saves one of the signed-in member's addresses, the one of its Type.
+        /// </summary>
+        public async Task<bool> SetCustomerAddress(Address address)
+        {
+            return await _client.PostJsonAsync<bool>("customer/setAddress", address);
         }
     }
 }

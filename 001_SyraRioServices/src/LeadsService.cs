@@ -35,5 +35,13 @@ namespace SyraRio.Services
         {
             return await _client.PostJsonAsync<bool>("leads/deleteLead", lead);
         }
+
+        /// <summary>
+        /// Adds the lead, or updates it when it has a LeadID.
+        /// </summary>
+        public async Task<bool> SaveLead(Lead lead)
+        {
+            return await _client.PostJsonAsync<bool>("leads/saveLead", lead);
+        }
     }
 }

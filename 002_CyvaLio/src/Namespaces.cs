@@ -14,6 +14,13 @@ namespace CyvaLio.Services.PopupNotifications { }
 namespace CyvaLio.Services.Security { }
 namespace CyvaLio.Services.Settings { }
 namespace CyvaLio.Services.SolneniaNetworking { }
+namespace CyvaLio.ViewModels.Cells { }
+namespace CyvaLio.ViewModels.Common { }
+namespace CyvaLio.ViewModels.Profile { }
+namespace CyvaLio.ViewModels.QuickReport.Simple { }
+namespace CyvaLio.Views.Back_End { }
+namespace CyvaLio.Views.BusinessBuild.Controls { }
+namespace CyvaLio.Views.Common { }
 
 // Imported with "using static", which needs a type.
 namespace CyvaLio.Constants

@@ -121,6 +121,23 @@ namespace Backend
                 return Results.Json(true);
             }));
             customer.MapPost("removeAvatar", (HttpContext c) => Lock(() => Results.Json(s.Avatars.Remove(Me(c)))));
+            customer.MapGet("getOrders", (HttpContext c, int page, int rowCount) => Lock(() =>
+                Results.Json(new JsonArray(s.Mine("Orders", Me(c)).OrderByDescending(x => (DateTime)x["OrderDate"]).Skip((Math.Max(page, 1) - 1) * rowCount).Take(rowCount)
+                    .Select(x => s.Priced(x, "Recipeint")).ToArray()))));
+            customer.MapGet("getAutoOrders", (HttpContext c, int page, int rowCount) => Lock(() =>
+                Results.Json(new JsonArray(s.Mine("AutoOrders", Me(c)).OrderBy(x => (int)x["AutoOrderID"]).Skip((Math.Max(page, 1) - 1) * rowCount).Take(rowCount)
+                    .Select(x => s.Priced(x, "Recipient")).ToArray()))));
+            customer.MapPost("setAddress", (HttpContext c, JsonObject r) => Lock(() =>
+            {
+                // AddressType: Main 0, Mail 1, Other 2 and Shipping 3, the last two kept as Other.
+                var prefix = new[] { "Main", "Mail", "Other", "Other" }[(int)r["Type"]];
+                var me = s.Customer(Me(c));
+                foreach (var field in new[] { "Address1", "Address2", "City", "State", "Zip", "Country" })
+                {
+                    me[prefix + field] = r[field]?.DeepClone();
+                }
+                return Results.Json(true);
+            }));
             customer.MapGet("getCustomerSite", (int customerID) => Lock(() =>
                 s.Customer(customerID) is JsonObject x ? Results.Json(new JsonObject { ["WebAlias"] = (string)x["WebAlias"] }) : Results.NotFound()));
 
@@ -156,6 +173,25 @@ namespace Backend
             leads.MapGet("getLeads", (HttpContext c) => Lock(() => Results.Json(s.Clone(s.Mine("Leads", Me(c))))));
             leads.MapGet("getLead", (HttpContext c, Guid leadID) => Lock(() =>
                 s.Mine("Leads", Me(c)).FirstOrDefault(x => (Guid)x["LeadID"] == leadID) is JsonObject lead ? Results.Json(lead) : Results.NotFound()));
+            leads.MapPost("saveLead", (HttpContext c, JsonObject r) => Lock(() =>
+            {
+                var lead = (JsonObject)r.DeepClone();
+                lead["CustomerID"] = Me(c);
+                if ((Guid?)lead["LeadID"] is Guid id && id != Guid.Empty)
+                {
+                    // An update replaces the member's lead of that ID.
+                    if (s.Remove("Leads", x => (int)x["CustomerID"] == Me(c) && (Guid)x["LeadID"] == id) == 0)
+                    {
+                        return Results.Json(false);
+                    }
+                }
+                else
+                {
+                    lead["LeadID"] = Guid.NewGuid();
+                }
+                s.Array("Leads").Add(lead);
+                return Results.Json(true);
+            }));
             leads.MapPost("deleteLead", (HttpContext c, JsonObject r) => Lock(() =>
                 Results.Json(s.Remove("Leads", x => (int)x["CustomerID"] == Me(c) && (Guid)x["LeadID"] == (Guid)r["LeadID"]) > 0)));
 
@@ -167,6 +203,8 @@ namespace Backend
             })));
             company.MapGet("getCompanyNewsItem", (int newsID) => Lock(() =>
                 s.All("News").FirstOrDefault(x => (int)x["NewsId"] == newsID) is JsonObject news ? Results.Json(news) : Results.NotFound()));
+
+            company.MapGet("getBanners", () => Lock(() => Results.Json(s.Data["Banners"])));
 
             var ranks = app.MapGroup("ranks");
             ranks.MapGet("getRanks", () => Lock(() => Results.Json(new JsonArray(s.All("Ranks").Select(s.RankReply).ToArray()))));
@@ -559,6 +597,34 @@ namespace Backend
                 ["Total"] = bonuses.Sum(b => (decimal)b["Amount"]),
                 ["Bonuses"] = withBonuses ? new JsonArray(bonuses) : null
             };
+        }
+
+        /// <summary>
+        /// An order with its lines priced: each line's total and volumes from its price and volume
+        /// each times its quantity, the order's totals from its lines, shipping and tax.
+        /// </summary>
+        public JsonNode Priced(JsonObject order, string recipient)
+        {
+            var priced = order.DeepClone().AsObject();
+            var currency = (string)order["CurrencyCode"];
+            decimal subTotal = 0, volume = 0, commissionable = 0;
+            foreach (var line in priced["Details"].AsArray().OfType<JsonObject>())
+            {
+                var quantity = (decimal)line["Quantity"];
+                line["PriceTotal"] = (decimal)line["PriceEach"] * quantity;
+                line["BusinessVolume"] = (decimal)line["BusinessVolumeEach"] * quantity;
+                line["CommissionableVolume"] = (decimal)line["CommissionableVolumeEach"] * quantity;
+                line["CurrencyCode"] = currency;
+                subTotal += (decimal)line["PriceTotal"];
+                volume += (decimal)line["BusinessVolume"];
+                commissionable += (decimal)line["CommissionableVolume"];
+            }
+            priced["SubTotal"] = subTotal;
+            priced["BusinessVolumeTotal"] = volume;
+            priced["CommissionableVolumeTotal"] = commissionable;
+            priced["Total"] = subTotal + (decimal)order["ShippingTotal"] + (decimal)order["TaxTotal"];
+            priced[recipient] ??= new JsonObject();
+            return priced;
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using Solnenia_MobileApiModels.ResponseModels;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace SyraRio.Interfaces
@@ -7,5 +8,6 @@ namespace SyraRio.Interfaces
     {
         Task<GetCompanyNewsReply> GetCompanyNews();
         Task<GetCompanyNewsItemReply> GetCompanyNewsItem(int newsId);
+        Task<List<BannerReply>> GetBanners();
     }
 }

@@ -1,5 +1,6 @@
 using Solnenia_MobileApiModels.RequestModels;
 using Solnenia_MobileApiModels.ResponseModels;
+using Solnenia_MobileApiModels.Shared;
 using CyvaLio.Models.Customers;
 using CyvaLio.WebService;
 using System.Threading.Tasks;
@@ -17,5 +18,8 @@ namespace SyraRio.Interfaces
         Task<CustomerSite> GetCustomerSite(int customerID);
         Task<bool> SetCustomerAvatar(byte[] image);
         Task<bool> RemoveCustomerAvatar();
+        Task<OrderReply[]> GetOrders(int page, int rowCount);
+        Task<AutoOrderReply[]> GetAutoOrders(int page, int rowCount);
+        Task<bool> SetCustomerAddress(Address address);
     }
 }

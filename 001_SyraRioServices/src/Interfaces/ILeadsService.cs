@@ -10,5 +10,6 @@ namespace SyraRio.Interfaces
         Task<List<Lead>> GetLeads();
         Task<Lead> GetLead(Guid leadID);
         Task<bool> DeleteLead(Lead lead);
+        Task<bool> SaveLead(Lead lead);
     }
 }

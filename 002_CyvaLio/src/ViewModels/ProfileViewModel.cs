@@ -211,7 +211,7 @@ namespace CyvaLio.ViewModels
                 // description for the views that bind to Rank.
                 CustomerData.Rank = new Rank();
                 CustomerData.Rank.RankID = CustomerData.RankId;
-                CustomerData.Rank.RankDescription = Ranks.GetDescription(CustomerData.RankId, CustomerData.CustomerType);
+                CustomerData.Rank.RankDescription = CyvaLio.Settings.Lookups.Ranks.GetDescription(CustomerData.RankId, CustomerData.CustomerType);
 
                 //Init CustomerData image
                 CustomerImage = GlobalUtilities.GetCustomerAvatarUrl(CustomerData.CustomerId, GlobalUtilities.AvatarType.Large);

@@ -84,7 +84,7 @@ namespace CyvaLio.Views
             });
 
             // Keeps the header clear of the iOS notch and status bar.
-            On<iOS>().SetUseSafeArea(true);
+            On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
         }
 
         /// <summary>
@@ -264,7 +264,7 @@ namespace CyvaLio.Views
             // returns null instead of a page.
             stack.Children.Add(new IconLabel(Icons.Logout, Labels.SignOut, () => { App.Logout(); return null; }));
 
-            Content = new ScrollView
+            Content = new Xamarin.Forms.ScrollView
             {
                 BackgroundColor = Colors.DefaultBackground,
                 HorizontalOptions = LayoutOptions.FillAndExpand,

@@ -32,4 +32,17 @@ namespace Solnenia_MobileApiModels.ResponseModels
         public string Description { get; set; }
         public string Url { get; set; }
     }
+
+    /// <summary>
+    /// A banner of the dashboard: its image, and the page or document it opens, inside the app
+    /// or outside it (Settings.Lookups.BannerClickActions).
+    /// </summary>
+    public class BannerReply
+    {
+        public string Title { get; set; }
+        public string ImageUrl { get; set; }
+        public int Order { get; set; }
+        public string Action { get; set; }
+        public string Url { get; set; }
+    }
 }

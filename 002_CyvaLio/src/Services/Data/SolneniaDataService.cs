@@ -60,7 +60,7 @@ namespace CyvaLio.Services.Data
 
         public string GetRankDescription(int rankID, int customerType)
         {
-            return Settings.Lookups.Ranks.GetDescription(rankID, customerType);
+            return CyvaLio.Settings.Lookups.Ranks.GetDescription(rankID, customerType);
         }
 
         public async Task<Rank> GetCustomerPaidRankAsync(int customerID, int periodTypeID, int? periodID = null)
@@ -111,7 +111,7 @@ namespace CyvaLio.Services.Data
                     CardNumber = c.CreditCardNumberDisplay,
                     ExpirationMonth = c.ExpirationMonth,
                     ExpirationYear = c.ExpirationYear,
-                    BillingAddress = new Models.Addresses.Address
+                    BillingAddress = new CyvaLio.Models.Addresses.Address
                     {
                         Address1 = c.BillingAddress,
                         Address2 = c.BillingAddress2,

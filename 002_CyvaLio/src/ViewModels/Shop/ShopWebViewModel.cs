@@ -18,10 +18,7 @@ namespace CyvaLio.ViewModels.Shop
         public ShopWebViewModel(Page context) : 
             base(context, 
                 Labels.Shop, 
-                showNavigationContent: true, 
-                automaticSSOLogin: 
-                false, 
-                showMasterPageButton: false)
+                hasNavigationControls: true)
         {
             // Not awaited; WebContent is set when the login URL returns.
             GetShoppingCartURL();

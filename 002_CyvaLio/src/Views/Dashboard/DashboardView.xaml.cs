@@ -27,6 +27,10 @@ namespace CyvaLio.Views.Dashboard
 		public DashboardView(DashboardViewModel context = null, double width = 0, double height = 0)
 		{
 			InitializeComponent();
+			MainCarouselControl.ItemTemplate = CarouselItemTemplate;
+			Indicators.IndicatorTemplate = IndicatorItemTemplate;
+			StepUpsList.ItemTemplate = UpcomingUpItemTemplate;
+			NewsList.ItemTemplate = NewsItemTemplate;
 			// The static carousel is cleared on every construction, so a reference left by an
 			// earlier instance is never reused; it is set again only when a view model is passed
 			// in.
@@ -80,6 +84,28 @@ namespace CyvaLio.Views.Dashboard
 				carousel.ItemTemplate = new DataTemplate(() => { return new CarouselCell(); });
 			}
 		}
+		/// <summary>
+		/// Expression-bodied property, so every read builds a new DataTemplate; each template
+		/// creates a fresh cell per item.
+		/// </summary>
+		private DataTemplate CarouselItemTemplate => new DataTemplate(() => new CarouselCell());
+
+		/// <summary>
+		/// Transparent 10x10 dot per carousel page.
+		/// </summary>
+		private DataTemplate IndicatorItemTemplate => new DataTemplate(() => new BoxView
+		{
+			HorizontalOptions = LayoutOptions.Center,
+			VerticalOptions = LayoutOptions.Center,
+			WidthRequest = 10,
+			HeightRequest = 10,
+			BackgroundColor = Color.Transparent
+		});
+
+		private DataTemplate UpcomingUpItemTemplate => new DataTemplate(() => new UpcomingUpControl());
+
+		private DataTemplate NewsItemTemplate => new DataTemplate(() => new DashboarNewsCell());
+
 		public double GetCarouselHeight(double width, double height)
 		{
 			// Wider than tall is treated as landscape: the carousel takes half the display height.

@@ -25,7 +25,7 @@ namespace CyvaLio.Views.Navigation
         /// <summary>
         /// Colour animation length in milliseconds, longer on iOS.
         /// </summary>
-        uint animationTime = Device.RuntimePlatform == "iOS" ? 500 : 100;
+        uint animationTime = Device.RuntimePlatform == "iOS" ? 500u : 100u;
         public LowerNavigationPage()
         {
             ChangeAndroidBottomToolbar(); //Must be before to InitializeComponent

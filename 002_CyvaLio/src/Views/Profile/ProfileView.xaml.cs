@@ -14,11 +14,15 @@ namespace CyvaLio.Views.Profile
         /// is given.
         /// </summary>
         private int cid;
+        private CyvaLio.ViewModels.ProfileViewModel _viewModel;
+
 		public ProfileView(int customerID = 0)
 		{
 			InitializeComponent();
             cid = customerID;
-			BindingContext = new ProfileViewModel(this, customerID);
+            // Created here so the XAML bindings have a context before the page first appears.
+            this._viewModel = new CyvaLio.ViewModels.ProfileViewModel(this, customerID);
+            BindingContext = _viewModel;
 
             // When display settings send "ForceRefresh", re-apply this page's style with the same
             // customer ID.
@@ -34,7 +38,7 @@ namespace CyvaLio.Views.Profile
         {
             if (BindingContext != null)
             {
-                (this.BindingContext as ProfileViewModel).GetUserData(cid);
+                (this.BindingContext as CyvaLio.ViewModels.ProfileViewModel).GetUserData(cid);
             }
         }
     }

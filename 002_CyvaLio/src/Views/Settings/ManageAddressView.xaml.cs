@@ -10,7 +10,7 @@ namespace CyvaLio.Views.Settings
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ManageAddressView : ContentPage
 	{
-        public ManageAddressView(Address address)
+        public ManageAddressView(Solnenia_MobileApiModels.Shared.Address address)
         {
             InitializeComponent();
 

@@ -31,7 +31,7 @@ namespace CyvaLio.Views.Dashboard.Cells
             GestureRecognizers.Add(tapGestureRecognizer);
 
             // bindings
-            SetBinding(SourceProperty, "URL");
+            this.SetBinding(SourceProperty, "URL");
             tapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandProperty, "Command");
         }
 

@@ -14,7 +14,7 @@ namespace CyvaLio.Views.Ranks.Cell
     /// Rank detail view: a grouped list of qualifications whose header holds the circular progress
     /// and rank name, bound to a rank detail binding context.
     /// </summary>
-    public class RankDetailCarouselCell : ListView
+    public class RankDetailCarouselCell : Xamarin.Forms.ListView
     {
         public RankDetailCarouselCell()
         {
@@ -116,7 +116,7 @@ namespace CyvaLio.Views.Ranks.Cell
             headerLabel.SetBinding(Label.TextProperty, "RankDescription");
             // Grouping is enabled, so each element of Qualifications must itself be a sequence of
             // qualifications with Title and ShowTitle for the header.
-            SetBinding(ItemsSourceProperty, "RankQualificationsData.Qualifications");
+            this.SetBinding(ItemsSourceProperty, "RankQualificationsData.Qualifications");
 
             circleProgressBar.SetBinding(CircleProgressBar.ProgressProperty, "Progress");
             // The same Progress value drives the arc and its label; N0 rounds it for display, e.g.

@@ -14,7 +14,7 @@ namespace CyvaLio.Views.Settings.Display
         /// <summary>
         /// The colour animation runs for 500 ms on iOS and 100 ms on other platforms.
         /// </summary>
-        uint animationTime = Device.RuntimePlatform == "iOS" ? 500 : 100; 
+        uint animationTime = Device.RuntimePlatform == "iOS" ? 500u : 100u; 
 
         public ManageDisplayView()
         {
