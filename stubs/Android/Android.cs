@@ -48,7 +48,7 @@ namespace Android.OS
         /// The shared storage: a folder under the app's local data.
         /// </summary>
         public static Java.IO.File ExternalStorageDirectory =>
-            new Java.IO.File(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "sdcard"));
+            new Java.IO.File(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData, System.Environment.SpecialFolderOption.Create), "sdcard"));
     }
 
     /// <summary>
@@ -266,6 +266,8 @@ namespace Android.Content
         /// </summary>
         internal static readonly HashSet<string> GrantedPermissions = new HashSet<string>();
 
+        public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => new SharedPreferences(name);
+
         public Java.Lang.Object GetSystemService(string name) =>
             name == ClipboardService ? _clipboard : name == KeyguardService ? _keyguard : (Java.Lang.Object)null;
     }
@@ -273,6 +275,12 @@ namespace Android.Content
     public class Intent
     {
         public const string ActionView = "android.intent.action.VIEW";
+        public const string ActionSend = "android.intent.action.SEND";
+        public const string ActionChooser = "android.intent.action.CHOOSER";
+        public const string ExtraText = "android.intent.extra.TEXT";
+        public const string ExtraSubject = "android.intent.extra.SUBJECT";
+        public const string ExtraTitle = "android.intent.extra.TITLE";
+        public const string ExtraIntent = "android.intent.extra.INTENT";
 
         public Intent(string action, Android.Net.Uri data = null)
         {
@@ -282,6 +290,98 @@ namespace Android.Content
 
         public string Action { get; }
         public string DataString { get; set; }
+        public string Type { get; private set; }
+        public Dictionary<string, object> Extras { get; } = new Dictionary<string, object>();
+
+        public Intent SetType(string type)
+        {
+            Type = type;
+            return this;
+        }
+
+        public Intent PutExtra(string name, string value)
+        {
+            Extras[name] = value;
+            return this;
+        }
+
+        /// <summary>
+        /// Lets the user pick the app that handles target.
+        /// </summary>
+        public static Intent CreateChooser(Intent target, string title)
+        {
+            var chooser = new Intent(ActionChooser);
+            chooser.Extras[ExtraIntent] = target;
+            chooser.Extras[ExtraTitle] = title;
+            return chooser;
+        }
+    }
+
+    public enum FileCreationMode
+    {
+        Private = 0
+    }
+
+    public interface ISharedPreferences
+    {
+        string GetString(string key, string defValue);
+        ISharedPreferencesEditor Edit();
+    }
+
+    public interface ISharedPreferencesEditor
+    {
+        ISharedPreferencesEditor PutString(string key, string value);
+        ISharedPreferencesEditor Remove(string key);
+        bool Commit();
+    }
+
+    /// <summary>
+    /// Preferences kept as JSON in a file of the app's data, as Android keeps them.
+    /// </summary>
+    class SharedPreferences : ISharedPreferences, ISharedPreferencesEditor
+    {
+        readonly string _file;
+        readonly Dictionary<string, string> _edits = new Dictionary<string, string>();
+
+        public SharedPreferences(string name)
+        {
+            _file = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData, System.Environment.SpecialFolderOption.Create), "shared_prefs", name + ".json");
+        }
+
+        Dictionary<string, string> Load() =>
+            File.Exists(_file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(_file)) : new Dictionary<string, string>();
+
+        public string GetString(string key, string defValue) => Load().TryGetValue(key, out var value) ? value : defValue;
+
+        public ISharedPreferencesEditor Edit() => this;
+
+        public ISharedPreferencesEditor PutString(string key, string value)
+        {
+            _edits[key] = value;
+            return this;
+        }
+
+        public ISharedPreferencesEditor Remove(string key)
+        {
+            _edits[key] = null;
+            return this;
+        }
+
+        public bool Commit()
+        {
+            lock (typeof(SharedPreferences))
+            {
+                var values = Load();
+                foreach (var edit in _edits)
+                {
+                    if (edit.Value == null) values.Remove(edit.Key); else values[edit.Key] = edit.Value;
+                }
+                _edits.Clear();
+                Directory.CreateDirectory(Path.GetDirectoryName(_file));
+                File.WriteAllText(_file, JsonSerializer.Serialize(values));
+                return true;
+            }
+        }
     }
 
     /// <summary>
@@ -483,6 +583,35 @@ namespace Android.App
     {
     }
 
+    public enum NotificationImportance
+    {
+        Default = 3
+    }
+
+    public class NotificationChannel
+    {
+        public NotificationChannel(string id, string name, NotificationImportance importance)
+        {
+            Id = id;
+            Name = name;
+        }
+
+        public string Id { get; }
+        public string Name { get; }
+    }
+
+    /// <summary>
+    /// A notification on the device's shade.
+    /// </summary>
+    public class Notification
+    {
+        public string ChannelId { get; internal set; }
+        public int SmallIcon { get; internal set; }
+        public string Title { get; internal set; }
+        public string Text { get; internal set; }
+        public bool AutoCancel { get; internal set; }
+    }
+
     public class KeyguardManager : Java.Lang.Object
     {
         /// <summary>
@@ -500,6 +629,11 @@ namespace Android.App
         public static readonly List<(Intent intent, int requestCode)> StartedActivities = new List<(Intent, int)>();
 
         public bool IsFinishing { get; private set; }
+
+        /// <summary>
+        /// What Android does when it starts the activity.
+        /// </summary>
+        public void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {

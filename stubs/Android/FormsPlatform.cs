@@ -209,8 +209,19 @@ namespace Xamarin.Forms.Platform.Android
             base.OnCreate(savedInstanceState);
         }
 
+        static FormsAppCompatActivity _running;
+
         protected void LoadApplication(Xamarin.Forms.Application application)
         {
+            // An activity created again takes over from the one before.
+            if (_running != null)
+            {
+                Looper.MainLooper.Idle -= _running.Redraw;
+                MessagingCenter.Unsubscribe<Page, AlertArguments>(_running, "Xamarin.SendAlert");
+                MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(_running, "Xamarin.ShowActionSheet");
+                MessagingCenter.Unsubscribe<Page, PromptArguments>(_running, "Xamarin.SendPrompt");
+            }
+            _running = this;
             App = application;
             Xamarin.Forms.Application.Current = application;
             MessagingCenter.Subscribe<Page, AlertArguments>(this, "Xamarin.SendAlert", (page, args) => Show(args, args.Result.Task));

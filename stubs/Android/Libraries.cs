@@ -43,6 +43,78 @@ namespace AndroidX.Core.App
     }
 }
 
+namespace AndroidX.Core.App
+{
+    /// <summary>
+    /// The device's notification shade: the channels made and the notifications shown, by id.
+    /// </summary>
+    public class NotificationManagerCompat
+    {
+        static readonly NotificationManagerCompat _manager = new NotificationManagerCompat();
+        readonly Dictionary<string, NotificationChannel> _channels = new Dictionary<string, NotificationChannel>();
+
+        public Dictionary<int, Notification> Notifications { get; } = new Dictionary<int, Notification>();
+
+        public static NotificationManagerCompat From(Context context) => _manager;
+
+        public NotificationChannel GetNotificationChannel(string id) => _channels.TryGetValue(id, out var channel) ? channel : null;
+
+        public void CreateNotificationChannel(NotificationChannel channel) => _channels[channel.Id] = channel;
+
+        public void Notify(int id, Notification notification)
+        {
+            if (!_channels.ContainsKey(notification.ChannelId))
+            {
+                // Android drops a notification whose channel doesn't exist.
+                return;
+            }
+            lock (Notifications)
+            {
+                Notifications[id] = notification;
+            }
+        }
+    }
+
+    public class NotificationCompat
+    {
+        public class Builder
+        {
+            readonly Notification _notification;
+
+            public Builder(Context context, string channelId)
+            {
+                _notification = new Notification { ChannelId = channelId };
+            }
+
+            public Builder SetSmallIcon(int icon)
+            {
+                _notification.SmallIcon = icon;
+                return this;
+            }
+
+            public Builder SetContentTitle(string title)
+            {
+                _notification.Title = title;
+                return this;
+            }
+
+            public Builder SetContentText(string text)
+            {
+                _notification.Text = text;
+                return this;
+            }
+
+            public Builder SetAutoCancel(bool autoCancel)
+            {
+                _notification.AutoCancel = autoCancel;
+                return this;
+            }
+
+            public Notification Build() => _notification;
+        }
+    }
+}
+
 namespace AndroidX.Core.OS
 {
     public class CancellationSignal
@@ -215,6 +287,32 @@ namespace Firebase.Iid
 
 namespace Firebase.Messaging
 {
+    public class FirebaseMessaging
+    {
+        public static FirebaseMessaging Instance { get; } = new FirebaseMessaging();
+
+        /// <summary>
+        /// The topics whose messages reach this device.
+        /// </summary>
+        public HashSet<string> SubscribedTopics { get; } = new HashSet<string>();
+
+        public void SubscribeToTopic(string topic)
+        {
+            lock (SubscribedTopics)
+            {
+                SubscribedTopics.Add(topic);
+            }
+        }
+
+        public void UnsubscribeFromTopic(string topic)
+        {
+            lock (SubscribedTopics)
+            {
+                SubscribedTopics.Remove(topic);
+            }
+        }
+    }
+
     public class FirebaseMessagingService : Service
     {
         public virtual void OnMessageReceived(RemoteMessage message)

@@ -14,7 +14,7 @@ namespace CyvaLio.Helpers
     {
         static readonly object _lock = new object();
 
-        static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "settings.json");
+        static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, System.Environment.SpecialFolderOption.Create), "settings.json");
 
         /// <summary>
         /// The stored value of a key, or fallback when there is none.

@@ -6,6 +6,7 @@ using System;
 using Java.Lang;
 using Android.Runtime;
 
+[assembly: Xamarin.Forms.Dependency(typeof(CyvaLio.Droid.Helper.ImageResizer))]
 namespace CyvaLio.Droid.Helper
 {
     public class ImageResizer : Java.Lang.Object, IResizeImageHelper

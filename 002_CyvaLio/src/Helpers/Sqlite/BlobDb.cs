@@ -23,8 +23,7 @@ namespace CyvaLio.Helpers.Sqlite
 
         public BlobDb()
         {
-            var folder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            Directory.CreateDirectory(folder);
+            var folder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
             _connection = new SQLiteConnection(Path.Combine(folder, "CyvaLio.db3"));
             _connection.CreateTable<BlobData>();
             _connection.CreateTable<PushNotificationData>();

@@ -6,6 +6,7 @@ using System;
 using System.ComponentModel;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(CyvaLio.Controls.PDFViewer), typeof(CyvaLio.Droid.CustomRenderers.PDFViewer.PDFViewerRenderer))]
 namespace CyvaLio.Droid.CustomRenderers.PDFViewer
 {
     public class PDFViewerRenderer : WebViewRenderer

@@ -10,6 +10,7 @@ using Android.Content.PM;
 using Permission = Android.Content.PM.Permission;
 using System;
 
+[assembly: Xamarin.Forms.Dependency(typeof(CyvaLio.Droid.Helper.Downloader.AndroidDownloader))]
 namespace CyvaLio.Droid.Helper.Downloader
 {
     /// <summary>

@@ -24,6 +24,7 @@ using Android.App;
 using AndroidX.Fragment.App;
 using Google.Android.Material.BottomSheet;
 
+[assembly: Xamarin.Forms.Dependency(typeof(CyvaLio.Droid.Services.Biometric.BiometricAuthentication))]
 namespace CyvaLio.Droid.Services.Biometric
 {
     /// <summary>
@@ -150,7 +151,7 @@ namespace CyvaLio.Droid.Services.Biometric
             _keyguardManager = (KeyguardManager)CrossCurrentActivity.Current.Activity.GetSystemService(Android.Content.Context.KeyguardService);
             IsInitialized = true;
             // The type is decided once, in Init; hardware is not checked again later.
-            BiometricType = _fingerprintManager.IsHardwareDetected ? BiometricType.Fingerprint : BiometricType.BiometricUnavailable;
+            BiometricType = _fingerprintManager.IsHardwareDetected ? BiometricType.Fingerprint : BiometricType.None;
         }
 
         /// <summary>
@@ -168,26 +169,26 @@ namespace CyvaLio.Droid.Services.Biometric
             // API 23 is the first level with platform fingerprint support.
             if ((int)Build.VERSION.SdkInt < 23)
             {
-                return BiometricAvailability.ApiIncompatible;
+                return BiometricAvailability.NoOSVersionSupported;
             }
 
             if (ContextCompat.CheckSelfPermission(CrossCurrentActivity.Current.Activity, "android.permission.USE_FINGERPRINT") != Android.Content.PM.Permission.Granted)
             {
-                return BiometricAvailability.NotAuthorised;
+                return BiometricAvailability.NoPermission;
             }
 
             if (!_fingerprintManager.IsHardwareDetected)
             {
-                return BiometricAvailability.NotCapable;
+                return BiometricAvailability.NoHardware;
             }
 
             if (!_fingerprintManager.HasEnrolledFingerprints)
             {
-                return BiometricAvailability.NotEnrolled;
+                return BiometricAvailability.NoFingerprints;
             }
             if (!_keyguardManager.IsKeyguardSecure)
             {
-                return BiometricAvailability.NotConfigured;
+                return BiometricAvailability.NoSecuredDevice;
             }
 
             return result;
@@ -264,7 +265,7 @@ namespace CyvaLio.Droid.Services.Biometric
 
         public override void OnAuthenticationSucceeded(FingerprintManagerCompat.AuthenticationResult result)
         {
-            _callbackResult.Invoke(BiometricStatusResult.Success);
+            _callbackResult.Invoke(BiometricStatusResult.Succeeded);
             if (CustomCallback != null)
                 CustomCallback.OnSuccess();
         }
@@ -290,11 +291,11 @@ namespace CyvaLio.Droid.Services.Biometric
             switch ((FingerprintState)errMsgId)
             {
                 case FingerprintState.ErrorLockout:
-                    errorResult = BiometricStatusResult.Blocked;
+                    errorResult = BiometricStatusResult.TooManyAttempts;
                     break;
                 case FingerprintState.ErrorCanceled:
                 case FingerprintState.ErrorUserCanceled:
-                    errorResult = BiometricStatusResult.Cancelled;
+                    errorResult = BiometricStatusResult.Canceled;
                     break;
                 default:
                     errorResult = BiometricStatusResult.Error;
@@ -311,7 +312,7 @@ namespace CyvaLio.Droid.Services.Biometric
         /// </summary>
         public override void OnAuthenticationHelp(int helpMsgId, Java.Lang.ICharSequence helpString)
         {
-            _callbackResult.Invoke(BiometricStatusResult.Unknown);
+            _callbackResult.Invoke(BiometricStatusResult.TryAgain);
             if (CustomCallback != null)
                 CustomCallback.OnFailed();
         }

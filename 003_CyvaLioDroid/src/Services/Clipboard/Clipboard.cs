@@ -4,6 +4,7 @@ using CyvaLio.Services.Clipboard;
 using Plugin.CurrentActivity;
 using Android.Content;
 
+[assembly: Xamarin.Forms.Dependency(typeof(CyvaLio.Droid.Services.Clipboard.Clipboard))]
 namespace CyvaLio.Droid.Services.Clipboard
 {
     public class Clipboard : IClipboard

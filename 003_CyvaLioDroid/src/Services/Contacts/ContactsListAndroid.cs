@@ -12,6 +12,7 @@ using Permission = Android.Content.PM.Permission;
 using System.Diagnostics;
 using Android.Provider;
 
+[assembly: Xamarin.Forms.Dependency(typeof(CyvaLio.Droid.Services.Contacts.ContactsListAndroid))]
 namespace CyvaLio.Droid.Services.Contacts
 {
     /// <summary>

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(CyvaLio.Droid.Services.CookieStorage.CookieStorage))]
 namespace CyvaLio.Droid.Services.CookieStorage
 {
     public class CookieStorage : ICookieStorage

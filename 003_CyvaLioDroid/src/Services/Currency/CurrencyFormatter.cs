@@ -6,6 +6,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 
+[assembly: Xamarin.Forms.Dependency(typeof(CyvaLio.Droid.Services.Currency.CurrencyFormatter))]
 namespace CyvaLio.Droid.Services.Currency
 {
     public class CurrencyFormatter : ICurrencyFormatter

@@ -1,6 +1,7 @@
 using CyvaLio.Services.DarkMode;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(CyvaLio.Droid.Services.DarkMode.DarkMode))]
 namespace CyvaLio.Droid.Services.DarkMode
 {
     /// <summary>

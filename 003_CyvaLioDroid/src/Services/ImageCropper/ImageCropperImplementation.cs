@@ -8,6 +8,7 @@ using Application = Android.App.Application;
 using CyvaLio.Services.ImageCropper;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(CyvaLio.Droid.Services.ImageCropper.ImageCropperImplementation))]
 namespace CyvaLio.Droid.Services.ImageCropper
 {
     /// <summary>

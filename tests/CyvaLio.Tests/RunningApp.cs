@@ -1,0 +1,61 @@
+using System;
+using System.Reflection;
+using System.Threading.Tasks;
+using CyvaLio.Droid;
+using CyvaLio.Settings;
+using Phone;
+using Solnenia_MobileApiModels.Shared;
+using Xamarin.Forms;
+
+namespace CyvaLio.Tests
+{
+    /// <summary>
+    /// The app started through MainActivity, as stubs/Device starts it, on a phone with empty
+    /// storage, against the server stand-in. The test's thread is the phone's main thread.
+    /// </summary>
+    public sealed class RunningApp : IAsyncDisposable
+    {
+        public TestBackend Backend { get; private set; }
+        public MainActivity Activity { get; private set; }
+
+        public static async Task<RunningApp> StartAsync()
+        {
+            var app = new RunningApp { Backend = await TestBackend.StartAsync() };
+            ApiSettings.ApiUrlBase = app.Backend.Url;
+            ApiSettings.TargetEnvironment = EnvironmentType.Production;
+            AppFolder.UseNew();
+            NewProcess();
+            app.Activity = Launcher.Launch();
+            return app;
+        }
+
+        /// <summary>
+        /// Starts the app again in the same phone, as after it was closed.
+        /// </summary>
+        public void Restart()
+        {
+            NewProcess();
+            Activity = Launcher.Launch();
+        }
+
+        /// <summary>
+        /// Forgets what the app kept in memory, as a new process would.
+        /// </summary>
+        static void NewProcess()
+        {
+            var field = typeof(App).GetField("_dbContext", BindingFlags.Static | BindingFlags.NonPublic);
+            (field.GetValue(null) as IDisposable)?.Dispose();
+            field.SetValue(null, null);
+            App.Identity = null;
+            App.MobileApi = null;
+            App.SolneniaMobileApi = null;
+            App.DeltaTimeBetweenNavigations = 0;
+        }
+
+        public Page MainPage => Application.Current.MainPage;
+
+        public bool WaitFor(Func<bool> condition, int seconds = 10) => Launcher.RunUntil(condition, TimeSpan.FromSeconds(seconds));
+
+        public async ValueTask DisposeAsync() => await Backend.DisposeAsync();
+    }
+}
