@@ -64,11 +64,24 @@ namespace Android.OS
 
         public static Looper MainLooper { get; } = new Looper();
 
-        readonly SynchronizationContext _context;
+        SynchronizationContext _context;
 
         Looper()
         {
             _context = new LooperContext(this);
+        }
+
+        /// <summary>
+        /// Ends the process on the main thread: its pending messages are dropped, and so is what
+        /// its awaits would still post. The next app runs on a clean queue.
+        /// </summary>
+        public void Quit()
+        {
+            lock (_lock)
+            {
+                _messages.Clear();
+                _context = new LooperContext(this);
+            }
         }
 
         class LooperContext : SynchronizationContext
@@ -80,7 +93,13 @@ namespace Android.OS
                 _looper = looper;
             }
 
-            public override void Post(SendOrPostCallback d, object state) => _looper.Post(() => d(state));
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                if (_looper._context == this)
+                {
+                    _looper.Post(() => d(state));
+                }
+            }
 
             public override void Send(SendOrPostCallback d, object state)
             {
@@ -262,9 +281,10 @@ namespace Android.Content
         public ContentResolver ContentResolver { get; } = new ContentResolver();
 
         /// <summary>
-        /// The permissions the user has granted this app.
+        /// The permissions this app holds: those of its manifest that Android grants at install,
+        /// and those the user has granted since.
         /// </summary>
-        internal static readonly HashSet<string> GrantedPermissions = new HashSet<string>();
+        internal static readonly HashSet<string> GrantedPermissions = new HashSet<string> { "android.permission.INTERNET", "android.permission.USE_FINGERPRINT" };
 
         public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => new SharedPreferences(name);
 

@@ -130,7 +130,7 @@ namespace Xamarin.Forms.Platform.Android
             return response.IsSuccessStatusCode ? await response.Content.ReadAsStreamAsync() : null;
         }
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("The app keeps no isolated storage.");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new IsolatedStorage();
 
         /// <summary>
         /// Opens the address in the app that handles it, as an Android view intent.
@@ -158,6 +158,28 @@ namespace Xamarin.Forms.Platform.Android
         /// </summary>
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) =>
             new SizeRequest(new Size(Math.Min(widthConstraint, 100), Math.Min(heightConstraint, 20)));
+    }
+
+    /// <summary>
+    /// The app's own files, where Forms caches images: a folder of the app's data.
+    /// </summary>
+    class IsolatedStorage : IIsolatedStorageFile
+    {
+        static string Root => Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData, System.Environment.SpecialFolderOption.Create), "isolated");
+
+        static string Full(string path) => Path.Combine(Root, path);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => Task.FromResult<Stream>(File.Open(Full(path), mode, access));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(File.Open(Full(path), mode, access, share));
     }
 
     /// <summary>
@@ -190,6 +212,7 @@ namespace Xamarin.Forms.Platform.Android
 
     public class FormsAppCompatActivity : AndroidX.AppCompat.App.AppCompatActivity
     {
+        static readonly PropertyInfo IsPlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         readonly ConditionalWeakTable<VisualElement, object> _renderers = new ConditionalWeakTable<VisualElement, object>();
         List<Page> _visible = new List<Page>();
 
@@ -222,6 +245,10 @@ namespace Xamarin.Forms.Platform.Android
                 MessagingCenter.Unsubscribe<Page, PromptArguments>(_running, "Xamarin.SendPrompt");
             }
             _running = this;
+            lock (Dialogs)
+            {
+                Dialogs.Clear();
+            }
             App = application;
             Xamarin.Forms.Application.Current = application;
             MessagingCenter.Subscribe<Page, AlertArguments>(this, "Xamarin.SendAlert", (page, args) => Show(args, args.Result.Task));
@@ -279,6 +306,8 @@ namespace Xamarin.Forms.Platform.Android
             }
             foreach (var shown in now.Except(_visible))
             {
+                // A page on the screen is one the platform renders, which lets it show alerts.
+                IsPlatformEnabled.SetValue(shown, true);
                 shown.SendAppearing();
             }
             _visible = now;

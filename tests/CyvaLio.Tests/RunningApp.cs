@@ -43,6 +43,7 @@ namespace CyvaLio.Tests
         /// </summary>
         static void NewProcess()
         {
+            Android.OS.Looper.MainLooper.Quit();
             var field = typeof(App).GetField("_dbContext", BindingFlags.Static | BindingFlags.NonPublic);
             (field.GetValue(null) as IDisposable)?.Dispose();
             field.SetValue(null, null);
