@@ -270,7 +270,7 @@ namespace Xamarin.Forms.Platform.Android
                 {
                     Dialogs.Remove(dialog);
                 }
-            });
+            }, TaskContinuationOptions.ExecuteSynchronously);
         }
 
         /// <summary>

@@ -99,11 +99,20 @@ namespace CyvaLio.Tests
             Assert.Equal(1003, App.Identity.CustomerID);
         }
 
+        static IconLabel SignOutRow(RunningApp app)
+        {
+            var menu = ((MasterDetailPage)app.MainPage).Master;
+            IconLabel signOut = null;
+            Assert.True(app.WaitFor(() => (signOut = menu.Find<IconLabel>(i => i.Descendants().OfType<Label>().Any(l => l.Text == Labels.SignOut))) != null));
+            return signOut;
+        }
+
         [Fact]
         public async Task ResumingWithoutASessionSignsOut()
         {
             await using var app = await RunningApp.StartAsync();
             SignInToMainPage(app);
+            SignOutRow(app);
 
             App.Identity = null;
             Phone.Launcher.RunOnMainThread(() => Application.Current.SendResume());
@@ -116,10 +125,7 @@ namespace CyvaLio.Tests
             await using var app = await RunningApp.StartAsync();
             SignInToMainPage(app);
 
-            var menu = ((MasterDetailPage)app.MainPage).Master;
-            IconLabel signOut = null;
-            Assert.True(app.WaitFor(() => (signOut = menu.Find<IconLabel>(i => i.Descendants().OfType<Label>().Any(l => l.Text == Labels.SignOut))) != null));
-            signOut.Tap();
+            SignOutRow(app).Tap();
 
             Assert.True(app.WaitFor(() => app.MainPage is LoginView));
             Assert.Null(await App.DbContext.GetAuthBlobByKey("AuthRes"));
