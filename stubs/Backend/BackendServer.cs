@@ -29,11 +29,11 @@ namespace Backend
             var state = new State(Path.Combine(AppContext.BaseDirectory, "data.json"));
             app.Use(async (ctx, next) =>
             {
-                // Only sign-in, refresh and the members' photos, which image views load without
-                // the token, go without one.
+                // Only sign-in, refresh, the members' photos and the media files, which image
+                // views and downloads load without the token, go without one.
                 var path = ctx.Request.Path.Value.ToLowerInvariant();
                 var auth = ctx.Request.Headers.Authorization.ToString();
-                if (path == "/login/login" || path == "/login/refresh" || path == "/customer/avatar")
+                if (path == "/login/login" || path == "/login/refresh" || path == "/customer/avatar" || path.StartsWith("/media/file/"))
                 {
                     await next();
                 }
@@ -204,7 +204,7 @@ namespace Backend
             company.MapGet("getCompanyNewsItem", (int newsID) => Lock(() =>
                 s.All("News").FirstOrDefault(x => (int)x["NewsId"] == newsID) is JsonObject news ? Results.Json(news) : Results.NotFound()));
 
-            company.MapGet("getBanners", () => Lock(() => Results.Json(s.Data["Banners"])));
+            company.MapGet("getBanners", (HttpContext c) => Lock(() => Results.Json(Absolute(c, s.Clone(s.All("Banners")), "ImageUrl", "Url"))));
 
             var ranks = app.MapGroup("ranks");
             ranks.MapGet("getRanks", () => Lock(() => Results.Json(new JsonArray(s.All("Ranks").Select(s.RankReply).ToArray()))));
@@ -265,12 +265,15 @@ namespace Backend
                 var files = s.Files(mediaStatusID).Where(f => Same(f["CategoryID"], categoryID)).ToList();
                 return Results.Json(s.Clone(s.All("MediaTypes").Where(t => files.Any(f => Same(f["TypeID"], (string)t["TypeID"])))));
             }));
-            media.MapGet("getMediaFiles", (string categoryID, string typeID) => Lock(() =>
-                Results.Json(s.Clone(s.Files(null).Where(f => Same(f["CategoryID"], categoryID) && Same(f["TypeID"], typeID))))));
-            media.MapGet("getMediaFilesByName", (string name, string mediaStatusID) => Lock(() =>
-                Results.Json(s.Clone(s.Files(mediaStatusID).Where(f => ((string)f["Title"]).Contains(name ?? "", StringComparison.OrdinalIgnoreCase))))));
-            media.MapGet("getFilesByTag", (string keyword) => Lock(() =>
-                Results.Json(s.Clone(s.Files(null).Where(f => f["Tags"].AsArray().Any(t => string.Equals((string)t, keyword, StringComparison.OrdinalIgnoreCase)))))));
+            media.MapGet("getMediaFiles", (HttpContext c, string categoryID, string typeID) => Lock(() =>
+                Results.Json(Absolute(c, s.Clone(s.Files(null).Where(f => Same(f["CategoryID"], categoryID) && Same(f["TypeID"], typeID))), "Url", "UrlThumbnail"))));
+            media.MapGet("getMediaFilesByName", (HttpContext c, string name, string mediaStatusID) => Lock(() =>
+                Results.Json(Absolute(c, s.Clone(s.Files(mediaStatusID).Where(f => ((string)f["Title"]).Contains(name ?? "", StringComparison.OrdinalIgnoreCase))), "Url", "UrlThumbnail"))));
+            media.MapGet("getFilesByTag", (HttpContext c, string keyword) => Lock(() =>
+                Results.Json(Absolute(c, s.Clone(s.Files(null).Where(f => f["Tags"].AsArray().Any(t => string.Equals((string)t, keyword, StringComparison.OrdinalIgnoreCase)))), "Url", "UrlThumbnail"))));
+            // The files themselves: nothing of them is kept here, so each is a blank one of its kind.
+            media.MapGet("file/{**name}", (string name) =>
+                name.EndsWith(".pdf") ? Results.File(BlankPdf, "application/pdf") : name.EndsWith(".mp4") ? Results.File(new byte[0], "video/mp4") : Results.File(BlankImage, "image/png"));
             media.MapGet("mediaStatus", () => Lock(() => Results.Json(s.Data["MediaStatus"])));
             media.MapGet("tags", () => Lock(() => Results.Json(s.Data["MediaTags"])));
 
@@ -281,6 +284,24 @@ namespace Backend
         /// The photo of a member who has none: one transparent pixel.
         /// </summary>
         static readonly byte[] BlankImage = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+
+        static readonly byte[] BlankPdf = System.Text.Encoding.ASCII.GetBytes(
+            "%PDF-1.4\n1 0 obj<</Type/Catalog/Pages 2 0 R>>endobj 2 0 obj<</Type/Pages/Kids[3 0 R]/Count 1>>endobj 3 0 obj<</Type/Page/Parent 2 0 R/MediaBox[0 0 612 792]>>endobj\ntrailer<</Root 1 0 R>>\n%%EOF\n");
+
+        /// <summary>
+        /// The data keeps the server's own files by path; a reply gives their full address.
+        /// </summary>
+        static JsonArray Absolute(HttpContext c, JsonArray items, params string[] fields)
+        {
+            foreach (var item in items.OfType<JsonObject>())
+            {
+                foreach (var field in fields.Where(f => ((string)item[f])?.StartsWith("/") == true))
+                {
+                    item[field] = $"{c.Request.Scheme}://{c.Request.Host}{(string)item[field]}";
+                }
+            }
+            return items;
+        }
 
         static bool Same(JsonNode id, string other) => Guid.TryParse(other, out var g) && Guid.Parse((string)id) == g;
 

@@ -55,6 +55,31 @@ namespace CyvaLio.Tests
 
         public Page MainPage => Application.Current.MainPage;
 
+        /// <summary>
+        /// The page on top of the tab shown.
+        /// </summary>
+        public Page Shown => ((NavigationPage)App.LowerNavigationPage.CurrentPage).CurrentPage;
+
+        /// <summary>
+        /// The side menu, once it has built its rows.
+        /// </summary>
+        public Page Menu
+        {
+            get
+            {
+                var menu = ((MasterDetailPage)MainPage).Master;
+                Xunit.Assert.True(WaitFor(() => menu.Find<CyvaLio.Controls.IconLabel>() != null));
+                return menu;
+            }
+        }
+
+        public T ViewModel<T>() where T : class
+        {
+            T model = null;
+            Xunit.Assert.True(WaitFor(() => (model = Shown.BindingContext as T) != null && !((ViewModels.ViewModelBase)(object)model).IsBusy));
+            return model;
+        }
+
         public bool WaitFor(Func<bool> condition, int seconds = 10) => Launcher.RunUntil(condition, TimeSpan.FromSeconds(seconds));
 
         public async ValueTask DisposeAsync() => await Backend.DisposeAsync();

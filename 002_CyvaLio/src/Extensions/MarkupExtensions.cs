@@ -22,7 +22,7 @@ namespace CyvaLio.Extensions
 
     /// <summary>
     /// RequiredPercentage percent of FullValue (a screen size), plus AddValueToResult. For a
-    /// GridLength target, such as a row height, it gives that many units.
+    /// GridLength or Thickness target, such as a row height or a margin, it gives that many units.
     /// </summary>
     public class ScreenMarckupExtension : IMarkupExtension
     {
@@ -58,13 +58,14 @@ namespace CyvaLio.Extensions
     static class MarkupTarget
     {
         /// <summary>
-        /// The number as the type of the property it is set on: a GridLength or a double.
+        /// The number as the type of the property it is set on: a GridLength, a uniform
+        /// Thickness or a double.
         /// </summary>
         public static object Fit(double value, IServiceProvider serviceProvider)
         {
             var target = (serviceProvider?.GetService(typeof(IProvideValueTarget)) as IProvideValueTarget)?.TargetProperty;
             var type = (target as BindableProperty)?.ReturnType ?? (target as PropertyInfo)?.PropertyType;
-            return type == typeof(GridLength) ? (object)new GridLength(value) : value;
+            return type == typeof(GridLength) ? new GridLength(value) : type == typeof(Thickness) ? new Thickness(value) : (object)value;
         }
     }
 }

@@ -59,6 +59,13 @@ namespace CyvaLio.ViewModels
 				});
 			}
 
+			Pages.Add(new NavigationPage(new Views.Share.ShareView())
+			{
+				IconImageSource = "share_png.png",
+				Title = Labels.Share,
+				BarBackgroundColor = Styles.Colors.NavigationBarAndTabbedPageColor
+			});
+
 			Pages.Add(new NavigationPage(new Views.Profile.ProfileView())
 			{
 				IconImageSource = "me_png.png",

@@ -172,6 +172,15 @@ namespace CyvaLio.ViewModels
             });
             SettingsList.Add(new SettingTrigerModel
             {
+                Name = CyvaLio.Localization.Resources.Labels.Commissions,
+                Parameters = CyvaLio.Localization.Resources.Labels.ChooseCommissionType,
+                Action = new Command((obj) =>
+                {
+                    Navigation.PushAsync(new ManageCommissionsView());
+                }),
+            });
+            SettingsList.Add(new SettingTrigerModel
+            {
                 Name = CyvaLio.Localization.Resources.Labels.About,
                 Action = new Command((obj) =>
                 {

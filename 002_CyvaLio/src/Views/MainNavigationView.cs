@@ -195,6 +195,11 @@ namespace CyvaLio.Views
                 return new QuickReportView(null);
             })));
 
+            stack.Children.Add(new IconLabelNav(new NavigationListItem(Labels.Leads2, Icons.Leads, () =>
+            {
+                return new Leads.LeadsView();
+            })));
+
             // The Enrollment divider is added only together with its item, so no empty section
             // appears.
             if (wscStore)
