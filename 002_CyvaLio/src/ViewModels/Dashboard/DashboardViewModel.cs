@@ -38,11 +38,12 @@ namespace CyvaLio.ViewModels.Dashboard
             OpenProfileCommand = new Command(() => Open(() => new ProfileView(0)));
             OpenCommissionsCommand = new Command(() => Open(() => new CommissionsView()));
             OpenStepUpsCommand = new Command(() => Open(() => new UpcomingPromotionsView()));
-            StepUpSelectedCommand = new Command(param =>
+            // Another member's profile opens over the dashboard; the Profile tab is one's own.
+            StepUpSelectedCommand = new Command(async param =>
             {
                 if (param is CustomerRankScore score)
                 {
-                    Open(() => new ProfileView(score.CustomerID));
+                    await Navigation.PushAsync(new ProfileView(score.CustomerID));
                 }
             });
             LoadDashboard();
@@ -110,7 +111,8 @@ namespace CyvaLio.ViewModels.Dashboard
                     NextRankID = next?.RankID ?? customer.RankId,
                     NextRankProgress = next?.Progress ?? 100,
                     Earnings = earnings.Sum(c => c.TotalRounded),
-                    CurrencyCode = earnings.FirstOrDefault()?.CurrencyCode
+                    // A member without commissions yet earns nothing, in their country's currency.
+                    CurrencyCode = earnings.FirstOrDefault()?.CurrencyCode ?? new System.Globalization.RegionInfo(me.Country).ISOCurrencySymbol
                 };
 
                 foreach (var banner in (await App.MobileApi.CompanyService.GetBanners()).OrderBy(b => b.Order))
