@@ -73,6 +73,10 @@ namespace Solnenia_MobileApiModels.ResponseModels
         public ShippingAddress Recipient { get; set; }
         public int AutoOrderProcessTypeID { get; set; }
         public AutoOrderPaymentType AutoOrderPaymentType { get; set; }
+        /// <summary>
+        /// The server's ID of the payment type; see AutoOrderPaymentType.
+        /// </summary>
+        public int AutoOrderPaymentTypeID { get; set; }
         public string CurrencyCode { get; set; }
         public decimal SubTotal { get; set; }
         public decimal TaxTotal { get; set; }

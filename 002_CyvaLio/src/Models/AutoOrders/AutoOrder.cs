@@ -94,6 +94,7 @@ namespace CyvaLio.Models.AutoOrders
             this.ShipMethodID = autoOrder.ShipMethodID;
             this.AutoOrderProcessTypeID = autoOrder.AutoOrderProcessTypeID;
             this.AutoOrderPaymentType = autoOrder.AutoOrderPaymentType;
+            this.AutoOrderPaymentTypeID = autoOrder.AutoOrderPaymentTypeID;
             this.StartDate = autoOrder.StartDate;
             this.StopDate = autoOrder.StopDate;
             this.LastRunDate = autoOrder.LastRunDate;

@@ -8,6 +8,7 @@ using CyvaLio.Settings.Lookups;
 using CyvaLio.Styles;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace CyvaLio.Views.Orders.Cells
@@ -119,7 +120,7 @@ namespace CyvaLio.Views.Orders.Cells
             Status.SetBinding(Label.TextColorProperty, nameof(OrderDetailBase.OrderStatusID), converter: new OrderStatusColorConverter());
 
             /*Order Details*/
-            SetBinding(ItemsProperty, new Binding(nameof(OrderDetailBase.Details)));
+            SetBinding(ItemsProperty, new Binding(nameof(OrderDetailBase.Details), converter: new ValueConverter<List<OrderDetailReply>>(details => (details as OrderDetailReply[])?.ToList())));
 
             // Main Frame
             MainFrame = new Frame
