@@ -38,7 +38,13 @@ namespace CyvaLio.Tests
         public static void TapItem(this ListView list, object item) => Launcher.RunOnMainThread(() =>
         {
             var items = list.ItemsSource.Cast<object>().ToList();
-            list.NotifyRowTapped(items.IndexOf(item), null);
+            if (!list.IsGroupingEnabled)
+            {
+                list.NotifyRowTapped(items.IndexOf(item), null);
+                return;
+            }
+            var group = items.FindIndex(g => ((System.Collections.IEnumerable)g).Cast<object>().Contains(item));
+            list.NotifyRowTapped(group, ((System.Collections.IEnumerable)items[group]).Cast<object>().ToList().IndexOf(item), null);
         });
 
         /// <summary>
