@@ -759,6 +759,17 @@ namespace Android.Webkit
         public void SetWebViewClient(WebViewClient client) => Client = client;
 
         public void LoadUrl(string url) => Url = url;
+
+        /// <summary>
+        /// The user taps a link to url in the page shown; the client may keep it from loading.
+        /// </summary>
+        public void ClickLink(string url)
+        {
+            if (Client?.ShouldOverrideUrlLoading(this, url) != true)
+            {
+                LoadUrl(url);
+            }
+        }
     }
 
     public class WebSettings

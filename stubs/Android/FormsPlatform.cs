@@ -20,6 +20,7 @@ using Android.OS;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.WebView), typeof(WebViewRenderer))]
 namespace Xamarin.Forms
 {
     public static class Forms
@@ -234,6 +235,12 @@ namespace Xamarin.Forms.Platform.Android
 
         static FormsAppCompatActivity _running;
 
+        /// <summary>
+        /// The renderer of a view shown by the running activity, if it has one.
+        /// </summary>
+        public static IVisualElementRenderer GetRenderer(VisualElement element) =>
+            _running != null && _running._renderers.TryGetValue(element, out var renderer) ? (IVisualElementRenderer)renderer : null;
+
         protected void LoadApplication(Xamarin.Forms.Application application)
         {
             // An activity created again takes over from the one before.
@@ -425,8 +432,29 @@ namespace Xamarin.Forms.Platform.Android
             if (Control == null)
             {
                 SetNativeControl(new global::Android.Webkit.WebView(Context));
+                Control.SetWebViewClient(new FormsWebViewClient(this));
             }
             Load();
+        }
+
+        /// <summary>
+        /// Tells the Forms view of each link the page follows; the view's handlers can cancel it.
+        /// </summary>
+        class FormsWebViewClient : global::Android.Webkit.WebViewClient
+        {
+            readonly WebViewRenderer _renderer;
+
+            public FormsWebViewClient(WebViewRenderer renderer)
+            {
+                _renderer = renderer;
+            }
+
+            public override bool ShouldOverrideUrlLoading(global::Android.Webkit.WebView view, string url)
+            {
+                var args = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url);
+                ((IWebViewController)_renderer.Element).SendNavigating(args);
+                return args.Cancel;
+            }
         }
 
         protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
