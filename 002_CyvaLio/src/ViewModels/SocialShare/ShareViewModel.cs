@@ -118,11 +118,11 @@ namespace CyvaLio.ViewModels.SocialShare
                 var selectedType = param as FileTypeResponse;
 
                 // Media files need a category as well as a type. This takes a category with a
-                // non-empty parent from the path; LastOrDefault on a Stack enumerates from top to
-                // bottom, so it yields the oldest such entry, not the newest.
+                // non-empty parent from the path; a Stack enumerates from top to bottom, so
+                // FirstOrDefault yields the newest such entry.
                 var lastCategory = this.CurrentType.Where(c => c.GetType() == typeof(WebCategoryResponse) && (c as WebCategoryResponse).ParentID != Guid.Empty).
                 Select(c => c as WebCategoryResponse).
-                LastOrDefault();
+                FirstOrDefault();
                 // With no such category on the path the tap is ignored, but the file type stays
                 // pushed on the stack.
                 if (lastCategory == null)
@@ -203,7 +203,7 @@ namespace CyvaLio.ViewModels.SocialShare
             {
                 var prevCategory = this.CurrentType.Where(c => c.GetType() == typeof(WebCategoryResponse) && (c as WebCategoryResponse).ParentID != Guid.Empty).
                 Select(c => c as WebCategoryResponse).
-                LastOrDefault();
+                FirstOrDefault();
 
                 var fileTypes = await App.SolneniaMobileApi.MediaService.GetFileTypes(prevCategory.CategoryID.ToString());
                 DisplayItemsList.Clear();
