@@ -41,6 +41,7 @@ namespace CyvaLio.ViewModels.Settings
         List<object> _countries = new List<object>();
         List<object> _regions = new List<object>();
         public Command OnCountrySelected { get; set; }
+        public Command StateSelectedCommand { get; set; }
 
         public Command CompleteCommand { get; set; }
 
@@ -56,6 +57,9 @@ namespace CyvaLio.ViewModels.Settings
             CompleteCommand = new Command(async () => await SaveAsync());
 
             OnCountrySelected = new Command(i => { GetStates(i); });
+            StateSelectedCommand = new Command(i => BankState = (i as RegionsReply)?.RegionCode);
+
+            GetCustomerAsync();
         }
 
         #region + Properties +
@@ -334,7 +338,7 @@ namespace CyvaLio.ViewModels.Settings
                 if (country == null)
                     return;
                 
-                Country = country.CountryCode;
+                BankCountry = country.CountryCode;
 
                 var reply = await App.MobileApi.RegionsService.GetRegions(country.CountryCode);
                 Regions = new List<object>(reply);

@@ -1,0 +1,83 @@
+using System.Linq;
+using System.Threading.Tasks;
+using CyvaLio.Controls;
+using CyvaLio.Localization.Resources;
+using CyvaLio.Models.Settings;
+using CyvaLio.ViewModels.Settings;
+using Solnenia_MobileApiModels.ResponseModels;
+using Solnenia_MobileApiModels.Shared;
+using Xamarin.Forms;
+using Xunit;
+
+namespace CyvaLio.Tests
+{
+    /// <summary>
+    /// J33: the commission payout method, by check or direct deposit.
+    /// </summary>
+    public class PayoutTests
+    {
+        static ManageCommissionsViewModel OpenPayout(RunningApp app, string user)
+        {
+            SignInTests.SignInToMainPage(app, user);
+            app.Menu.Find<IconLabelNav>(n => n.Item.Name == Labels.Settings).Tap();
+            Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "SettingsView"));
+            var settings = app.Shown.Find<ListView>();
+            settings.TapItem(settings.ItemsSource.Cast<SettingTrigerModel>().Single(r => r.Name == Labels.Commissions));
+            Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "ManageCommissionsView"));
+            return app.ViewModel<ManageCommissionsViewModel>();
+        }
+
+        static T Saved<T>(RunningApp app, Task<T> call)
+        {
+            Assert.True(app.WaitFor(() => call.IsCompleted));
+            return call.Result;
+        }
+
+        [Fact]
+        public async Task PayoutMovesFromCheckToDirectDepositWithItsBank()
+        {
+            await using var app = await RunningApp.StartAsync();
+            var model = OpenPayout(app, "jcarter");
+            Assert.Equal(PayableType.Check, model.PayableType);
+            var page = app.Shown;
+            var picker = page.Find<ListPicker>();
+            Assert.Equal(Labels.Checks, ((ListPickerItem)picker.SelectedItem).Description);
+
+            Phone.Launcher.RunOnMainThread(() => picker.SelectedIndex = 1);
+            Assert.True(app.WaitFor(() => model.DirectDepositPropertyBool && !model.CheckPropertyBool && model.Countries.Count > 0 && !model.IsBusy));
+            page.Find<FloatLabelEntry>(e => e.Placeholder == Labels.NameOnBankAccount).Type("John Carter");
+            page.Find<FloatLabelEntry>(e => e.Placeholder == Labels.BankAccountNumber).Type("000123456789");
+            page.Find<FloatLabelEntry>(e => e.Placeholder == Labels.BankName).Type("Zion Bank");
+            page.Find<FloatLabelEntry>(e => e.Placeholder == Labels.BankCity).Type("Provo");
+            var country = page.Find<FloatCustomLabelPicker>(p => p.Placeholder == Labels.Country);
+            Phone.Launcher.RunOnMainThread(() => country.SelectedItem = model.Countries.Single(c => c.ToString() == "US"));
+            var state = page.Find<FloatCustomLabelPicker>(p => p.Placeholder == Labels.State);
+            Assert.True(app.WaitFor(() => state.ItemsSource?.Cast<RegionsReply>().Any(r => r.RegionCode == "UT") == true));
+            Phone.Launcher.RunOnMainThread(() => state.SelectedItem = state.ItemsSource.Cast<RegionsReply>().Single(r => r.RegionCode == "UT"));
+
+            NavigationPage.GetTitleView(page).Find<Label>(l => l.Text == Labels.Done).Tap();
+            Assert.True(app.WaitFor(() => !model.IsBusy));
+            var deposit = Saved(app, App.MobileApi.AccountService.GetAccountDirectDeposit());
+            Assert.Equal(("John Carter", "********6789", "Zion Bank", "Provo", "US", "UT"),
+                (deposit.NameOnAccount, deposit.BankAccountNumberDisplay, deposit.BankName, deposit.BankCity, deposit.BankCountry, deposit.BankState));
+            Assert.Equal(PayableType.DirectDeposit, Saved(app, App.DataService.GetCustomerAsync(1001)).PayableType);
+        }
+
+        [Fact]
+        public async Task SavedDirectDepositLoadsItsBankAndACheckKeepsItsPayee()
+        {
+            await using var app = await RunningApp.StartAsync();
+            var model = OpenPayout(app, "tnkosi");
+            Assert.True(app.WaitFor(() => model.DirectDepositPropertyBool && model.BankName == "First National Bank"));
+            Assert.Equal("Thandi Nkosi", app.Shown.Find<FloatLabelEntry>(e => e.Placeholder == Labels.NameOnBankAccount).Text);
+
+            Phone.Launcher.RunOnMainThread(() => app.Shown.Find<ListPicker>().SelectedIndex = 0);
+            Assert.True(app.WaitFor(() => model.CheckPropertyBool && !model.DirectDepositPropertyBool));
+            app.Shown.Find<FloatLabelEntry>(e => e.Placeholder == Labels.PayToTheOrderOf).Type("T. Nkosi");
+            Phone.Launcher.RunOnMainThread(() => model.CompleteCommand.Execute(null));
+            Assert.True(app.WaitFor(() => !model.IsBusy));
+            var customer = Saved(app, App.DataService.GetCustomerAsync(1002));
+            Assert.Equal((PayableType.Check, "T. Nkosi"), (customer.PayableType, customer.PayableToName));
+        }
+    }
+}
