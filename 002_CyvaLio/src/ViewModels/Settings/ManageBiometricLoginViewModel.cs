@@ -165,8 +165,8 @@ namespace CyvaLio.ViewModels.Settings
                 //Hacer el Validate de Login para saber que los datos están correctos.
                 var dataValidatio = await App.LoginByCredentials(new LoginRequest
                 {
-                    UserName = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Username)),
-                    Password = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Password))
+                    UserName = Username,
+                    Password = Password
                 }, false, App.Identity.CustomerID);
 
                 if (dataValidatio.Success)
