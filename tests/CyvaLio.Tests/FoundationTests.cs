@@ -90,7 +90,7 @@ namespace CyvaLio.Tests
             AppFolder.UseNew();
             try
             {
-                Assert.Null(new SettingsHelper().GetCurrentTheme());
+                Assert.Equal("LightT", new SettingsHelper().GetCurrentTheme());
                 Assert.True(new PushNotificationsHelper().IsNotificationsEnabled);
 
                 var settings = new SettingsHelper();

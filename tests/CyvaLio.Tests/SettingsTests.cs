@@ -8,6 +8,7 @@ using CyvaLio.Services.PushNotification;
 using CyvaLio.ViewModels;
 using CyvaLio.ViewModels.Settings;
 using CyvaLio.Views;
+using CyvaLio.Views.Settings.Display;
 using Firebase.Messaging;
 using Xamarin.Forms;
 using Xunit;
@@ -43,9 +44,8 @@ namespace CyvaLio.Tests
             var settings = OpenSettings(app);
             Assert.Equal(new[] { "company_17", "customer_1001" }, Topics.OrderBy(t => t));
 
-            // A message as Firebase hands it over, on its own thread.
+            // Messages as Firebase hands them over, on its own thread; one without a data payload is not kept.
             var data = new Dictionary<string, string> { ["title"] = "Rank advance", ["message"] = "You are a Director now" };
-            // A message without a data payload is not kept.
             var received = Task.Run(() =>
             {
                 new MyFirebaseMessagingService().OnMessageReceived(new RemoteMessage("/topics/company_17", null));
@@ -65,10 +65,14 @@ namespace CyvaLio.Tests
             Phone.Launcher.RunOnMainThread(() => toggle.IsToggled = false);
             Assert.Empty(Topics);
             Assert.False(model.IsNotificationsEnabled);
+            // The choice outlives a new sign-in.
+            var signIn = App.LoginByCredentials(new Solnenia_MobileApiModels.AuthModels.LoginRequest { UserName = "jcarter", Password = "Secret123!" });
+            Assert.True(app.WaitFor(() => signIn.IsCompleted) && signIn.Result.Success);
+            Assert.Empty(Topics);
             Phone.Launcher.RunOnMainThread(() => toggle.IsToggled = true);
             Assert.Equal(new[] { "company_17", "customer_1001" }, Topics.OrderBy(t => t));
         }
-    
+
         [Fact]
         public async Task BiometricLoginTurnsOnWithTheRightPasswordOnlyAndOffAfterConfirmation()
         {
@@ -79,7 +83,7 @@ namespace CyvaLio.Tests
 
             var page = OpenRow(app, settings, Labels.Login_Fingerprint);
             Assert.Equal(Labels.EnterCredentialsForBiometric, app.AnswerAlert(true).Message);
-            var model = app.ViewModel<ManageBiometricLoginViewModel>();
+            app.ViewModel<ManageBiometricLoginViewModel>();
             var helper = new Helpers.BiometricLoginHelper();
             var user = page.Find<FloatLabelCustomEntry>(e => !e.IsPassword);
             var password = page.Find<FloatLabelCustomEntry>(e => e.IsPassword);
@@ -117,6 +121,87 @@ namespace CyvaLio.Tests
             Assert.True(app.WaitFor(() => !helper.IsBiometricLoginActivated));
             Assert.Null(helper.SavedUsername);
             Assert.True(user.IsVisible);
+        }
+
+        [Fact]
+        public async Task DisplayChangesTheFontSizeAndTheThemeAndThePagesRestyle()
+        {
+            await using var app = await RunningApp.StartAsync();
+            var settings = OpenSettings(app);
+            var settingsPage = (ContentPage)app.Shown;
+            var (content, menu) = (settingsPage.Content, app.Menu);
+            var page = (ManageDisplayView)OpenRow(app, settings, Labels.DisplaySettings);
+            app.ViewModel<ManageDisplayViewModel>();
+            var slider = page.Find<SliderStepper>();
+            var (dark, automatic) = (page.Find<DisplaySettingSection>(), page.Descendants().OfType<DisplaySettingSection>().Last());
+            var title = page.Find<LabelDarkPrimary>(l => l.Text == Labels.FontSize);
+            try
+            {
+                Assert.Equal(15, title.FontSize);
+                // A drag stops on whole steps.
+                Phone.Launcher.RunOnMainThread(() => slider.Value = 1.6);
+                Assert.Equal(2, slider.Value);
+                Assert.Equal(2, App.Settings.GetFontSizeLevel());
+                Assert.Equal(18, title.FontSize);
+                Assert.Equal(18, dark.titleLabel.FontSize);
+                Phone.Launcher.RunOnMainThread(() => ((ISliderController)slider).SendDragCompleted());
+                Assert.True(app.WaitFor(() => Rg.Plugins.Popup.Extensions.NavigationExtension.PopupStack.Count == 0));
+                // The pages behind restyle: new content, a new menu.
+                Assert.NotSame(content, settingsPage.Content);
+                Assert.NotSame(menu, app.Menu);
+
+                Phone.Launcher.RunOnMainThread(() => dark.switchSetting.IsToggled = true);
+                Assert.Equal("DarkT", App.Settings.GetCurrentTheme());
+                Assert.Equal(Color.FromHex("#000"), Styles.Colors.DefaultBackground);
+                Assert.True(app.WaitFor(() => settingsPage.BackgroundColor == Color.FromHex("#000") && page.BackgroundColor == Color.FromHex("#000")));
+                Phone.Launcher.RunOnMainThread(() => dark.switchSetting.IsToggled = false);
+                Assert.Equal("LightT", App.Settings.GetCurrentTheme());
+                Assert.True(app.WaitFor(() => settingsPage.BackgroundColor == Color.FromHex("#FFFFFF")));
+
+                // Automatic dark mode follows the clock, 19:00 to 07:00, and locks the manual switch.
+                var night = System.DateTime.Now.TimeOfDay is var t && (t.Hours >= 19 || t.Hours < 7);
+                Phone.Launcher.RunOnMainThread(() => automatic.switchSetting.IsToggled = true);
+                Assert.True(App.Settings.IsAutomaticDarkModeEnabled());
+                Assert.False(dark.IsEnabled);
+                Assert.Equal(night, dark.switchSetting.IsToggled);
+                Assert.Equal(night ? "DarkT" : "LightT", App.Settings.GetCurrentTheme());
+                Assert.True(app.WaitFor(() => Rg.Plugins.Popup.Extensions.NavigationExtension.PopupStack.Count == 0));
+                app.Restart();
+                Assert.True(app.WaitFor(() => app.MainPage is MasterDetailPage));
+                Assert.Equal(night ? Color.FromHex("#000") : Color.FromHex("#FFFFFF"), Styles.Colors.DefaultBackground);
+                Assert.Equal(18, Styles.Fonts.MediumSize);
+            }
+            finally
+            {
+                Styles.Fonts.SetFontSizeLevel(0);
+                Styles.Colors.LightT();
+            }
+        }
+
+        [Fact]
+        public async Task PrivacyOpensTheCountrysPageAndAboutTheDevelopersPage()
+        {
+            await using var app = await RunningApp.StartAsync();
+            var settings = OpenSettings(app, "tnkosi");
+            Assert.DoesNotContain(settings.SettingsList, s => s.Name == Labels.Payments);
+            // Without Payments the fingerprint row comes after Display, before Privacy.
+            Assert.Equal(new[] { Labels.DisplaySettings, Labels.Login_Fingerprint, Labels.Privacy }, settings.SettingsList.Skip(3).Take(3).Select(s => s.Name));
+
+            OpenRow(app, settings, Labels.Privacy).Find<Button>().Tap();
+            Assert.True(app.WaitFor(() => Android.App.Activity.StartedActivities.LastOrDefault().intent?.DataString == "https://www.company-site.example/en-za/Policy/Privacy/"));
+
+            // A country without its own page gets the American one.
+            App.Identity.Country = "FR";
+            app.Shown.Find<Button>().Tap();
+            Assert.True(app.WaitFor(() => Android.App.Activity.StartedActivities.Last().intent.DataString == "https://www.company-site.example/en-us/Policy/Privacy/"));
+
+            Phone.Launcher.RunOnMainThread(() => app.Shown.Navigation.PopAsync());
+            Assert.True(app.WaitFor(() => app.Shown is SettingsView));
+            var about = OpenRow(app, settings, Labels.About);
+            var model = app.ViewModel<AboutViewModel>();
+            Assert.Equal(new[] { "v1.0-1", "Solnenia Office" }, model.AboutItems.Select(i => i.Subtitle));
+            about.Find<ListView>().TapItem(model.AboutItems[1]);
+            Assert.True(app.WaitFor(() => Android.App.Activity.StartedActivities.Last().intent.DataString == "http://www.developer.example/"));
         }
     }
 }

@@ -212,6 +212,8 @@ namespace CyvaLio.Controls
         public static readonly BindableProperty ValueChangedCommandProperty = BindableProperty.Create(nameof(ValueChangedCommand), typeof(ICommand), typeof(SliderStepper));
         public static readonly BindableProperty PanStatusCommandProperty = BindableProperty.Create(nameof(PanStatusCommand), typeof(ICommand), typeof(SliderStepper));
 
+        double _step;
+
         public SliderStepper()
         {
             ValueChanged += (s, e) =>
@@ -222,8 +224,9 @@ namespace CyvaLio.Controls
                     // Snaps to the step, which raises ValueChanged again with the step itself.
                     Value = step;
                 }
-                else if (step != System.Math.Round(e.OldValue))
+                else if (step != _step)
                 {
+                    _step = step;
                     ValueChangedCommand?.Execute(step);
                 }
             };

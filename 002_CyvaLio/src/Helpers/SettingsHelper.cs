@@ -59,9 +59,9 @@ namespace CyvaLio.Helpers
         }
 
         /// <summary>
-        /// "LightT" or "DarkT" as stored; null when never set.
+        /// "LightT" or "DarkT" as stored; "LightT" when never set.
         /// </summary>
-        public string GetCurrentTheme() => Read<string>("Theme", null);
+        public string GetCurrentTheme() => Read("Theme", "LightT");
 
         /// <summary>
         /// Keeps the theme; applyColors also switches the palette to it.
