@@ -1,6 +1,7 @@
 // Stand-in for the Android SDK as far as 003_CyvaLioDroid calls it. There is no Android here: the
 // "device" is this process. Its main thread is the Looper that stubs/Device (or a test) runs, its
-// storage a folder under the app's local data, its contacts a data file beside this assembly.
+// storage a folder under the app's local data, its contacts a data file beside this assembly, its
+// camera and gallery one generated picture.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -297,6 +298,7 @@ namespace Android.Content
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionChooser = "android.intent.action.CHOOSER";
+        public const string ActionGetContent = "android.intent.action.GET_CONTENT";
         public const string ExtraText = "android.intent.extra.TEXT";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
         public const string ExtraTitle = "android.intent.extra.TITLE";
@@ -320,6 +322,12 @@ namespace Android.Content
         }
 
         public Intent PutExtra(string name, string value)
+        {
+            Extras[name] = value;
+            return this;
+        }
+
+        public Intent PutExtra(string name, Android.Net.Uri value)
         {
             Extras[name] = value;
             return this;
@@ -442,6 +450,8 @@ namespace Android.Content
     /// </summary>
     public class ContentResolver
     {
+        public Stream OpenInputStream(Android.Net.Uri uri) => File.OpenRead(uri.Path);
+
         public Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
         {
             var file = Path.Combine(AppContext.BaseDirectory, "contacts.json");
@@ -521,6 +531,12 @@ namespace Android.Net
 
 namespace Android.Provider
 {
+    public static class MediaStore
+    {
+        public const string ActionImageCapture = "android.media.action.IMAGE_CAPTURE";
+        public const string ExtraOutput = "output";
+    }
+
     public static class ContactsContract
     {
         public static class CommonDataKinds
@@ -672,7 +688,27 @@ namespace Android.App
 
         public void StartActivity(Intent intent) => StartedActivities.Add((intent, -1));
 
-        public void StartActivityForResult(Intent intent, int requestCode) => StartedActivities.Add((intent, requestCode));
+        /// <summary>
+        /// The camera and the gallery answer at once with the phone's one picture, a small teal
+        /// PNG: the camera writes it where the app asked, the gallery hands back its file.
+        /// </summary>
+        public void StartActivityForResult(Intent intent, int requestCode)
+        {
+            StartedActivities.Add((intent, requestCode));
+            var target = intent.Extras.TryGetValue(Intent.ExtraIntent, out var inner) ? (Intent)inner : intent;
+            if (target.Action == Intent.ActionGetContent || target.Action == Android.Provider.MediaStore.ActionImageCapture)
+            {
+                var file = target.Extras.TryGetValue(Android.Provider.MediaStore.ExtraOutput, out var output) ? ((Android.Net.Uri)output).Path
+                    : Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "DCIM", "photo.png");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                using (var picture = new SkiaSharp.SKBitmap(64, 48))
+                {
+                    picture.Erase(SkiaSharp.SKColors.Teal);
+                    File.WriteAllBytes(file, picture.Encode(SkiaSharp.SKEncodedImageFormat.Png, 100).ToArray());
+                }
+                FinishActivityForResult(requestCode, Result.Ok, output == null ? new Intent(Intent.ActionView, Android.Net.Uri.FromFile(new Java.IO.File(file))) : null);
+            }
+        }
 
         /// <summary>
         /// What the started activity does when it is done: its result reaches OnActivityResult

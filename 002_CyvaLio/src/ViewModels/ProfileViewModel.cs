@@ -282,7 +282,7 @@ namespace CyvaLio.ViewModels
             MessagingCenter.Subscribe<SettingsViewModel>(this, "AvatarUpdated", (sender) => {
                 if (CustomerData != null && CustomerData.CustomerId == App.Identity.CustomerID)
                 {
-                    CustomerImage = GlobalUtilities.GetCustomerAvatarUrl(CustomerData.CustomerId, GlobalUtilities.AvatarType.Large);
+                    CustomerImage = GlobalUtilities.GetCustomerAvatarUrl(CustomerData.CustomerId, GlobalUtilities.AvatarType.Large, true);
                 }
             });
             MessagingCenter.Subscribe<ManageProfileViewModel>(this, "InfoUpdated", async (sender) => {

@@ -64,9 +64,8 @@ namespace CyvaLio.Views
 
             MessagingCenter.Subscribe<SettingsViewModel>(this, "AvatarUpdated", (SettingsViewModel sender) =>
             {
-                // Reloads the large avatar from the same customer-ID URL when settings report a
-                // new photo.
-                avatar.Source = GlobalUtilities.GetCustomerAvatarUrl(App.Identity.CustomerID, GlobalUtilities.AvatarType.Large);
+                // Reloads the large avatar, past the image cache, when settings report a new photo.
+                avatar.Source = GlobalUtilities.GetCustomerAvatarUrl(App.Identity.CustomerID, GlobalUtilities.AvatarType.Large, true);
             });
 
             MessagingCenter.Subscribe<ViewModels.Settings.ManageProfileViewModel>(this, "InfoUpdated", (ViewModels.Settings.ManageProfileViewModel sender) =>
