@@ -485,10 +485,15 @@ namespace Backend
 
         /// <summary>
         /// Saves a tokenized card as the primary (1) or secondary (2) card; a new card (0) takes
-        /// the first free slot.
+        /// the first free slot. An empty token deletes the slot's card.
         /// </summary>
         public IResult SetCard(int customerID, JsonObject r)
         {
+            if (string.IsNullOrEmpty((string)r["CreditCardToken"]))
+            {
+                Billing(customerID)[(int)r["CreditCardAccountType"] == 1 ? "PrimaryCreditCard" : "SecondaryCreditCard"] = null;
+                return Results.Json(true);
+            }
             if (!_cardTokens.TryGetValue((string)r["CreditCardToken"] ?? "", out var number))
             {
                 return Results.BadRequest();
