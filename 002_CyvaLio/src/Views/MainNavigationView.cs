@@ -71,11 +71,12 @@ namespace CyvaLio.Views
 
             MessagingCenter.Subscribe<ViewModels.Settings.ManageProfileViewModel>(this, "InfoUpdated", (ViewModels.Settings.ManageProfileViewModel sender) =>
             {
-                // Toggling RefreshText from false to true forces the label to re-read its text. It
-                // is reset to false afterwards, even when the toggle throws, so the next update
-                // can toggle again.
+                // The label takes the name the identity now has; toggling RefreshText from false to
+                // true forces it to re-read its text. It is reset to false afterwards, even when the
+                // toggle throws, so the next update can toggle again.
                 try
                 {
+                    nameLabel.Text = App.Identity.FirstName + " " + App.Identity.LastName;
                     nameLabel.RefreshText = false;
                     nameLabel.RefreshText = true;
                 }
