@@ -103,6 +103,7 @@ namespace CyvaLio.Tests
             var maria = app.ViewModel<DashboardViewModel>().StepUps.Single();
             Phone.Launcher.RunOnMainThread(() => app.ViewModel<DashboardViewModel>().StepUpSelectedCommand.Execute(maria));
             Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "ProfileView"));
+            app.ViewModel<ProfileViewModel>();
 
             var recent = app.Shown.Descendants().OfType<Button>().First(b => b.Command == ((ProfileViewModel)app.Shown.BindingContext).OpenRecentActivityCommand);
             recent.Tap();

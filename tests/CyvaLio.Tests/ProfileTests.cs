@@ -95,13 +95,13 @@ namespace CyvaLio.Tests
             Assert.Equal(Solnenia_MobileApiModels.Shared.AddressType.Other, ((AddressViewModel)app.Shown.BindingContext).AddressData.Type);
             Phone.Launcher.RunOnMainThread(() => app.Shown.Navigation.PopAsync());
 
-            profile = Loaded(app);
+            Loaded(app);
             app.Shown.Find<SvgIconButton>(b => b.ClickCommand == profile.OpenRanksCommand).Tap();
             Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "RanksView" && app.Shown.Title == "Ranks for John Carter"));
             Phone.Launcher.RunOnMainThread(() => app.Shown.Navigation.PopAsync());
 
             // The view shows no enroller, so its command is run as a tap would.
-            Phone.Launcher.RunOnMainThread(() => Loaded(app).OpenEnrollerCommand.Execute(null));
+            Phone.Launcher.RunOnMainThread(() => profile.OpenEnrollerCommand.Execute(null));
             Assert.True(app.WaitFor(() => app.Shown is ProfileView p && p.BindingContext != profile));
             Assert.Equal(1000, Loaded(app).CustomerData.CustomerId);
         }

@@ -25,9 +25,11 @@ namespace CyvaLio.ViewModels.Addresses
             OnCountrySelected = new Command(param => GetStates(param as CountryReply));
             StateSelectedCommand = new Command(param => AddressData.State = (param as RegionsReply)?.RegionCode);
             CompleteCommand = new Command(() => OnComplete());
-            GetCountries();
         }
 
+        /// <summary>
+        /// Setting it loads the countries, and the address's country among them.
+        /// </summary>
         public Address AddressData
         {
             get => _addressData;
@@ -36,6 +38,7 @@ namespace CyvaLio.ViewModels.Addresses
                 _addressData = value;
                 OnPropertyChanged(nameof(AddressData));
                 OnPropertyChanged(nameof(LockFields));
+                GetCountries();
             }
         }
 
