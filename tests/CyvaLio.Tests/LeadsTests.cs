@@ -85,7 +85,7 @@ namespace CyvaLio.Tests
         {
             await using var app = await RunningApp.StartAsync();
             var leads = OpenLeads(app);
-            (app.Shown.Find<SvgIconButton>(b => b.ClickCommand == leads.AddLeadCommand) ?? NavigationPage.GetTitleView(app.Shown).Find<SvgIconButton>(b => b.ClickCommand == leads.AddLeadCommand)).Tap();
+            NavigationPage.GetTitleView(app.Shown).Find<SvgIconButton>(b => b.ClickCommand == leads.AddLeadCommand).Tap();
             Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "AddLeadFromContactsView"));
             Phone.Launcher.RunOnMainThread(() => app.Shown.Navigation.PopAsync());
             var form = app.Shown;
