@@ -19,12 +19,27 @@ namespace CyvaLio.Tests
         static ManageCommissionsViewModel OpenPayout(RunningApp app, string user)
         {
             SignInTests.SignInToMainPage(app, user);
+            return ReopenPayout(app);
+        }
+
+        static ManageCommissionsViewModel ReopenPayout(RunningApp app)
+        {
             app.Menu.Find<IconLabelNav>(n => n.Item.Name == Labels.Settings).Tap();
             Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "SettingsView"));
             var settings = app.Shown.Find<ListView>();
             settings.TapItem(settings.ItemsSource.Cast<SettingTrigerModel>().Single(r => r.Name == Labels.Commissions));
             Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "ManageCommissionsView"));
             return app.ViewModel<ManageCommissionsViewModel>();
+        }
+
+        /// <summary>
+        /// The codes and the regions' countries that the country and state pickers show.
+        /// </summary>
+        static (string, string, string) Bank(Page page)
+        {
+            var state = page.Find<FloatCustomLabelPicker>(p => p.Placeholder == Labels.State);
+            return (page.Find<FloatCustomLabelPicker>(p => p.Placeholder == Labels.Country).SelectedItem?.ToString(), state.SelectedItem?.ToString(),
+                string.Join(",", state.ItemsSource.Cast<RegionsReply>().Select(r => r.CountryCode).Distinct()));
         }
 
         static T Saved<T>(RunningApp app, Task<T> call)
@@ -34,7 +49,7 @@ namespace CyvaLio.Tests
         }
 
         [Fact]
-        public async Task PayoutMovesFromCheckToDirectDepositWithItsBank()
+        public async Task PayoutMovesFromCheckToDirectDepositWithItsBankShownOnReopening()
         {
             await using var app = await RunningApp.StartAsync();
             var model = OpenPayout(app, "jcarter");
@@ -50,17 +65,23 @@ namespace CyvaLio.Tests
             page.Find<FloatLabelEntry>(e => e.Placeholder == Labels.BankName).Type("Zion Bank");
             page.Find<FloatLabelEntry>(e => e.Placeholder == Labels.BankCity).Type("Provo");
             var country = page.Find<FloatCustomLabelPicker>(p => p.Placeholder == Labels.Country);
-            Phone.Launcher.RunOnMainThread(() => country.SelectedItem = model.Countries.Single(c => c.ToString() == "US"));
+            Phone.Launcher.RunOnMainThread(() => country.SelectedItem = model.Countries.Single(c => c.ToString() == "CA"));
             var state = page.Find<FloatCustomLabelPicker>(p => p.Placeholder == Labels.State);
-            Assert.True(app.WaitFor(() => state.ItemsSource?.Cast<RegionsReply>().Any(r => r.RegionCode == "UT") == true));
-            Phone.Launcher.RunOnMainThread(() => state.SelectedItem = state.ItemsSource.Cast<RegionsReply>().Single(r => r.RegionCode == "UT"));
+            Assert.True(app.WaitFor(() => state.ItemsSource?.Cast<RegionsReply>().Any(r => r.RegionCode == "ON") == true));
+            Phone.Launcher.RunOnMainThread(() => state.SelectedItem = state.ItemsSource.Cast<RegionsReply>().Single(r => r.RegionCode == "ON"));
 
             NavigationPage.GetTitleView(page).Find<Label>(l => l.Text == Labels.Done).Tap();
             Assert.True(app.WaitFor(() => !model.IsBusy));
             var deposit = Saved(app, App.MobileApi.AccountService.GetAccountDirectDeposit());
-            Assert.Equal(("John Carter", "********6789", "Zion Bank", "Provo", "US", "UT"),
+            Assert.Equal(("John Carter", "********6789", "Zion Bank", "Provo", "CA", "ON"),
                 (deposit.NameOnAccount, deposit.BankAccountNumberDisplay, deposit.BankName, deposit.BankCity, deposit.BankCountry, deposit.BankState));
             Assert.Equal(PayableType.DirectDeposit, Saved(app, App.DataService.GetCustomerAsync(1001)).PayableType);
+
+            // Left and opened again: the saved bank's country and province, with Canada's provinces.
+            Phone.Launcher.RunOnMainThread(() => page.Navigation.PopAsync());
+            ReopenPayout(app);
+            app.WaitFor(() => Bank(app.Shown) == ("CA", "ON", "CA"));
+            Assert.Equal(("CA", "ON", "CA"), Bank(app.Shown));
         }
 
         [Fact]
@@ -70,9 +91,12 @@ namespace CyvaLio.Tests
             var model = OpenPayout(app, "tnkosi");
             Assert.True(app.WaitFor(() => model.DirectDepositPropertyBool && model.BankName == "First National Bank"));
             Assert.Equal("Thandi Nkosi", app.Shown.Find<FloatLabelEntry>(e => e.Placeholder == Labels.NameOnBankAccount).Text);
+            app.WaitFor(() => Bank(app.Shown) == ("ZA", "GP", "ZA"));
+            Assert.Equal(("ZA", "GP", "ZA"), Bank(app.Shown));
 
             Phone.Launcher.RunOnMainThread(() => app.Shown.Find<ListPicker>().SelectedIndex = 0);
             Assert.True(app.WaitFor(() => model.CheckPropertyBool && !model.DirectDepositPropertyBool));
+            Assert.Equal("Thandi Nkosi", app.Shown.Find<FloatLabelEntry>(e => e.Placeholder == Labels.PayToTheOrderOf).Text);
             app.Shown.Find<FloatLabelEntry>(e => e.Placeholder == Labels.PayToTheOrderOf).Type("T. Nkosi");
             Phone.Launcher.RunOnMainThread(() => model.CompleteCommand.Execute(null));
             Assert.True(app.WaitFor(() => !model.IsBusy));

@@ -52,7 +52,7 @@ namespace CyvaLio.Controls
     public class FloatCustomLabelPicker : Picker
     {
         public static readonly BindableProperty SelectedValueProperty = BindableProperty.Create(nameof(SelectedValue), typeof(object), typeof(FloatCustomLabelPicker),
-            propertyChanged: (b, o, n) => ((FloatCustomLabelPicker)b).SelectedItem = n);
+            propertyChanged: (b, o, n) => ((FloatCustomLabelPicker)b).Select(n));
         public static readonly BindableProperty OnItemSelectedCommandProperty = BindableProperty.Create(nameof(OnItemSelectedCommand), typeof(ICommand), typeof(FloatCustomLabelPicker));
         public static readonly BindableProperty ValidatePickerProperty = BindableProperty.Create(nameof(ValidatePicker), typeof(bool), typeof(FloatCustomLabelPicker), false,
             propertyChanged: (b, o, n) => ((FloatCustomLabelPicker)b).Validate());
@@ -68,6 +68,12 @@ namespace CyvaLio.Controls
                 {
                     OnItemSelectedCommand.Execute(SelectedItem);
                 }
+            };
+            // New items clear the selection once this has run, so the value is looked up after.
+            PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(ItemsSource))
+                    Device.BeginInvokeOnMainThread(() => { if (SelectedValue != null) Select(SelectedValue); });
             };
         }
 
@@ -106,6 +112,15 @@ namespace CyvaLio.Controls
         {
             get => (bool)GetValue(IsReadOnlyProperty);
             set => SetValue(IsReadOnlyProperty, value);
+        }
+
+        /// <summary>
+        /// Selects the item the value names: the item itself, or the item whose text is the value
+        /// (a country or region code).
+        /// </summary>
+        void Select(object value)
+        {
+            SelectedItem = ItemsSource?.Cast<object>().FirstOrDefault(i => Equals(i, value) || Equals(i?.ToString(), value)) ?? value;
         }
 
         void Validate()

@@ -117,6 +117,8 @@ namespace Solnenia_MobileApiModels.ResponseModels
         public string RegionCode { get; set; }
         public string CountryCode { get; set; }
         public string RegionDescription { get; set; }
+
+        public override string ToString() => RegionCode;
     }
 
     public class PushNotificationRegistrationReply

@@ -25,6 +25,7 @@ namespace CyvaLio.ViewModels.Settings
         bool _checkPropertyBool = true;
         bool _bankingPropertyPool;
         List<ListPickerItem> _pickerList;
+        string _payableToName;
         string _nameOnAccount;
         string _country;
         string _bankAccountNumberDisplay;
@@ -91,8 +92,8 @@ namespace CyvaLio.ViewModels.Settings
         }
 
         /// <summary>
-        /// Every real change starts a reload of countries and of the default region list on the
-        /// main thread. The change notification goes out before that reload ends.
+        /// Every real change starts a reload of countries and of the bank country's region list on
+        /// the main thread. The change notification goes out before that reload ends.
         /// </summary>
         public bool DirectDepositPropertyBool {
             get {
@@ -106,7 +107,7 @@ namespace CyvaLio.ViewModels.Settings
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await GetCountriesAsync();
-                    await GetRegionsAsync("");
+                    await GetRegionsAsync(BankCountry);
                 });
 
                 OnPropertyChanged("DirectDepositPropertyBool");
@@ -141,11 +142,13 @@ namespace CyvaLio.ViewModels.Settings
             }
         }
 
-        /// <summary>
-        /// Plain auto-property with no change notification, so a binding only sees the value it
-        /// held when it was first read.
-        /// </summary>
-        public string PayableToName { get; set; }
+        public string PayableToName {
+            get { return this._payableToName; }
+            set {
+                this._payableToName = value;
+                OnPropertyChanged("PayableToName");
+            }
+        }
 
         public string NameOnAccount {
             get { return this._nameOnAccount; }
