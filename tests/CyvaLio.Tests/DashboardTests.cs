@@ -109,12 +109,13 @@ namespace CyvaLio.Tests
             recent.Tap();
             Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "CustomerWallView"));
             var wall = (CustomerWallViewModel)app.Shown.BindingContext;
-            Assert.True(app.WaitFor(() => wall.CustomerWallList.Count() == 2));
+            Assert.True(app.WaitFor(() => wall.CustomerWallList.Count() == 3));
             var items = wall.CustomerWallList.ToList();
             Assert.Equal(string.Format(Labels.CustomerWallShoppingCartFormat, "Maria Lopez"), items[0].Text);
-            Assert.Equal(string.Format(Labels.CustomerWallSignupFormat, "Emily Stone", "Distributor"), items[1].Text);
+            Assert.Equal(string.Format(Labels.CustomerWallSignupFormat, "Chris Adams", "Distributor"), items[1].Text);
+            Assert.Equal(string.Format(Labels.CustomerWallSignupFormat, "Emily Stone", "Distributor"), items[2].Text);
 
-            app.Shown.Find<ListView>().TapItem(items[1]);
+            app.Shown.Find<ListView>().TapItem(items[2]);
             Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "ProfileView" && ((ProfileViewModel)app.Shown.BindingContext).CustomerData?.CustomerId == 1005));
         }
     }

@@ -101,6 +101,12 @@ namespace CyvaLio.Tests
             Assert.True(app.WaitFor(() => reports.IsReportDetailEnabled));
             Assert.Equal("Recent Activity", reports.SelectedReport.Title);
             Assert.Equal(6, reports.QuickReportList.Count);
+
+            // A US member's phone link offers a call or a message.
+            var link = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, null, "tel:+18015550171");
+            Phone.Launcher.RunOnMainThread(() => app.Shown.Find<WebView>().SendNavigating(link));
+            Assert.Equal(new[] { Labels.Call, Labels.Message }, app.ChooseInSheet(s => Labels.Call).Buttons);
+            Assert.True(app.WaitFor(() => Android.App.Activity.StartedActivities.Any(a => a.intent.DataString == "tel:+18015550171")));
         }
 
         [Fact]

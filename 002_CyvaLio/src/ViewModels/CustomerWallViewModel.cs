@@ -127,9 +127,9 @@ namespace CyvaLio.ViewModels
                     }
                     if (hasJoined)
                     {
-                        var nameEnd = item.Text.ToUpper().IndexOf("IS A") - 1;
-                        // 5 skips "IS A " so the customer type begins at the next character.
-                        var typeStart = item.Text.ToUpper().IndexOf("IS A") + 5;
+                        var nameEnd = item.Text.ToUpper().IndexOf(" IS A ");
+                        // 6 skips " IS A " so the customer type begins at the next character.
+                        var typeStart = item.Text.ToUpper().IndexOf(" IS A ") + 6;
                         var typeEnd = item.Text.ToUpper().IndexOf("WHO HAS") - 1;
 
                         var name = item.Text.Substring(0, nameEnd);

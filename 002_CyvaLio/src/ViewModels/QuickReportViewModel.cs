@@ -54,12 +54,12 @@ namespace CyvaLio.ViewModels
 
         public Command NavigatingCommand { get; set; }
         /// <summary>
-        /// Only tel: links outside America and Oceania are handled here. Other links get no
-        /// handling from this method.
+        /// Only tel: links are handled here; ShowPhoneOptions picks the options by region. Other
+        /// links get no handling from this method.
         /// </summary>
         async Task ONavigating(string url)
         {
-            if (url.StartsWith("tel:") && !App.Identity.IsAmericaCustomer() && !App.Identity.IsOceaniaCustomer())
+            if (url.StartsWith("tel:"))
             {
                 var phoneNumber = url.Substring(4);
                 ShowPhoneOptions(phoneNumber);
