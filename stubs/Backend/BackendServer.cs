@@ -419,12 +419,11 @@ namespace Backend
         }
 
         /// <summary>
-        /// The customer with their rank and their addresses written out in full.
+        /// The customer with their addresses written out in full; the rank goes by RankId alone.
         /// </summary>
         public JsonObject CustomerReply(JsonObject customer)
         {
             var reply = customer.DeepClone().AsObject();
-            reply["Rank"] = RankReply(Rank((int)customer["RankId"]));
             foreach (var kind in new[] { "Main", "Mail", "Other" })
             {
                 var parts = new[] { "Address1", "Address2", "City", "State", "Zip", "Country" }.Select(p => (string)customer[kind + p]).Where(p => !string.IsNullOrEmpty(p));

@@ -56,7 +56,6 @@ namespace CyvaLio.Tests
 
             var customer = (await api.CustomerService.GetCustomers(1001)).Customers.Single();
             Assert.Equal("Carter", customer.LastName);
-            Assert.Equal("Director", customer.Rank.RankDescription);
 
             await api.CustomerService.UpdateCustomer(new UpdateCustomerMobileRequest
             {

@@ -117,6 +117,13 @@ namespace CyvaLio.Tests
 
             app.Shown.Find<ListView>().TapItem(items[2]);
             Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "ProfileView" && ((ProfileViewModel)app.Shown.BindingContext).CustomerData?.CustomerId == 1005));
+
+            // Her rank goes by the app's title for it, on the profile and on the ranks page.
+            var emily = app.ViewModel<ProfileViewModel>();
+            Assert.True(app.WaitFor(() => app.Shown.Descendants().OfType<Label>().Any(l => l.Text == Ranks.Rank_010_US_CA)));
+            Phone.Launcher.RunOnMainThread(() => emily.OpenRanksCommand.Execute(null));
+            Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "RanksView"));
+            Assert.True(app.WaitFor(() => app.ViewModel<CyvaLio.ViewModels.Ranks.RanksViewModel>().CurrentRank?.RankDescription == Ranks.Rank_010_US_CA));
         }
     }
 }

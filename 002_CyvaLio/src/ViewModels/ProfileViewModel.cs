@@ -208,10 +208,11 @@ namespace CyvaLio.ViewModels
                 }
 
                 // The reply carries only RankId, so a Rank object is built here with a localized
-                // description for the views that bind to Rank.
+                // description for the views that bind to Rank, which are then told of it.
                 CustomerData.Rank = new Rank();
                 CustomerData.Rank.RankID = CustomerData.RankId;
                 CustomerData.Rank.RankDescription = CyvaLio.Settings.Lookups.Ranks.GetDescription(CustomerData.RankId, CustomerData.CustomerType);
+                OnPropertyChanged(nameof(CustomerData));
 
                 //Init CustomerData image
                 CustomerImage = GlobalUtilities.GetCustomerAvatarUrl(CustomerData.CustomerId, GlobalUtilities.AvatarType.Large);

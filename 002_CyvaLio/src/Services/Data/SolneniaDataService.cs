@@ -150,7 +150,7 @@ namespace CyvaLio.Services.Data
                 PayableToName = reply.PayableToName,
                 CustomerTypeID = reply.CustomerType,
                 RankID = reply.RankId,
-                Rank = reply.Rank,
+                Rank = new Rank { RankID = reply.RankId, RankDescription = CyvaLio.Settings.Lookups.Ranks.GetDescription(reply.RankId, reply.CustomerType) },
                 EnrollerID = reply.EnrollerId,
                 SponsorID = reply.SponsorId,
                 Field1 = reply.Field1,
