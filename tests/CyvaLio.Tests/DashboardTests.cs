@@ -101,7 +101,13 @@ namespace CyvaLio.Tests
             await using var app = await RunningApp.StartAsync();
             SignInTests.SignInToMainPage(app);
             var maria = app.ViewModel<DashboardViewModel>().StepUps.Single();
-            Phone.Launcher.RunOnMainThread(() => app.ViewModel<DashboardViewModel>().StepUpSelectedCommand.Execute(maria));
+            // The same card of the step-up strip opens the profile each time it is tapped.
+            var strip = app.Shown.Find<CollectionView>(c => c.ItemsSource == app.ViewModel<DashboardViewModel>().StepUps);
+            Phone.Launcher.RunOnMainThread(() => strip.SelectedItem = maria);
+            Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "ProfileView"));
+            Phone.Launcher.RunOnMainThread(() => app.Shown.Navigation.PopAsync());
+            Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "DashboardView"));
+            Phone.Launcher.RunOnMainThread(() => strip.SelectedItem = maria);
             Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "ProfileView"));
             app.ViewModel<ProfileViewModel>();
 

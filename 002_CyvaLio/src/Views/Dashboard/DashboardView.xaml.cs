@@ -30,6 +30,8 @@ namespace CyvaLio.Views.Dashboard
 			MainCarouselControl.ItemTemplate = CarouselItemTemplate;
 			Indicators.IndicatorTemplate = IndicatorItemTemplate;
 			StepUpsList.ItemTemplate = UpcomingUpItemTemplate;
+			// The picked step-up has opened its profile by now; clearing the pick lets the same card open it again.
+			StepUpsList.SelectionChanged += (s, e) => StepUpsList.SelectedItem = null;
 			NewsList.ItemTemplate = NewsItemTemplate;
 			// The static carousel is cleared on every construction, so a reference left by an
 			// earlier instance is never reused; it is set again only when a view model is passed
