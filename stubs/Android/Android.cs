@@ -9,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Threading;
+using System.Xml.Linq;
 
 namespace Android.Runtime
 {
@@ -256,7 +257,16 @@ namespace Android.Content.PM
 
     public class PackageManager
     {
-        public PackageInfo GetPackageInfo(string packageName, int flags) => new PackageInfo { VersionName = "1.0", VersionCode = 1 };
+        /// <summary>
+        /// The version that the app's own AndroidManifest.xml declares; the Android head's build
+        /// places the manifest beside the app.
+        /// </summary>
+        public PackageInfo GetPackageInfo(string packageName, int flags)
+        {
+            XNamespace android = "http://schemas.android.com/apk/res/android";
+            var manifest = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml")).Root;
+            return new PackageInfo { VersionName = (string)manifest.Attribute(android + "versionName"), VersionCode = (int)manifest.Attribute(android + "versionCode") };
+        }
     }
 }
 

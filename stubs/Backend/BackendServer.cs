@@ -162,7 +162,14 @@ namespace Backend
                 return Results.Json(true);
             }));
             account.MapPost("setAccountCreditCardToken", (HttpContext c, JsonObject r) => Lock(() => s.SetCard(Me(c), r)));
-            account.MapPost("setAccountChecking", (JsonObject r) => Results.Json(true));
+            account.MapPost("setAccountChecking", (HttpContext c, JsonObject r) => Lock(() =>
+            {
+                var checking = (JsonObject)r.DeepClone();
+                checking["CustomerID"] = Me(c);
+                s.Remove("CheckingAccounts", x => (int)x["CustomerID"] == Me(c));
+                s.Array("CheckingAccounts").Add(checking);
+                return Results.Json(s.Mine("CheckingAccounts", Me(c)).Any());
+            }));
 
             var regions = app.MapGroup("regions");
             regions.MapGet("getCountries", () => Lock(() => Results.Json(s.Data["Countries"])));
@@ -383,6 +390,10 @@ namespace Backend
         /// </summary>
         public IResult Refresh(JsonObject r)
         {
+            if ((int?)r["AppBuildVersion"] < (int)Data["MinAppBuildVersion"])
+            {
+                return Status("Deprecated");
+            }
             var refreshToken = (string)r["Token"] ?? "";
             if (!_refreshTokens.Remove(refreshToken, out var customerID))
             {
@@ -471,9 +482,10 @@ namespace Backend
         public IResult CardToken(JsonObject r)
         {
             var number = new string(((string)r["CreditCardNumber"] ?? "").Where(char.IsDigit).ToArray());
-            var expiry = new DateTime((int)r["ExpirationYear"], Math.Clamp((int)r["ExpirationMonth"], 1, 12), 1).AddMonths(1);
+            var month = (int)r["ExpirationMonth"];
+            var year = (int)r["ExpirationYear"];
             var sum = number.Reverse().Select((ch, i) => { var d = (ch - '0') * (i % 2 == 1 ? 2 : 1); return d > 9 ? d - 9 : d; }).Sum();
-            if (number.Length < 12 || sum % 10 != 0 || expiry <= DateTime.Today)
+            if (number.Length < 12 || sum % 10 != 0 || month < 1 || month > 12 || year < 1 || new DateTime(year, month, 1).AddMonths(1) <= DateTime.Today)
             {
                 return Results.BadRequest();
             }

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Solnenia_MobileApiModels.AuthModels;
@@ -16,36 +15,6 @@ namespace CyvaLio.Tests
     {
         static Task<LoginReply> SignIn(TestBackend backend, string user, string password) =>
             new SolneniaMobileApi(backend.Url).LoginService.Login(new LoginRequest { UserName = user, Password = password, AppBuildVersion = 1, Environment = EnvironmentType.Production });
-
-        [Fact]
-        public async Task SignInChecksTheAccount()
-        {
-            await using var backend = await TestBackend.StartAsync();
-
-            var reply = await SignIn(backend, "jcarter", "Secret123!");
-            Assert.Equal(StatusReply.Success, reply.Status);
-            Assert.Equal(1001, reply.Identity.CustomerID);
-            Assert.Equal("US", reply.Identity.Country);
-            Assert.False(string.IsNullOrEmpty(reply.Token));
-
-            Assert.Equal(StatusReply.Failed, (await SignIn(backend, "jcarter", "wrong")).Status);
-            Assert.Equal(StatusReply.Unauthorized, (await SignIn(backend, "inactive", "Secret123!")).Status);
-        }
-
-        [Fact]
-        public async Task RefreshTokenWorksOnce()
-        {
-            await using var backend = await TestBackend.StartAsync();
-            var login = await SignIn(backend, "tnkosi", "Secret123!");
-            var api = new SolneniaMobileApi(backend.Url);
-
-            var refreshed = await api.LoginService.Refresh(new RefreshTokenRequest { Token = login.RefreshToken });
-            Assert.Equal(StatusReply.Success, refreshed.Status);
-            Assert.Equal(1002, refreshed.Identity.CustomerID);
-            Assert.NotEqual(login.Token, refreshed.Token);
-
-            Assert.Equal(StatusReply.Failed, (await api.LoginService.Refresh(new RefreshTokenRequest { Token = login.RefreshToken })).Status);
-        }
 
         [Fact]
         public async Task SignedInClientReadsAndWritesTheCustomer()

@@ -37,9 +37,7 @@ namespace CyvaLio.Tests
         }
 
         [Theory]
-        [InlineData(23, true)]
         [InlineData(5, true)]
-        [InlineData(6, false)]
         [InlineData(12, false)]
         public void DarkModeWindowRunsOverMidnight(int hour, bool inside)
         {

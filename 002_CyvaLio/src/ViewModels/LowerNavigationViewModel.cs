@@ -46,8 +46,7 @@ namespace CyvaLio.ViewModels
 				BarBackgroundColor = Styles.Colors.NavigationBarAndTabbedPageColor
 			});
 
-			// Users whose country is LS, SZ or MZ get neither the shop nor the enrolment tab,
-			// leaving dashboard and profile only.
+			// Users whose country is LS, SZ or MZ get neither the shop nor the enrolment tab.
 			if (App.Identity.Country != "LS" && App.Identity.Country != "SZ" && App.Identity.Country != "MZ")
 			{
 				Pages.Add(shopPage);

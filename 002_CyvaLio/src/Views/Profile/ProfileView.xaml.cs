@@ -3,6 +3,7 @@ using CyvaLio.ViewModels.Settings;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using ProfileViewModel = CyvaLio.ViewModels.ProfileViewModel;
 
 namespace CyvaLio.Views.Profile
 {
@@ -14,15 +15,11 @@ namespace CyvaLio.Views.Profile
         /// is given.
         /// </summary>
         private int cid;
-        private CyvaLio.ViewModels.ProfileViewModel _viewModel;
-
 		public ProfileView(int customerID = 0)
 		{
 			InitializeComponent();
             cid = customerID;
-            // Created here so the XAML bindings have a context before the page first appears.
-            this._viewModel = new CyvaLio.ViewModels.ProfileViewModel(this, customerID);
-            BindingContext = _viewModel;
+			BindingContext = new ProfileViewModel(this, customerID);
 
             // When display settings send "ForceRefresh", re-apply this page's style with the same
             // customer ID.
@@ -38,7 +35,7 @@ namespace CyvaLio.Views.Profile
         {
             if (BindingContext != null)
             {
-                (this.BindingContext as CyvaLio.ViewModels.ProfileViewModel).GetUserData(cid);
+                (this.BindingContext as ProfileViewModel).GetUserData(cid);
             }
         }
     }
