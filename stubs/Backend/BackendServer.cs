@@ -369,7 +369,7 @@ namespace Backend
 
         public IResult Login(JsonObject r)
         {
-            if ((int?)r["AppBuildVersion"] < (int)Data["MinAppBuildVersion"])
+            if (Outdated(r))
             {
                 return Status("Deprecated");
             }
@@ -390,7 +390,7 @@ namespace Backend
         /// </summary>
         public IResult Refresh(JsonObject r)
         {
-            if ((int?)r["AppBuildVersion"] < (int)Data["MinAppBuildVersion"])
+            if (Outdated(r))
             {
                 return Status("Deprecated");
             }
@@ -401,6 +401,11 @@ namespace Backend
             }
             return SignIn(customerID, r["Environment"]);
         }
+
+        /// <summary>
+        /// A build of the app below MinAppBuildVersion may neither sign in nor refresh its session.
+        /// </summary>
+        bool Outdated(JsonObject r) => (int?)r["AppBuildVersion"] < (int)Data["MinAppBuildVersion"];
 
         static IResult Status(string status) => Results.Json(new JsonObject { ["Status"] = status });
 
