@@ -3,6 +3,7 @@ using Solnenia_MobileApiModels.ResponseModels;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -24,7 +25,7 @@ namespace SyraRio.Services
         public async Task<List<FileSourceResponse>> GetFilesByTag(string keyword)
         {
             HttpResponseMessage response = await _client.GetAsync(
-                $"media/getFilesByTag?keyword={keyword}"
+                $"media/getFilesByTag?keyword={WebUtility.UrlEncode(keyword)}"
                 );
 
             if (response.IsSuccessStatusCode)
@@ -81,7 +82,7 @@ namespace SyraRio.Services
         public async Task<List<FileSourceResponse>> GetMediaFilesByName(string name, string mediaStatusID = null)
         {
             HttpResponseMessage response = await _client.GetAsync(
-                $"media/getMediaFilesByName?name={name}&mediaStatusID={mediaStatusID}"
+                $"media/getMediaFilesByName?name={WebUtility.UrlEncode(name)}&mediaStatusID={mediaStatusID}"
                 );
 
             if (response.IsSuccessStatusCode)

@@ -41,6 +41,16 @@ namespace CyvaLio.Tests
         }
 
         [Fact]
+        public async Task TagKeywordIsSentWhole()
+        {
+            var handler = new Handler(HttpStatusCode.OK, "[]");
+
+            await new MediaService(Client(handler)).GetFilesByTag("tea & herbs #1+");
+
+            Assert.Equal("tea & herbs #1+", System.Web.HttpUtility.ParseQueryString(handler.LastUri.Query)["keyword"]);
+        }
+
+        [Fact]
         public async Task NonSuccessStatusGivesAnEmptyResult()
         {
             var handler = new Handler(HttpStatusCode.Unauthorized, "not json");

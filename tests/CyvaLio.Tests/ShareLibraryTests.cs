@@ -87,9 +87,9 @@ namespace CyvaLio.Tests
             Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "ShareView"));
             var model = (ShareViewModel)app.Shown.BindingContext;
             var search = app.Shown.Find<CustomSearchBar>();
-            search.Type("flyer");
+            search.Type("Tea & Slim");
             Phone.Launcher.RunOnMainThread(() => search.OnSearchButtonPressed());
-            Assert.True(app.WaitFor(() => model.DisplayItemsList.Select(Name).SequenceEqual(new[] { "Slim Bar flyer" })));
+            Assert.True(app.WaitFor(() => model.DisplayItemsList.Select(Name).SequenceEqual(new[] { "Tea & Slim Bar flyer" })));
             search.Type("");
             Assert.True(app.WaitFor(() => model.DisplayItemsList.Select(Name).SequenceEqual(new[] { "Products", "Business Opportunity" })));
         }
