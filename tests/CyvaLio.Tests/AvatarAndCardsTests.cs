@@ -174,6 +174,21 @@ namespace CyvaLio.Tests
         }
 
         [Fact]
+        public async Task CardExpiringThisMonthStillPaysTheAutoOrders()
+        {
+            await using var app = await RunningApp.StartAsync();
+            OpenCard(app, OpenCards(app, OpenSettings(app, "gowusu")), 0);
+            Type(app, Labels.CreditCardNumber, "5555555555554444");
+            Pick(app, Labels.ExpirationMonth, m => m.ToString() == System.DateTime.Now.ToString("MMMM"));
+            Pick(app, Labels.ExpirationYear, y => (int)y == System.DateTime.Now.Year);
+            Done(app);
+            Assert.Equal(Labels.PaymentMethodSaved, app.AnswerAlert(true).Message);
+            app.Restart();
+            Assert.True(app.WaitFor(() => app.MainPage is MasterDetailPage));
+            Assert.False(app.ViewModel<ViewModels.Dashboard.DashboardViewModel>().HasCardIssue);
+        }
+
+        [Fact]
         public async Task ConfirmedDeleteEmptiesTheCardsSlot()
         {
             await using var app = await RunningApp.StartAsync();

@@ -93,6 +93,13 @@ namespace CyvaLio.Tests
             var list = app.Shown.Find<ListView>(l => l.ItemsSource == news.NewsList);
             list.TapItem(news.NewsList.Last());
             Assert.True(app.WaitFor(() => ((HtmlWebViewSource)news.NewsSource).Html.Contains("Tickets")));
+
+            // Back closes the item, then leaves the page.
+            Phone.Launcher.RunOnMainThread(() => app.MainPage.SendBackButtonPressed());
+            Assert.False(news.IsHeaderEnabled);
+            Assert.Equal("NewsViewNew", app.Shown.GetType().Name);
+            Phone.Launcher.RunOnMainThread(() => app.MainPage.SendBackButtonPressed());
+            Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "DashboardView"));
         }
 
         [Fact]

@@ -96,6 +96,22 @@ namespace CyvaLio.Tests
 
             Phone.Launcher.RunOnMainThread(() => autoOrders.SearchCommand.Execute("7002"));
             Assert.Equal(7002, Assert.Single(autoOrders.AutoOrders).AutoOrderID);
+
+            // Its gift line has no item code.
+            list.TapItem(autoOrders.AutoOrders[0]);
+            Assert.True(app.WaitFor(() => autoOrders.AutoOrderSelected.AutoOrderID == 7002));
+            Assert.Null(autoOrders.AutoOrderSelected.DetailsList[2].ItemCode);
+        }
+
+        [Fact]
+        public async Task OrderWithALineWithoutItemCodeAndNoCardNumberShows()
+        {
+            await using var app = await RunningApp.StartAsync();
+            SignInTests.SignInToMainPage(app, "tnkosi");
+            Open(app, Labels.Orders, "OrdersView");
+            var order = app.ViewModel<OrdersViewModel>().Orders.Single(o => o.OrderID == 49990);
+            Assert.Equal(new[] { "VT-1001", null }, order.DetailsList.Select(d => d.ItemCode));
+            Assert.Equal(Labels.NoPaymentsFound, order.PaymentData);
         }
     }
 }

@@ -62,6 +62,14 @@ namespace CyvaLio.Tests
 
             Phone.Launcher.RunOnMainThread(() => app.Shown.SendBackButtonPressed());
             Assert.False(ranks.IsQualificationsEnabled);
+
+            // Back again leaves the page, which then no longer restyles.
+            var page = (ContentPage)app.Shown;
+            var content = page.Content;
+            Phone.Launcher.RunOnMainThread(() => app.MainPage.SendBackButtonPressed());
+            Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "DashboardView"));
+            Phone.Launcher.RunOnMainThread(() => MessagingCenter.Send(new ViewModels.Settings.ManageDisplayViewModel(app.Shown), "ForceRefresh"));
+            Assert.Same(content, page.Content);
         }
 
         [Fact]

@@ -39,7 +39,7 @@ namespace CyvaLio.Views
                                                                         propertyChanged: (s, o, n) => 
                                                                         {
                                                                             var parent = (s as TabbedPage);
-                                                                            var name = n.GetType();
+                                                                            var name = n?.GetType();
                                                                             var pages = n as ObservableCollection<NavigationPage>;
                                                                             // Non-tabbed senders and values that are not
                                                                             // ObservableCollection<NavigationPage> are ignored.

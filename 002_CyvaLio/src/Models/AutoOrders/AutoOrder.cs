@@ -111,7 +111,7 @@ namespace CyvaLio.Models.AutoOrders
                 string sku = detail.ItemCode;
                 // Keeps only digits, spaces and hyphens; for example, "AB-12 3" becomes "-12 3".
                 System.Text.RegularExpressions.Regex rgx = new System.Text.RegularExpressions.Regex("[^0-9 -]");
-                sku = rgx.Replace(sku, "");
+                sku = rgx.Replace(sku ?? "", "");
                 // When the country or item code is empty, the ImageUrl from the reply is left
                 // unchanged.
                 if (!string.IsNullOrEmpty(countryIso) && !string.IsNullOrEmpty(detail.ItemCode))

@@ -107,7 +107,7 @@ namespace CyvaLio.Models.Orders
                 // Keeps only the digits, spaces and hyphens of the item code for the image path:
                 // "AB-12 x" becomes "-12 ".
                 Regex rgx = new Regex("[^0-9 -]");
-                itemCode = rgx.Replace(itemCode, "");
+                itemCode = rgx.Replace(itemCode ?? "", "");
 
                 // Without a country or item code, the image URL from the reply is left unchanged.
                 if (!string.IsNullOrEmpty(country) && !string.IsNullOrEmpty(item.ItemCode))
@@ -172,12 +172,12 @@ namespace CyvaLio.Models.Orders
         {
             get
             {
-                if (Payment == null || Payment.Length == 0 || Payment[0].CreditCardNumber == null)
+                if (Payment == null || Payment.Length == 0 || string.IsNullOrEmpty(Payment[0].CreditCardNumber))
                 {
                     return Labels.NoPaymentsFound;
                 }
 
-                return string.Format(Labels.CardLastDigits, Payment[0].CreditCardNumber.Substring(Payment[0].CreditCardNumber.Length - 4, 4));
+                return string.Format(Labels.CardLastDigits, Payment[0].CreditCardNumber.Substring(Math.Max(Payment[0].CreditCardNumber.Length - 4, 0)));
             }
         }
     }

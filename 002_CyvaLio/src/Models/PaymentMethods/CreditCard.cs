@@ -76,10 +76,10 @@ namespace CyvaLio.Models.PaymentMethods
         public string FlatExpirationDate => ExpirationMonth.ToString() + "/" + ExpirationYear.ToString();
 
         /// <summary>
-        /// Compares against midnight on the first day of the expiry month, so the card already
-        /// counts as expired during that month.
+        /// Compares against midnight on the first day of the month after expiry, so the card
+        /// stays valid through the end of its expiry month.
         /// </summary>
-        public bool IsExpired => (ExpirationDate < DateTime.Now);
+        public bool IsExpired => (ExpirationDate.AddMonths(1) <= DateTime.Now);
 
         /// <summary>
         /// CVV is not required for completeness.

@@ -23,9 +23,10 @@ namespace CyvaLio.Views.News
         protected override bool OnBackButtonPressed()
         {
             if (!(BindingContext is ViewModels.NewsViewModel viewModel)) return true;
+            if (!viewModel.IsHeaderEnabled) return base.OnBackButtonPressed();
 
-            // Consumes every back press: with the item open, clearing IsHeaderEnabled hides the
-            // banner and web view; the page itself is never popped here.
+            // With the item open, back only clears IsHeaderEnabled, which hides the banner and
+            // web view; with no item open, back leaves the page.
             viewModel.IsHeaderEnabled = false;
 
             return true;

@@ -36,13 +36,25 @@ namespace CyvaLio.Views.Ranks
         }
 
         /// <summary>
-        /// Returning true always consumes the hardware back press, so the page is never popped
-        /// here; it only closes the qualifications detail.
+        /// Taken off its navigation stack, the page is done and stops answering "ForceRefresh".
+        /// </summary>
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            if (this.Parent == null)
+                MessagingCenter.Unsubscribe<ViewModels.Settings.ManageDisplayViewModel>(this, "ForceRefresh");
+        }
+
+        /// <summary>
+        /// With the qualifications detail open, the hardware back press only closes it; with it
+        /// closed, back leaves the page.
         /// </summary>
         protected override bool OnBackButtonPressed()
         {
             if (!(this.BindingContext is RanksViewModel viewModel))
                 return true;
+            if (!viewModel.IsQualificationsEnabled)
+                return base.OnBackButtonPressed();
 
             viewModel.IsQualificationsEnabled = false;
 

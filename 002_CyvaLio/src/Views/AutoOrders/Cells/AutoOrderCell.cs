@@ -173,9 +173,9 @@ namespace CyvaLio.Views.AutoOrders.Cells
 
             MainGrid.Children.Add(OrderId, 0, 1, 0, 1);
 
-            MainGrid.Children.Add(Date, 2, 3, 0, 1);
-            MainGrid.Children.Add(Status, 2, 3, 1, 2);
-            MainGrid.Children.Add(Total, 2, 3, 2, 3);
+            MainGrid.Children.Add(Date, 1, 2, 0, 1);
+            MainGrid.Children.Add(Status, 1, 2, 1, 2);
+            MainGrid.Children.Add(Total, 1, 2, 2, 3);
 
             // The item lines span rows 1 and 2, beside the status and total.
             MainGrid.Children.Add(StackDetails, 0, 1, 1, 3);
