@@ -127,9 +127,13 @@ namespace CyvaLio.Tests
         public async Task DisplayChangesTheFontSizeAndTheThemeAndThePagesRestyle()
         {
             await using var app = await RunningApp.StartAsync();
+            // At startup the sign-in button's text is white and the menu light grey.
+            Assert.True(app.WaitFor(() => app.MainPage is Views.Login.LoginView));
+            Assert.Equal(Color.White, app.MainPage.Find<Button>().TextColor);
             var settings = OpenSettings(app);
             var settingsPage = (ContentPage)app.Shown;
             var (content, menu) = (settingsPage.Content, app.Menu);
+            Assert.Equal(Color.FromHex("#EFEFEF"), menu.BackgroundColor);
             var page = (ManageDisplayView)OpenRow(app, settings, Labels.DisplaySettings);
             app.ViewModel<ManageDisplayViewModel>();
             var slider = page.Find<SliderStepper>();
@@ -153,6 +157,7 @@ namespace CyvaLio.Tests
                 Phone.Launcher.RunOnMainThread(() => dark.switchSetting.IsToggled = true);
                 Assert.Equal("DarkT", App.Settings.GetCurrentTheme());
                 Assert.Equal(Color.FromHex("#000"), Styles.Colors.DefaultBackground);
+                Assert.Equal(Color.White, Styles.Colors.TextLightPrimary);
                 Assert.True(app.WaitFor(() => settingsPage.BackgroundColor == Color.FromHex("#000") && page.BackgroundColor == Color.FromHex("#000")));
                 Phone.Launcher.RunOnMainThread(() => dark.switchSetting.IsToggled = false);
                 Assert.Equal("LightT", App.Settings.GetCurrentTheme());

@@ -99,12 +99,12 @@ namespace CyvaLio.Styles
             Icons.Logo = "logo.png";
             Icons.GifLoaderIcon = "loader.gif";
             //Application Colors
-            Colors.DefaultDarkTextColor = Colors.TextDarkPrimary;
             Colors.TextDarkPrimary = Color.FromHex("#f6f4f2");
+            Colors.DefaultDarkTextColor = Colors.TextDarkPrimary;
             Colors.TextDarkSecondary = Color.FromHex("#d6d4d3");
             Colors.TextDarkHint = Color.FromHex("#a5a4a3");
+            Colors.TextLightPrimary = Color.FromRgba(1, 1, 1, 1.0);
             Colors.DefaultLightTextColor = Colors.TextLightPrimary;
-            Colors.TextLightPrimary = Color.FromRgba(1, 1, 1, 1);
             // Double components run from 0 to 1, so this is white at 70% opacity.
             Colors.TextLightSecondary = Color.FromRgba(1, 1, 1, 0.7);
             Colors.TextLightHint = Color.FromRgba(1, 1, 1, 0.5);
@@ -174,14 +174,14 @@ namespace CyvaLio.Styles
             Icons.Logo = "logo.png";
             Icons.GifLoaderIcon = "loader.gif";
             //Application Colors
-            Colors.DefaultDarkTextColor = Colors.TextDarkPrimary;
             // Black at 87% opacity. The secondary and hint tones below use the same black at 54%
             // and 38%.
             Colors.TextDarkPrimary = Color.FromRgba(0, 0, 0, 0.87);
+            Colors.DefaultDarkTextColor = Colors.TextDarkPrimary;
             Colors.TextDarkSecondary = Color.FromRgba(0, 0, 0, 0.54);
             Colors.TextDarkHint = Color.FromRgba(0, 0, 0, 0.38);
+            Colors.TextLightPrimary = Color.FromRgba(1, 1, 1, 1.0);
             Colors.DefaultLightTextColor = Colors.TextLightPrimary;
-            Colors.TextLightPrimary = Color.FromRgba(1, 1, 1, 1);
             Colors.TextLightSecondary = Color.FromRgba(1, 1, 1, 0.7);
             Colors.TextLightHint = Color.FromRgba(1, 1, 1, 0.5);
             Colors.Primary = Color.FromHex("#465666");
@@ -199,7 +199,7 @@ namespace CyvaLio.Styles
 
             Colors.ForegroundAccent = Color.FromHex("#82BE41");
             Colors.BorderColorImages = Color.FromHex("#000000");
-            Colors.SecondaryNavigationColor = Color.FromHex("#EFEFEFE");
+            Colors.SecondaryNavigationColor = Color.FromHex("#EFEFEF");
             Colors.PopupBackground = Color.FromHex("#FFF");
             Colors.ForegroundAccentBack = Color.FromHex("#DDDDDD");
             Colors.CommonCellBackground = Color.FromHex("F3F6F8");
