@@ -96,6 +96,22 @@ namespace CyvaLio.Tests
         }
 
         [Fact]
+        public async Task NewsThatFailToLoadSayItAndStillSortAndSearch()
+        {
+            await using var app = await RunningApp.StartAsync();
+            SignInTests.SignInToMainPage(app);
+            var latest = app.ViewModel<DashboardViewModel>().News.First();
+            await app.Backend.DisposeAsync();
+            Phone.Launcher.RunOnMainThread(() => latest.Command.Execute(null));
+            Assert.Equal(Labels.Alert_GenericErrorMessage, app.AnswerAlert(true).Message);
+            var news = app.ViewModel<NewsViewModel>();
+            Phone.Launcher.RunOnMainThread(() => news.FilterCommand.Execute(null));
+            app.ChooseInSheet(sheet => sheet.Buttons.First());
+            Phone.Launcher.RunOnMainThread(() => news.SearchCommand.Execute("tea"));
+            Assert.Empty(news.NewsList);
+        }
+
+        [Fact]
         public async Task ActivityWallOfADownlineMemberOpensTheirProfiles()
         {
             await using var app = await RunningApp.StartAsync();

@@ -92,6 +92,18 @@ namespace CyvaLio.Tests
         }
 
         [Fact]
+        public async Task ReportsThatFailToLoadSayIt()
+        {
+            await using var app = await RunningApp.StartAsync();
+            SignInTests.SignInToMainPage(app);
+            app.ViewModel<DashboardViewModel>();
+            Open(app, Labels.Reports, "QuickReportView");
+            await app.Backend.DisposeAsync();
+            Assert.Equal(Labels.Alert_GenericErrorMessage, app.AnswerAlert(true).Message);
+            Assert.Empty(app.ViewModel<QuickReportViewModel>().QuickReportList);
+        }
+
+        [Fact]
         public async Task RecentActivityOpensWithItsReport()
         {
             await using var app = await RunningApp.StartAsync();

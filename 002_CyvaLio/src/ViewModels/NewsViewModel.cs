@@ -22,8 +22,8 @@ namespace CyvaLio.ViewModels
 
 		CompanyNewsReply _currentNews;
 
-		ObservableCollection<CompanyNewsReply> _newsList;
-		List<CompanyNewsReply> _newsUnchanged;
+		ObservableCollection<CompanyNewsReply> _newsList = new ObservableCollection<CompanyNewsReply>();
+		List<CompanyNewsReply> _newsUnchanged = new List<CompanyNewsReply>();
 
 		WebViewSource _newsSource;
 
@@ -144,7 +144,7 @@ namespace CyvaLio.ViewModels
 			}
 			catch (Exception newsException)
 			{
-				newsException.ToString();
+				await SetDataError(newsException);
 			}
 
 			IsBusy = false;

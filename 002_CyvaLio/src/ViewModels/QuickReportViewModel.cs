@@ -95,34 +95,41 @@ namespace CyvaLio.ViewModels
             // Waits one second before loading, while IsBusy is already set.
             await Task.Delay(1000);
 
-            QuickReportList.Clear();
+            try
+            {
+                QuickReportList.Clear();
 
-            // The region rules below remove or rename reports by their fixed ids. The rename
-            // assumes the report with that id is present; if it is missing, FirstOrDefault returns
-            // null and the assignment throws.
-            var reports = (await App.MobileApi.ReportingService.GetReports(1)).ToList();
-            if (!App.Identity.IsAmericaCustomer() && !App.Identity.IsOceaniaCustomer())
-            {
-                reports.RemoveAll(r => r.ReportId.ToString().ToUpper() == "1399226D-B805-4854-A7B8-4EB65D6A6F9C" ||
-                                       r.ReportId.ToString().ToUpper() == "F468C15B-C493-4988-9722-28C2D6BC2DB9" ||
-                                       r.ReportId.ToString().ToUpper() == "FD52B600-1589-493A-99E5-46B8FDDE7E65");
-                reports.FirstOrDefault(r => r.ReportId.ToString().ToUpper() == "2449FA5C-B94B-4A09-AC0F-F0EC08F5C107").Title = "New Distributors and Members";
-            }
-            else if (App.Identity.IsOceaniaCustomer())
-            {
-                reports.RemoveAll(r => r.ReportId.ToString().ToUpper() == "FD52B600-1589-493A-99E5-46B8FDDE7E65");
-            }
-            else
-            {
-                reports.RemoveAll(r => r.ReportId.ToString().ToUpper() == "29C263B6-0E4E-498F-B74E-5C6B2EFAE532");
-            }
-            reports.ForEach(i => QuickReportList.Add(i));
+                // The region rules below remove or rename reports by their fixed ids. The rename
+                // assumes the report with that id is present; if it is missing, FirstOrDefault returns
+                // null and the assignment throws.
+                var reports = (await App.MobileApi.ReportingService.GetReports(1)).ToList();
+                if (!App.Identity.IsAmericaCustomer() && !App.Identity.IsOceaniaCustomer())
+                {
+                    reports.RemoveAll(r => r.ReportId.ToString().ToUpper() == "1399226D-B805-4854-A7B8-4EB65D6A6F9C" ||
+                                           r.ReportId.ToString().ToUpper() == "F468C15B-C493-4988-9722-28C2D6BC2DB9" ||
+                                           r.ReportId.ToString().ToUpper() == "FD52B600-1589-493A-99E5-46B8FDDE7E65");
+                    reports.FirstOrDefault(r => r.ReportId.ToString().ToUpper() == "2449FA5C-B94B-4A09-AC0F-F0EC08F5C107").Title = "New Distributors and Members";
+                }
+                else if (App.Identity.IsOceaniaCustomer())
+                {
+                    reports.RemoveAll(r => r.ReportId.ToString().ToUpper() == "FD52B600-1589-493A-99E5-46B8FDDE7E65");
+                }
+                else
+                {
+                    reports.RemoveAll(r => r.ReportId.ToString().ToUpper() == "29C263B6-0E4E-498F-B74E-5C6B2EFAE532");
+                }
+                reports.ForEach(i => QuickReportList.Add(i));
 
-            if (!string.IsNullOrEmpty(reportId))
+                if (!string.IsNullOrEmpty(reportId))
+                {
+                    // Preselects the report whose id was passed in. An id that is not a valid Guid
+                    // throws here, and an id that is not found selects nothing.
+                    OnItemSelected(QuickReportList.FirstOrDefault(e => e.ReportId == new Guid(reportId)));
+                }
+            }
+            catch (Exception e)
             {
-                // Preselects the report whose id was passed in. An id that is not a valid Guid
-                // throws here, and an id that is not found selects nothing.
-                OnItemSelected(QuickReportList.FirstOrDefault(e => e.ReportId == new Guid(reportId)));
+                await SetDataError(e);
             }
 
             IsBusy = false;
