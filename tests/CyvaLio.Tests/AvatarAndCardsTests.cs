@@ -174,6 +174,21 @@ namespace CyvaLio.Tests
         }
 
         [Fact]
+        public async Task CardOpenedOfflineSaysSoAndKeepsItsFields()
+        {
+            await using var app = await RunningApp.StartAsync();
+            SignInTests.SignInToMainPage(app);
+            app.ViewModel<ViewModels.Dashboard.DashboardViewModel>();
+            var cards = OpenCards(app, OpenSettings(app, null));
+            await app.Backend.DisposeAsync();
+            app.Shown.Find<ListView>().TapItem(cards.PaymentMethods[0]);
+            Assert.Equal(Labels.Alert_GenericErrorMessage, app.AnswerAlert(true).Message);
+            var card = (ManagePaymentMethodViewModel)app.Shown.BindingContext;
+            Assert.True(app.WaitFor(() => card.CreditCard != null && card.Month != null));
+            Assert.Null(card.Country);
+        }
+
+        [Fact]
         public async Task ConfirmedDeleteEmptiesTheCardsSlot()
         {
             await using var app = await RunningApp.StartAsync();

@@ -42,6 +42,22 @@ namespace CyvaLio.Tests
                 string.Join(",", state.ItemsSource.Cast<RegionsReply>().Select(r => r.CountryCode).Distinct()));
         }
 
+        /// <summary>
+        /// The regions of one country, given a second late as on a slow network.
+        /// </summary>
+        sealed class SlowRegions : SyraRio.Interfaces.IRegionsService
+        {
+            readonly SyraRio.Interfaces.IRegionsService _server = App.MobileApi.RegionsService;
+            public string Slow;
+            public Task<CountryReply[]> GetCountries() => _server.GetCountries();
+            public async Task<RegionsReply[]> GetRegions(string countryCode)
+            {
+                var reply = await _server.GetRegions(countryCode);
+                if (countryCode == Slow) await Task.Delay(1000);
+                return reply;
+            }
+        }
+
         static T Saved<T>(RunningApp app, Task<T> call)
         {
             Assert.True(app.WaitFor(() => call.IsCompleted));
@@ -102,6 +118,23 @@ namespace CyvaLio.Tests
             Assert.True(app.WaitFor(() => !model.IsBusy));
             var customer = Saved(app, App.DataService.GetCustomerAsync(1002));
             Assert.Equal((PayableType.Check, "T. Nkosi"), (customer.PayableType, customer.PayableToName));
+        }
+
+        [Fact]
+        public async Task ACountryPickedWhileTheSavedCountrysRegionsAreSlowKeepsItsOwnRegions()
+        {
+            await using var app = await RunningApp.StartAsync();
+            SignInTests.SignInToMainPage(app, "tnkosi");
+            typeof(SyraRio.SolneniaMobileApi).GetField("<RegionsService>k__BackingField", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(App.MobileApi, new SlowRegions { Slow = "ZA" });
+            var model = ReopenPayout(app);
+            Assert.True(app.WaitFor(() => model.Countries.Count > 0));
+            Phone.Launcher.RunOnMainThread(() => app.Shown.Find<FloatCustomLabelPicker>(p => p.Placeholder == Labels.Country).SelectedItem = model.Countries.Single(c => c.ToString() == "CA"));
+            Assert.True(app.WaitFor(() => model.Regions.Cast<RegionsReply>().Any(r => r.CountryCode == "CA")));
+
+            // South Africa's provinces come after Canada's.
+            Assert.False(app.WaitFor(() => model.Regions.Cast<RegionsReply>().Any(r => r.CountryCode != "CA"), 3));
+            Assert.Equal(("CA", "CA"), (model.BankCountry, Bank(app.Shown).Item3));
         }
     }
 }

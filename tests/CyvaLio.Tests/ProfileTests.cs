@@ -142,6 +142,7 @@ namespace CyvaLio.Tests
             Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "ManageAddressesView"));
             var model = (ManageAddressesViewModel)app.Shown.BindingContext;
             Assert.True(app.WaitFor(() => model.AddressesList.Count == 2));
+            Assert.False(model.IsBusy);
             var list = app.Shown.Find<ListView>();
             Assert.Equal(new[] { "AddressListItemCell", "EmptyAddressCell" },
                 model.AddressesList.Select(a => ((DataTemplateSelector)list.ItemTemplate).SelectTemplate(a, list).CreateContent().GetType().Name));

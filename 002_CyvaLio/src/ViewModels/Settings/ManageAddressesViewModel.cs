@@ -108,6 +108,8 @@ namespace CyvaLio.ViewModels.Settings
             {
                 await Alert.DisplayAlert(Labels.Error, Labels.UnableToLoadUserData, Labels.OK);
             }
+
+            IsBusy = false;
         }
         #endregion
     }

@@ -344,7 +344,8 @@ namespace CyvaLio.ViewModels.Settings
                 BankCountry = country.CountryCode;
 
                 var reply = await App.MobileApi.RegionsService.GetRegions(country.CountryCode);
-                Regions = new List<object>(reply);
+                if (country.CountryCode == BankCountry)
+                    Regions = new List<object>(reply);
             }
             catch
             {
@@ -447,13 +448,16 @@ namespace CyvaLio.ViewModels.Settings
 
         /// <summary>
         /// An empty or null country code falls back to "US". BankState is raised again so the
-        /// picker reselects the state against the new list.
+        /// picker reselects the state against the new list. A reply for a country that is no
+        /// longer BankCountry is dropped, so the request that finishes last doesn't decide.
         /// </summary>
         public async Task GetRegionsAsync(string countryCode)
         {
             try
             {
                 var reply = await App.MobileApi.RegionsService.GetRegions(!string.IsNullOrEmpty(countryCode) ? countryCode : "US");
+                if (countryCode != BankCountry)
+                    return;
                 Regions = new List<object>(reply);
                 OnPropertyChanged("BankState");
             }

@@ -68,8 +68,8 @@ namespace CyvaLio.ViewModels.Settings
                     return;
                 }
 
-                // A non-empty list is shown as returned, without wrapping.
-                Addresses = new List<object>(addresses);
+                // A non-empty list is wrapped too, as EditAddress and Delete expect.
+                Addresses = addresses.ConvertAll(d => (object)new NotEmptyCustomerMailingAddress(d));
             }
             catch
             {

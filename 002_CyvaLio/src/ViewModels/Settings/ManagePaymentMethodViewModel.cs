@@ -118,9 +118,9 @@ namespace CyvaLio.ViewModels.Settings
 
         public Command OnCountrySelected { get; set; }
         /// <summary>
-        /// The country code is stored before the regions arrive. The state is reselected only if
-        /// the current BillingState exists in the new country; otherwise State and BillingState
-        /// keep their values.
+        /// The country code is stored once the regions arrive, so a failed request leaves the
+        /// country, regions and state together. The state is reselected only if the current
+        /// BillingState exists in the new country; otherwise State and BillingState keep their values.
         /// </summary>
         public async void GetStates(object item)
         {
@@ -131,9 +131,9 @@ namespace CyvaLio.ViewModels.Settings
                     return;
                 }
 
-                CreditCard.BillingCountry = country.CountryCode;
-
                 var states = await App.MobileApi.RegionsService.GetRegions(country.CountryCode);
+
+                CreditCard.BillingCountry = country.CountryCode;
 
                 Regions = new List<object>(states);
 
@@ -147,7 +147,7 @@ namespace CyvaLio.ViewModels.Settings
             }
             catch
             {
-
+                await Alert.DisplayAlert(Labels.Alert_GenericErrorTitle, Labels.Alert_GenericErrorMessage, Labels.OK);
             }
         }
 
@@ -226,8 +226,9 @@ namespace CyvaLio.ViewModels.Settings
 
             if (!string.IsNullOrEmpty(CreditCard.BillingCountry))
             {
-                // Countries are matched by code, and Country stays null when none matches.
-                Country = Countries.FirstOrDefault(c => (c as CountryReply).CountryCode == CreditCard.BillingCountry);
+                // Countries are matched by code, and Country stays null when none matches or
+                // the countries failed to load.
+                Country = Countries?.FirstOrDefault(c => (c as CountryReply).CountryCode == CreditCard.BillingCountry);
             }
         }
 
@@ -261,7 +262,7 @@ namespace CyvaLio.ViewModels.Settings
             }
             catch
             {
-
+                await Alert.DisplayAlert(Labels.Alert_GenericErrorTitle, Labels.Alert_GenericErrorMessage, Labels.OK);
             }
         }
 
