@@ -115,11 +115,19 @@ namespace CyvaLio.Tests
             recent.Tap();
             Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "CustomerWallView"));
             var wall = (CustomerWallViewModel)app.Shown.BindingContext;
-            Assert.True(app.WaitFor(() => wall.CustomerWallList.Count() == 3));
+            Assert.True(app.WaitFor(() => wall.CustomerWallList.Count() == 5));
             var items = wall.CustomerWallList.ToList();
             Assert.Equal(string.Format(Labels.CustomerWallShoppingCartFormat, "Maria Lopez"), items[0].Text);
             Assert.Equal(string.Format(Labels.CustomerWallSignupFormat, "Chris Adams", "Distributor"), items[1].Text);
             Assert.Equal(string.Format(Labels.CustomerWallSignupFormat, "Emily Stone", "Distributor"), items[2].Text);
+            // Names holding "order" and "under".
+            Assert.Equal(string.Format(Labels.CustomerWallRecurringFormat, "Ava Borders"), items[3].Text);
+            Assert.Equal(string.Format(Labels.CustomerWallRankAdvanceFormat, "Leah Sunderland", "Manager"), items[4].Text);
+            // Loading more gets the whole wall again, which takes the list's place.
+            Phone.Launcher.RunOnMainThread(() => wall.LoadMoreCommand.Execute(null));
+            Assert.True(app.WaitFor(() => !wall.IsBusy));
+            Assert.Equal(items.Select(i => i.Text), wall.CustomerWallList.Select(i => i.Text));
+            items = wall.CustomerWallList.ToList();
 
             app.Shown.Find<ListView>().TapItem(items[2]);
             Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "ProfileView" && ((ProfileViewModel)app.Shown.BindingContext).CustomerData?.CustomerId == 1005));
@@ -130,6 +138,12 @@ namespace CyvaLio.Tests
             Phone.Launcher.RunOnMainThread(() => emily.OpenRanksCommand.Execute(null));
             Assert.True(app.WaitFor(() => app.Shown.GetType().Name == "RanksView"));
             Assert.True(app.WaitFor(() => app.ViewModel<CyvaLio.ViewModels.Ranks.RanksViewModel>().CurrentRank?.RankDescription == Ranks.Rank_010_US_CA));
+
+            // Without the server the wall says so and keeps what it shows.
+            await app.Backend.DisposeAsync();
+            Phone.Launcher.RunOnMainThread(() => wall.LoadMoreCommand.Execute(null));
+            Assert.Equal(Labels.Alert_GenericErrorMessage, app.AnswerAlert(true).Message);
+            Assert.True(app.WaitFor(() => !wall.IsBusy && wall.CustomerWallList.Count == 5));
         }
     }
 }

@@ -22,6 +22,7 @@ namespace CyvaLio.Tests
         static ProfileViewModel OpenProfileTab(RunningApp app, string user)
         {
             SignInTests.SignInToMainPage(app, user);
+            app.ViewModel<CyvaLio.ViewModels.Dashboard.DashboardViewModel>();
             Phone.Launcher.RunOnMainThread(() => App.LowerNavigationPage.CurrentPage = App.LowerNavigationPage.Children.Single(t => t.Title == Labels.Profile));
             return Loaded(app);
         }
@@ -75,7 +76,7 @@ namespace CyvaLio.Tests
             Assert.Equal("mailto:john.carter@mail.example", LastOpened);
             TapSection(app, Labels.MainAddress);
             app.ChooseInSheet(s => Labels.ViewAddress);
-            Assert.Equal("http://maps.google.com/maps?q=245 Oak Street, Suite 4, Salt Lake City, UT, 84101, US", LastOpened);
+            Assert.Equal("http://maps.google.com/maps?q=245 Oak Street%2C Suite 4%2C Salt Lake City%2C UT%2C 84101%2C US", LastOpened);
 
             // An address edited from the profile is shown once the profile is back.
             TapSection(app, Labels.MailAddress);
@@ -129,6 +130,42 @@ namespace CyvaLio.Tests
             Phone.Launcher.RunOnMainThread(() => app.Shown.Navigation.PushAsync(new ProfileView(4242)));
             Assert.Equal(Labels.UnableToLoadUserData, app.AnswerAlert(true).Message);
             Assert.True(app.WaitFor(() => app.Shown.BindingContext == other));
+        }
+
+        [Fact]
+        public async Task TheRefreshAfterAnEditKeepsTheRankAndFailedLoadsAreTold()
+        {
+            await using var app = await RunningApp.StartAsync();
+            var profile = OpenProfileTab(app, "jcarter");
+            // The message the contact form sends once it has saved.
+            var form = new ManageProfileViewModel(app.Shown);
+            Assert.True(app.WaitFor(() => !form.IsBusy));
+            var before = profile.CustomerData;
+            Phone.Launcher.RunOnMainThread(() => MessagingCenter.Send(form, "InfoUpdated"));
+            Assert.True(app.WaitFor(() => profile.CustomerData != before));
+            Assert.Equal("Director", profile.CustomerData.Rank?.RankDescription);
+
+            await app.Backend.DisposeAsync();
+            Phone.Launcher.RunOnMainThread(() => profile.OpenRanksCommand.Execute(null));
+            Assert.Equal(Labels.Alert_GenericErrorMessage, app.AnswerAlert(true).Message);
+
+            // A profile that could not load says so, once made and once shown; its buttons and
+            // addresses do no harm.
+            Phone.Launcher.RunOnMainThread(() => app.Shown.Navigation.PushAsync(new ProfileView(1003)));
+            Assert.Equal(Labels.Alert_GenericErrorMessage, app.AnswerAlert(true).Message);
+            Assert.Equal(Labels.Alert_GenericErrorMessage, app.AnswerAlert(true).Message);
+            var other = app.ViewModel<ProfileViewModel>();
+            foreach (var command in new[] { other.OpenRecentActivityCommand, other.OpenProfileWebCommand, other.OpenRanksCommand })
+            {
+                Phone.Launcher.RunOnMainThread(() => command.Execute(null));
+                Assert.Equal(Labels.Alert_GenericErrorMessage, app.AnswerAlert(true).Message);
+            }
+            TapSection(app, Labels.MainAddress);
+            Assert.False(app.WaitFor(() => Phone.Launcher.Dialog != null, 1));
+
+            // Last, as the profiles of earlier tests hear the message too.
+            Phone.Launcher.RunOnMainThread(() => MessagingCenter.Send(form, "InfoUpdated"));
+            Assert.Equal(Labels.Alert_GenericErrorMessage, app.AnswerAlert(true).Message);
         }
 
         [Fact]

@@ -46,7 +46,8 @@ namespace CyvaLio.ViewModels
         public CustomerWallViewModel(Page context, int customerId = 0) : base(context)
         {
             CustomerWallList = new ObservableCollection<CustomerWallItemReply>();
-            // LoadMore calls the same fetch again and appends every returned item to the list.
+            // LoadMore calls the same fetch again; the server sends the whole wall each time, so it
+            // replaces the list.
             LoadMoreCommand = new Command(() => GetCustomerWallData(customerId));
             CustomerSelectedCommand = new Command((object param) => OnCustomerSelected(param));
             GetCustomerWallData(customerId);
@@ -88,7 +89,7 @@ namespace CyvaLio.ViewModels
                             // 17 is the length of "HAS PLACED" plus " an " (10 + 7 chars incl.
                             // spaces), putting the start on the order type.
                             var startIndex = item.Text.ToUpper().IndexOf("HAS PLACED") + 17;
-                            var endIndex = item.Text.ToUpper().IndexOf("ORDER") - 1;
+                            var endIndex = item.Text.ToUpper().IndexOf("ORDER", startIndex) - 1;
                             var orderType = item.Text.Substring(startIndex, endIndex - startIndex);
                             if (orderType.ToUpper() == "SHOPPING CART")
                             {
@@ -118,9 +119,9 @@ namespace CyvaLio.ViewModels
                     {
                         var nameEnd = item.Text.ToUpper().IndexOf("HAS RANK") - 1;
                         // 21 skips "HAS RANK ADVANCED TO " so the rank begins at the next
-                        // character; the rank ends one character before "UNDER".
+                        // character; the rank ends one character before the "UNDER" that follows it.
                         var rankStart = item.Text.ToUpper().IndexOf("HAS RANK") + 21;
-                        var rankEnd = item.Text.ToUpper().IndexOf("UNDER") - 1;
+                        var rankEnd = item.Text.ToUpper().IndexOf("UNDER", rankStart) - 1;
                         var name = item.Text.Substring(0, nameEnd);
                         var rank = item.Text.Substring(rankStart, rankEnd - rankStart);
                         item.Text = string.Format(Localization.Resources.Labels.CustomerWallRankAdvanceFormat, name, rank);
@@ -147,6 +148,7 @@ namespace CyvaLio.ViewModels
                 }
 
                 var isLatinAmerica = !IdentityExtensions.IsAmericaCustomer(App.Identity);
+                CustomerWallList.Clear();
                 items.ForEach((e) =>
                 {
                     // "Achievers" items are hidden for customers who are not American.
@@ -155,11 +157,12 @@ namespace CyvaLio.ViewModels
                     CustomerWallList.Add(e);
                 });
             }
-            catch
+            catch (Exception e)
             {
+                await SetDataError(e);
             }
-            // Reached after a failure too, because the empty catch swallows errors, so the busy
-            // flag is always cleared.
+            // Reached after a failure too, once its alert is answered, so the busy flag is always
+            // cleared.
             IsBusy = false;
         }
     }

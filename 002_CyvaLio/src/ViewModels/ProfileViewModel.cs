@@ -264,13 +264,13 @@ namespace CyvaLio.ViewModels
                 HasEnrollerData = EnrollerData != null;
                 IsDistributorCustomer = CustomerData.CustomerType == 1;
             }
-            catch (Exception)
+            catch (Exception e)
             {
-
+                await SetDataError(e);
             }
 
-            // Runs after both success and a swallowed failure, so the busy indicator is always
-            // cleared. The not-found path clears it early before the alert.
+            // Runs after both success and a failure, once its alert is answered, so the busy
+            // indicator is always cleared. The not-found path clears it early before the alert.
             IsBusy = false;
         }
 
@@ -289,10 +289,22 @@ namespace CyvaLio.ViewModels
             MessagingCenter.Subscribe<ManageProfileViewModel>(this, "InfoUpdated", async (sender) => {
                 if (CustomerData != null && CustomerData.CustomerId == App.Identity.CustomerID)
                 {
-                    var customerInfo = await App.MobileApi.CustomerService.GetCustomers(CustomerData.CustomerId);
-                    // This replaces CustomerData with a fresh record, which has no Rank object
-                    // because the Rank set-up in GetUserData is not repeated here.
-                    CustomerData = customerInfo.Customers.FirstOrDefault();
+                    try
+                    {
+                        var customerInfo = await App.MobileApi.CustomerService.GetCustomers(CustomerData.CustomerId);
+                        // This replaces CustomerData with a fresh record, which takes the Rank object
+                        // that GetUserData built; an empty reply keeps the old record.
+                        var customer = customerInfo.Customers.FirstOrDefault();
+                        if (customer != null)
+                        {
+                            customer.Rank = CustomerData.Rank;
+                            CustomerData = customer;
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        await SetDataError(e);
+                    }
                 }
             });
         }
@@ -314,8 +326,15 @@ namespace CyvaLio.ViewModels
         /// </summary>
         async void OnOpenRanks()
         {
-            var customer = await App.DataService.GetCustomerAsync(CustomerData.CustomerId, false);
-            await Navigation.PushAsync(new RanksView(CustomerData.CustomerId, $"{customer.FirstName} {customer.LastName}"));
+            try
+            {
+                var customer = await App.DataService.GetCustomerAsync(CustomerData.CustomerId, false);
+                await Navigation.PushAsync(new RanksView(CustomerData.CustomerId, $"{customer.FirstName} {customer.LastName}"));
+            }
+            catch (Exception e)
+            {
+                await SetDataError(e);
+            }
         }
 
         public Command ProfilePhoneItemCommand { get; set; }
@@ -409,6 +428,12 @@ namespace CyvaLio.ViewModels
         async void OnProfileAddressItemClicked(object param)
         {
             var content = param as GenericGridSection;
+            // A profile that could not load has no addresses to offer.
+            if (CustomerData == null)
+            {
+                return;
+            }
+
             // The placeholder subtitle marks an empty address slot. Only the owner may add an
             // address there, and its type is taken from the section title.
             if (content.Subtitle == Labels.NoAddressesFound)
@@ -446,11 +471,10 @@ namespace CyvaLio.ViewModels
                     try
                     {
                         var value = content.Title == Labels.MainAddress ? CustomerData.FullMainAddress : content.Title == Labels.MailAddress ? CustomerData.FullMailAddress : CustomerData.FullOtherAddress;
-                        // The address is placed into the query as it is, with only spaces escaped
-                        // to %20.
+                        // The address is escaped for the query, so a '#' or '&' in it stays part of it.
                         var provider = Device.RuntimePlatform == "iOS" ? "apple" : "google";
-                        var url = string.Format("http://maps.{0}.com/maps?q={1}", provider, value);
-                        Device.OpenUri(new Uri(url.Replace(" ", "%20")));
+                        var url = string.Format("http://maps.{0}.com/maps?q={1}", provider, Uri.EscapeDataString(value));
+                        Device.OpenUri(new Uri(url));
                     }
                     catch { }
                 }
@@ -524,7 +548,14 @@ namespace CyvaLio.ViewModels
         public Command OpenRecentActivityCommand { get; set; }
         async void OnRecentActivityClicked()
         {
-            await Navigation.PushAsync(new CustomerWallView(CustomerData.CustomerId));
+            try
+            {
+                await Navigation.PushAsync(new CustomerWallView(CustomerData.CustomerId));
+            }
+            catch (Exception e)
+            {
+                await SetDataError(e);
+            }
         }
 
         public Command OpenProfileWebCommand { get; set; }
@@ -533,10 +564,17 @@ namespace CyvaLio.ViewModels
         /// </summary>
         async void OnProfileWebClicked()
         {
-            var url = await App.SolneniaMobileApi.LoginService.GetSilentLoginUrl(SilentLoginAction.WebOffice, CustomerData.CustomerId);
-            var vmodel = new WebViewModelBase(this.Alert, CustomerData.FirstName, false, url);
-            var sslPage = new Controls.ExternalWebView(handleSSL: true) { BindingContext = vmodel };
-            await Navigation.PushAsync(sslPage);
+            try
+            {
+                var url = await App.SolneniaMobileApi.LoginService.GetSilentLoginUrl(SilentLoginAction.WebOffice, CustomerData.CustomerId);
+                var vmodel = new WebViewModelBase(this.Alert, CustomerData.FirstName, false, url);
+                var sslPage = new Controls.ExternalWebView(handleSSL: true) { BindingContext = vmodel };
+                await Navigation.PushAsync(sslPage);
+            }
+            catch (Exception e)
+            {
+                await SetDataError(e);
+            }
         }
     }
 
