@@ -146,12 +146,13 @@ namespace CyvaLio.Droid
                 }
             }
 
-            // The callback is used once and then cleared, so a later result never reaches an
-            // earlier caller. Only one callback is held, so starting a second activity replaces
-            // the first.
+            // The callback is used once and cleared before it runs, so a later result never reaches
+            // an earlier caller, and a callback that starts another activity keeps the new one.
+            // Only one callback is held, so starting a second activity replaces the first.
             if (_resultCallback != null) {
-                _resultCallback(requestCode, resultCode, data);
+                var resultCallback = _resultCallback;
                 _resultCallback = null;
+                resultCallback(requestCode, resultCode, data);
             }
         }
     }
@@ -223,7 +224,15 @@ namespace CyvaLio.Droid
 
         private async static void SaveMessage(CyvaLio.Services.PushNotification.PushNotificationData message)
         {
-            await CyvaLio.App.PushNotifications.PutAsync(message);
+            // Awaited apart from OnMessageReceived, so a failure is swallowed here.
+            try
+            {
+                await CyvaLio.App.PushNotifications.PutAsync(message);
+            }
+            catch
+            {
+
+            }
         }
     }
 }

@@ -432,10 +432,12 @@ namespace Xamarin.Forms.Platform.Android
             if (Control == null)
             {
                 SetNativeControl(new global::Android.Webkit.WebView(Context));
-                Control.SetWebViewClient(new FormsWebViewClient(this));
+                Control.SetWebViewClient(GetWebViewClient());
             }
             Load();
         }
+
+        protected virtual global::Android.Webkit.WebViewClient GetWebViewClient() => new FormsWebViewClient(this);
 
         /// <summary>
         /// Tells the Forms view of each link the page follows; the view's handlers can cancel it.

@@ -59,6 +59,8 @@ namespace CyvaLio.Tests
             var viewer = app.Shown.Find<PDFViewer>();
             Assert.True(viewer.IsPDFUri);
             Assert.Equal($"{app.Backend.Url}media/file/comp-plan-2026.pdf", viewer.Uri);
+            Assert.True(app.WaitFor(() => ((Xamarin.Forms.Platform.Android.WebViewRenderer)Xamarin.Forms.Platform.Android.FormsAppCompatActivity.GetRenderer(viewer))?.Control.Url
+                == "https://drive.google.com/viewerng/viewer?embedded=true&url=" + System.Uri.EscapeDataString(viewer.Uri)));
 
             NavigationPage.GetTitleView(app.Shown).Find<SvgIconButton>().Tap();
             Assert.Equal(Labels.DownloadComplete, app.AnswerAlert(true).Message);

@@ -45,5 +45,18 @@ namespace CyvaLio.Tests
             Assert.NotNull(DependencyService.Get<IWhatsApp>());
             Assert.Equal(typeof(PDFViewerRenderer), Registrar.Registered.GetHandlerType(typeof(PDFViewer)));
         }
+
+        [Fact]
+        public async Task CookiesKeepTheirWholeValueAndACurrencyTakesEachCountrysFormat()
+        {
+            await using var app = await RunningApp.StartAsync();
+
+            Android.Webkit.CookieManager.Instance.SetCookie("https://shop.example", "session=a1b2==; path=/");
+            Assert.Equal("a1b2==", DependencyService.Get<ICookieStorage>().GetAllCookies("https://shop.example")["session"]);
+
+            var formatter = DependencyService.Get<ICurrencyFormatter>();
+            Assert.Equal("$1,234.50", formatter.FormatCurrency(1234.5m, "USD", "US"));
+            Assert.Equal("$1.234,50", formatter.FormatCurrency(1234.5m, "USD", "EC"));
+        }
     }
 }

@@ -57,7 +57,9 @@ namespace CyvaLio.Droid.Helper
                 //Rotating Bitmap #2399
                 Matrix matrix = new Matrix();
                 matrix.PostRotate(90);
-                finalImage = Bitmap.CreateBitmap(finalImage, 0, 0, finalImage.Width, finalImage.Height, matrix, true);
+                var rotatedImage = Bitmap.CreateBitmap(finalImage, 0, 0, finalImage.Width, finalImage.Height, matrix, true);
+                finalImage.Recycle();
+                finalImage = rotatedImage;
             }
 
             using (MemoryStream ms = new MemoryStream())

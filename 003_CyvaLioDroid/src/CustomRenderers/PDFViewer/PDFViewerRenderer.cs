@@ -60,20 +60,21 @@ namespace CyvaLio.Droid.CustomRenderers.PDFViewer
         {
             try
             {
-                if (!url.StartsWith("https://"))
+                if (!url.StartsWith("https://") && !url.StartsWith("http://"))
                 {
                     url = "https://" + url;
                 }
                 if (isPDF)
                 {
-                    // The client is only set on the PDF path, so once a PDF has been shown, later
-                    // non-PDF loads still refuse links outside the viewer prefix.
+                    // The restrictive client is set on the PDF path only; a later non-PDF load
+                    // gives the web view back its own client.
                     Control.SetWebViewClient(new MyWebViewClient(_viewerUrl));
-                    // The document address is appended unencoded to the viewer's url parameter.
-                    Control.LoadUrl($"{_viewerUrl}{ url}");
+                    // The document address is escaped into the viewer's url parameter.
+                    Control.LoadUrl($"{_viewerUrl}{Uri.EscapeDataString(url)}");
                 }
                 else
                 {
+                    Control.SetWebViewClient(GetWebViewClient());
                     Control.LoadUrl(url);
                     Control.Settings.BuiltInZoomControls = true;
                     Control.Settings.DisplayZoomControls = false;

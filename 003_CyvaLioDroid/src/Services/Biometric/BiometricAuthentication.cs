@@ -211,6 +211,8 @@ namespace CyvaLio.Droid.Services.Biometric
                 // The key name comes from the package name, e.g. "com.example.app" gives
                 // "com.example.app.fingerprint_auth".
                 var cryptoWrapper = new CryptoObjectHelper(CrossCurrentActivity.Current.AppContext.PackageName + ".fingerprint_auth");
+                // Built before the dialog shows, so a failure here leaves no dialog open.
+                var cryptoObject = cryptoWrapper.BuildCryptoObject();
                 var callbackHelper = new AuthenticationCallbackHelper(_fingerprintManager, result);
                 var newFragment = FingerprintDialogFragment.GetInstance(reason);
                 newFragment.AuthCallbackHelper = callbackHelper;
@@ -220,7 +222,7 @@ namespace CyvaLio.Droid.Services.Biometric
                 callbackHelper.CustomCallback = newFragment;
                 // Listening starts last, so no outcome can arrive before both the action and the
                 // dialog are wired up.
-                callbackHelper.StartListening(cryptoWrapper.BuildCryptoObject());
+                callbackHelper.StartListening(cryptoObject);
             }
             catch (Exception ex)
             {
@@ -372,8 +374,10 @@ namespace CyvaLio.Droid.Services.Biometric
         /// </summary>
         public override void OnDismiss(Android.Content.IDialogInterface dialog)
         {
+            // A fragment recreated by the system (after a rotation) has no helper.
             if (!_isAuth)
-                AuthCallbackHelper.StopListening();
+                AuthCallbackHelper?.StopListening();
+            base.OnDismiss(dialog);
         }
 
         public void OnSuccess()

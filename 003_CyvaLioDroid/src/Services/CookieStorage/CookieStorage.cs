@@ -42,8 +42,9 @@ namespace CyvaLio.Droid.Services.CookieStorage
              if (!string.IsNullOrEmpty(cookieString))
                  foreach (var cookie in cookieString.Split(";", System.StringSplitOptions.None))
                  {
-                     var parts = cookie.Trim().Split("=", System.StringSplitOptions.None);
-                     cookies.Add(parts[0], parts[1]);
+                     // The value runs from the first equals sign; a name sent twice keeps its first value.
+                     var parts = cookie.Trim().Split("=", 2, System.StringSplitOptions.None);
+                     cookies.TryAdd(parts[0], parts.Length > 1 ? parts[1] : "");
                  }
             return cookies;
         }

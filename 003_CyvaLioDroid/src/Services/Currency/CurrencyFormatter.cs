@@ -12,8 +12,7 @@ namespace CyvaLio.Droid.Services.Currency
     public class CurrencyFormatter : ICurrencyFormatter
     {
         /// <summary>
-        /// Caches the locale chosen for each currency code. The country code is not part of the
-        /// key, so the first country asked for a currency decides its format for every later call.
+        /// Caches the locale chosen for each currency code and country code.
         /// </summary>
         private static Dictionary<string, ULocale> ISOCurrenciesCache = new Dictionary<string, ULocale>();
         /// <summary>
@@ -36,9 +35,9 @@ namespace CyvaLio.Droid.Services.Currency
 
         private ULocale GetLocale(string currencyCode, string countryCode)
         {
-            if (ISOCurrenciesCache.ContainsKey(currencyCode))
+            if (ISOCurrenciesCache.ContainsKey(currencyCode + countryCode))
             {
-                return ISOCurrenciesCache[currencyCode];
+                return ISOCurrenciesCache[currencyCode + countryCode];
             }
             else
             {
@@ -52,7 +51,7 @@ namespace CyvaLio.Droid.Services.Currency
                         locale = countrySpecific.FirstOrDefault(x => x.Language == "en") ?? countrySpecific.First();
                     else
                         locale = locales.FirstOrDefault(x => x.Language == "en") ?? locales.First();
-                    ISOCurrenciesCache.TryAdd(currencyCode,locale);
+                    ISOCurrenciesCache.TryAdd(currencyCode + countryCode,locale);
                     return locale;
                 }
             }
