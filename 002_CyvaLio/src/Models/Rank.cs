@@ -26,5 +26,10 @@ namespace CyvaLio.Models
             }
             return base.Equals(obj);
         }
+
+        public override int GetHashCode()
+        {
+            return RankID;
+        }
     }
 }

@@ -157,8 +157,9 @@ namespace CyvaLio.ViewModels.Leads
 
                 LeadData.Add(new LeadContactDetailsModel() { Title = leadInfo.Address1, Subtitle = Labels.Address, LIcon = Icons.MapMarker });
             }
-            catch
+            catch (Exception e)
             {
+                await SetDataError(e);
             }
             // Reached on both success and failure, so the busy flag is always reset.
             IsBusy = false;

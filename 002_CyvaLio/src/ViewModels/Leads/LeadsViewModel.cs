@@ -112,8 +112,9 @@ namespace CyvaLio.ViewModels.Leads
                     Leads.Add(item);
                 }
             }
-            catch
+            catch (System.Exception e)
             {
+                await SetDataError(e);
             }
             // Set even after a failure, so an empty or never-loaded list shows the missing-leads
             // state.

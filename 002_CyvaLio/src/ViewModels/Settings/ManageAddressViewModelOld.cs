@@ -91,7 +91,7 @@ namespace CyvaLio.ViewModels.Settings
             }
             catch
             {
-
+                await Application.Current.MainPage.DisplayAlert(Labels.Alert_GenericErrorTitle, Labels.Alert_GenericErrorMessage, Labels.OK);
             }
         }
 
@@ -194,7 +194,10 @@ namespace CyvaLio.ViewModels.Settings
                 }
 
             }
-            catch { }
+            catch
+            {
+                await Application.Current.MainPage.DisplayAlert(Labels.Alert_GenericErrorTitle, Labels.Alert_GenericErrorMessage, Labels.OK);
+            }
         }
 
         public Command OnCountrySelected { get; set; }
@@ -211,7 +214,7 @@ namespace CyvaLio.ViewModels.Settings
                 }
 
                 // Account.Country changes at once. Account.State keeps its old code until a region
-                // is picked.
+                // is picked, or is cleared when the new country has no regions.
                 Account.Country = country.CountryCode;
                 GetRegionsAsync(country.CountryCode);
             }
@@ -219,25 +222,34 @@ namespace CyvaLio.ViewModels.Settings
         }
 
         /// <summary>
-        /// Same rule as GetData: Regions empties, and a country with no regions gets a blank State.
+        /// Same rule as GetData: Regions empties, and a country with no regions gets a blank State;
+        /// here Account.State is cleared too, as its code belongs to the previous country.
         /// </summary>
         public async void GetRegionsAsync(string code)
         {
-            var regions = await App.DataService.GetRegionsAsync(code);
-
-            Regions = new List<object>();
-
-            if (regions.Length > 0)
+            try
             {
-                Regions = new List<object>(regions);
-            }
-            else
-            {
-                State = new RegionsReply
+                var regions = await App.DataService.GetRegionsAsync(code);
+
+                Regions = new List<object>();
+
+                if (regions.Length > 0)
                 {
-                    RegionCode = string.Empty,
-                    RegionName = string.Empty
-                };
+                    Regions = new List<object>(regions);
+                }
+                else
+                {
+                    State = new RegionsReply
+                    {
+                        RegionCode = string.Empty,
+                        RegionName = string.Empty
+                    };
+                    Account.State = string.Empty;
+                }
+            }
+            catch
+            {
+                await Application.Current.MainPage.DisplayAlert(Labels.Alert_GenericErrorTitle, Labels.Alert_GenericErrorMessage, Labels.OK);
             }
         }
 

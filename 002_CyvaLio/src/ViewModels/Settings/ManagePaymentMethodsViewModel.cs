@@ -75,8 +75,9 @@ namespace CyvaLio.ViewModels.Settings
                     PaymentMethods.Add(new CustomCreditCardAccountReply(paymethods.SecondaryCreditCard) { DeleteCommand = DeleteCreditCardCommand });
                 }
             }
-            catch (Exception) /* there are no payment methods*/
+            catch (Exception e)
             {
+                await SetDataError(e);
             }
 
             // Any exception stops the load with the rows added so far. Busy is cleared in either
