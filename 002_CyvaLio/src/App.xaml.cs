@@ -94,12 +94,14 @@ namespace CyvaLio
             };
             // Start runs off the UI thread while the loading page shows, so every MainPage change
             // in it goes through Device.BeginInvokeOnMainThread.
-            Task.Run(() => Start());
+            _start = Task.Run(() => Start());
             // Assigned after Start is queued, so code reached from Start cannot count on
             // DataService being set yet.
             DataService = new SolneniaDataService();
             
         }
+
+        Task _start;
 
         async Task Start()
         {
@@ -146,8 +148,8 @@ namespace CyvaLio
             // Handle when your app resumes
             base.OnResume();
             // Static session state can be gone after a resume, so a missing identity or API client
-            // sends the user back to login.
-            if (Identity == null || MobileApi == null)
+            // sends the user back to login; while Start is still signing in, Start picks the page.
+            if ((Identity == null || MobileApi == null) && _start.IsCompleted)
             {
                 Logout();
             }

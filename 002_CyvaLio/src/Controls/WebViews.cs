@@ -66,5 +66,16 @@ namespace CyvaLio.Controls
             base.OnDisappearing();
             (BindingContext as ViewModels.WebViewModelBase)?.DisappearingCommand.Execute(null);
         }
+
+        /// <summary>
+        /// Taken off its navigation stack, the page is done and its model stops answering
+        /// "ForceRefresh".
+        /// </summary>
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            if (this.Parent == null && BindingContext is ViewModels.WebViewModelBase viewModel)
+                MessagingCenter.Unsubscribe<ViewModels.Settings.ManageDisplayViewModel>(viewModel, "ForceRefresh");
+        }
     }
 }

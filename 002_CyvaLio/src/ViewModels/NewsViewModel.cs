@@ -170,7 +170,10 @@ namespace CyvaLio.ViewModels
 				// The header is shown only after the item content has loaded.
 				IsHeaderEnabled = true;
 			}
-			catch { }
+			catch (Exception e)
+			{
+				await SetDataError(e);
+			}
 		}
 
 		async void OnFilter()

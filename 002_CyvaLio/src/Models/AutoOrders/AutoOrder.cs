@@ -55,11 +55,10 @@ namespace CyvaLio.Models.AutoOrders
         {
             get
             {
-                // If PaymentMethod is not a CreditCard the cast throws, and the catch returns the
-                // same label as when no method is set.
+                // A method that is not a CreditCard, such as a bank account, describes itself.
                 try
                 {
-                    return PaymentMethod == null ? Labels.NoPaymentMethodFound : ((CreditCard)(object)PaymentMethod).CardNumber;
+                    return PaymentMethod == null ? Labels.NoPaymentMethodFound : PaymentMethod is CreditCard card ? card.CardNumber : PaymentMethod.ToString();
                 }
                 catch
                 {

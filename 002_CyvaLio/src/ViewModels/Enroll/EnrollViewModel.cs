@@ -122,10 +122,10 @@ namespace CyvaLio.ViewModels.Enroll
                 // through the EnrollSource setter.
                 OnPropertyChanged(nameof(this.EnrollSource));
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
                 // Only one retry is made for the life of this view model, since _retry is never
-                // reset; a second failure leaves the links and QR code unset.
+                // reset; a second failure leaves the links and QR code unset and is told.
                 if (_retry)
                 {
                     _retry = false;
@@ -133,6 +133,8 @@ namespace CyvaLio.ViewModels.Enroll
                     // own exceptions are caught by the retry's catch.
                     RequestEnrollSource();
                 }
+                else
+                    await SetDataError(e);
             }
         }
 

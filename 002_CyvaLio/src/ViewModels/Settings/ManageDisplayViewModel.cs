@@ -150,8 +150,9 @@ namespace CyvaLio.ViewModels.Settings
                 }
                 RefreshApp(enable);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                await SetDataError(e);
             }
         }
 

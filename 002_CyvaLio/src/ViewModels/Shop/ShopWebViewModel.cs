@@ -47,7 +47,14 @@ namespace CyvaLio.ViewModels.Shop
 
         async Task GetShoppingCartURL()
         {
-            WebContent = await App.MobileApi.LoginService.GetSilentLoginUrl(Solnenia_MobileApiModels.Shared.SilentLoginAction.Store);
+            try
+            {
+                WebContent = await App.MobileApi.LoginService.GetSilentLoginUrl(Solnenia_MobileApiModels.Shared.SilentLoginAction.Store);
+            }
+            catch (Exception e)
+            {
+                await SetDataError(e);
+            }
         }
 
         protected override void OnAppearing(WebView reference)

@@ -236,8 +236,10 @@ namespace CyvaLio.ViewModels.SocialShare
 
         void OnSearchTextChanged(object param)
         {
-            // Clearing the search text, null or empty, reloads the root categories.
+            // Clearing the search text, null or empty, reloads the root categories and empties the path.
             if (String.IsNullOrEmpty(param as string)){
+                CurrentType.Clear();
+                this.IsNotInRoot = false;
                 RequestCategories();
             }
         }
@@ -329,12 +331,21 @@ namespace CyvaLio.ViewModels.SocialShare
                 {
                     // Subscribing and starting the download are posted to the main thread, so this
                     // method returns before the download starts.
-                    Device.BeginInvokeOnMainThread(() =>
+                    Device.BeginInvokeOnMainThread(async () =>
                     {
-                        // Subscribed per download and removed again in the handler, so each
-                        // download raises one alert.
-                        downloader.OnFileDownloaded += Dependency_OnFileDownloaded;
-                        downloader.DownloadFile(Media.Url, "Downloads");
+                        // Subscribed per download and removed again in the handler, or here when
+                        // the download fails to start, so each download raises one alert.
+                        try
+                        {
+                            downloader.OnFileDownloaded += Dependency_OnFileDownloaded;
+                            downloader.DownloadFile(Media.Url, "Downloads");
+                        }
+                        catch (Exception)
+                        {
+                            downloader.OnFileDownloaded -= Dependency_OnFileDownloaded;
+                            IsBusy = false;
+                            await Alert.DisplayAlert(Labels.Error, Labels.ErrorDownloadingFile, Labels.OK);
+                        }
                     });
                 }
 

@@ -171,7 +171,10 @@ namespace CyvaLio.ViewModels.UpcomingPromotions
                     ComingUp.Add(item);
                 }
             }
-            catch { }
+            catch (Exception e)
+            {
+                await SetDataError(e);
+            }
 
             IsBusy = false;
         }

@@ -42,7 +42,7 @@ namespace CyvaLio.Views.Navigation
                 UnselectedTabColor = Colors.NavigationBottomIconsColor;
 
                 // Animates from the previous background to the new theme colour.
-                this.ColorTo(sender.BG, Colors.DefaultBackground, c => BarBackgroundColor = c, animationTime);
+                this.ColorTo(sender.BG, Colors.NavigationBarAndTabbedPageColor, c => BarBackgroundColor = c, animationTime);
                 
                 foreach (NavigationPage stack in Pages)
                 {

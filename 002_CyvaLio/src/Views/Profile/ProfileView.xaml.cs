@@ -25,9 +25,19 @@ namespace CyvaLio.Views.Profile
             // customer ID.
             MessagingCenter.Subscribe<ManageDisplayViewModel>(this, "ForceRefresh", (sender) =>
             {
-                App.UpdatePageStyle(this, GetType(), customerID);
+                App.UpdatePageStyle(this, GetType(), cid);
             });
 		}
+
+        /// <summary>
+        /// Taken off its navigation stack, the page is done and stops answering "ForceRefresh".
+        /// </summary>
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            if (this.Parent == null)
+                MessagingCenter.Unsubscribe<ManageDisplayViewModel>(this, "ForceRefresh");
+        }
         /// <summary>
         /// Runs on every appearance, so profile data is fetched again each time the page is shown.
         /// </summary>
