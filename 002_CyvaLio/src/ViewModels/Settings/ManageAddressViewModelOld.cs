@@ -89,9 +89,9 @@ namespace CyvaLio.ViewModels.Settings
                     await Application.Current.MainPage.DisplayAlert(Labels.Error, "Something went wrong", Labels.Yes, Labels.Cancel);
                 }
             }
-            catch
+            catch (Exception e)
             {
-                await Application.Current.MainPage.DisplayAlert(Labels.Alert_GenericErrorTitle, Labels.Alert_GenericErrorMessage, Labels.OK);
+                await SetDataError(e);
             }
         }
 
@@ -194,9 +194,9 @@ namespace CyvaLio.ViewModels.Settings
                 }
 
             }
-            catch
+            catch (Exception e)
             {
-                await Application.Current.MainPage.DisplayAlert(Labels.Alert_GenericErrorTitle, Labels.Alert_GenericErrorMessage, Labels.OK);
+                await SetDataError(e);
             }
         }
 
@@ -247,9 +247,9 @@ namespace CyvaLio.ViewModels.Settings
                     Account.State = string.Empty;
                 }
             }
-            catch
+            catch (Exception e)
             {
-                await Application.Current.MainPage.DisplayAlert(Labels.Alert_GenericErrorTitle, Labels.Alert_GenericErrorMessage, Labels.OK);
+                await SetDataError(e);
             }
         }
 

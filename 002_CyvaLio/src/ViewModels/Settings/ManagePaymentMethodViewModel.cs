@@ -145,9 +145,9 @@ namespace CyvaLio.ViewModels.Settings
                     State = state;
                 }
             }
-            catch
+            catch (Exception e)
             {
-                await Alert.DisplayAlert(Labels.Alert_GenericErrorTitle, Labels.Alert_GenericErrorMessage, Labels.OK);
+                await SetDataError(e);
             }
         }
 
@@ -260,9 +260,9 @@ namespace CyvaLio.ViewModels.Settings
 
                 Countries = new List<object>(countries);
             }
-            catch
+            catch (Exception e)
             {
-                await Alert.DisplayAlert(Labels.Alert_GenericErrorTitle, Labels.Alert_GenericErrorMessage, Labels.OK);
+                await SetDataError(e);
             }
         }
 
