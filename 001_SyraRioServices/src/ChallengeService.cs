@@ -25,7 +25,7 @@ namespace SyraRio.Services
             List<ChallengeReply> ret = new List<ChallengeReply>();
 
             HttpResponseMessage response = await _client.GetAsync(
-                $"challenge/getchallenges"
+                "challenge/getchallenges"
                 );
             // A non-success status returns an empty array instead of throwing.
             if (response.IsSuccessStatusCode)

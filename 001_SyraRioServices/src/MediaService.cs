@@ -97,7 +97,7 @@ namespace SyraRio.Services
         public async Task<List<MediaStatus>> GetMediaStatus()
         {
             HttpResponseMessage response = await _client.GetAsync(
-                $"media/mediaStatus"
+                "media/mediaStatus"
                 );
 
             if (response.IsSuccessStatusCode)
@@ -112,7 +112,7 @@ namespace SyraRio.Services
         public async Task<List<MediaTag>> GetTags()
         {
             HttpResponseMessage response = await _client.GetAsync(
-                $"media/tags"
+                "media/tags"
                 );
 
             if (response.IsSuccessStatusCode)
@@ -128,7 +128,7 @@ namespace SyraRio.Services
         public async Task<List<WebCategoryResponse>> GetWebCategories()
         {
             HttpResponseMessage response = await _client.GetAsync(
-                $"media/webCategories"
+                "media/webCategories"
                 );
 
             if (response.IsSuccessStatusCode)
