@@ -39,7 +39,6 @@ namespace CyvaLio.Views
                                                                         propertyChanged: (s, o, n) => 
                                                                         {
                                                                             var parent = (s as TabbedPage);
-                                                                            var name = n?.GetType();
                                                                             var pages = n as ObservableCollection<NavigationPage>;
                                                                             // Non-tabbed senders and values that are not
                                                                             // ObservableCollection<NavigationPage> are ignored.
@@ -63,7 +62,7 @@ namespace CyvaLio.Views
         /// This holds the view placed in the navigation bar's TitleView. It is ignored when the
         /// page's navigation bar is hidden.
         /// </summary>
-        public static readonly BindableProperty NavigationBarViewPeoperty = BindableProperty.Create(
+        public static readonly BindableProperty NavigationBarViewProperty = BindableProperty.Create(
                                                                         propertyName: "NavigationBarView",
                                                                         returnType: typeof(View),
                                                                         declaringType: typeof(BaseTabbedPage),
@@ -86,8 +85,8 @@ namespace CyvaLio.Views
 
         public View NavigationBarView
         {
-            get { return (View)GetValue(NavigationBarViewPeoperty); }
-            set { SetValue(NavigationBarViewPeoperty, value); }
+            get { return (View)GetValue(NavigationBarViewProperty); }
+            set { SetValue(NavigationBarViewProperty, value); }
         }
 
     }

@@ -23,7 +23,7 @@ namespace CyvaLio.Views.Dashboard
 
             var separator = new Divider
             {
-                Margin = (0)
+                Margin = 0
             };
 
             var message = new LabelDarkPrimary()

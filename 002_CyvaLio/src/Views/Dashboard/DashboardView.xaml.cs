@@ -117,10 +117,8 @@ namespace CyvaLio.Views.Dashboard
 			}
 			else
 			{
-				// Portrait height follows the width inside both margins divided by
-				// 2.1153846153846154; a 360 px display with 10 px margins gives 340 /
-				// 2.1153846153846154 ≈ 160.7.
-				return ((Layouts.DisplayXSizePX - (Layouts.Margin * 2)) / 2.1153846153846154);
+				// Portrait height is the dashboard image's: the width inside both margins at 55:26.
+				return Layouts.DashboardImageHeight;
 			}
 		}
 	}

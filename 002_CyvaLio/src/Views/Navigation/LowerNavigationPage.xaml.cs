@@ -81,9 +81,8 @@ namespace CyvaLio.Views.Navigation
 
                 // Several tabs can share ExternalWebView as their root, so they are told apart by
                 // title. If none matches, the page is pushed onto the current tab.
-                foreach (var stack in externalWeb)
+                foreach (var web in externalWeb)
                 {
-                    var web = stack;
                     if (web.Title == newPage.Title)
                     {
                         await web.PopToRootAsync();
@@ -108,9 +107,9 @@ namespace CyvaLio.Views.Navigation
             }
             else if (newPage.GetType() == typeof(ProfileView))
             {
-                var dash = Pages.Where(stack => stack.RootPage.Navigation.NavigationStack.First().GetType() == typeof(ProfileView)).FirstOrDefault();
-                await dash.PopToRootAsync();
-                CurrentPage = dash;
+                var profile = Pages.Where(stack => stack.RootPage.Navigation.NavigationStack.First().GetType() == typeof(ProfileView)).FirstOrDefault();
+                await profile.PopToRootAsync();
+                CurrentPage = profile;
                 return;
             }
 
@@ -128,9 +127,8 @@ namespace CyvaLio.Views.Navigation
             var externalWeb = Pages
                 .Where(stack => stack.RootPage.Navigation.NavigationStack.First().GetType() == typeof(ExternalWebView));
 
-            foreach (var stack in externalWeb)
+            foreach (var web in externalWeb)
             {
-                var web = stack;
                 if (web.Title == Labels.Shop)
                 {
                     // Pops to root first so the category or item opens on the shop's root page.

@@ -26,14 +26,14 @@ namespace CyvaLio.Views.QuickReport
         {
             // Back is always consumed, so this page never pops from the navigation stack via the
             // hardware button; it only closes the open report.
-            var item = BindingContext as ViewModels.QuickReportViewModel;
+            var viewModel = BindingContext as ViewModels.QuickReportViewModel;
 
-            if (item == null)
+            if (viewModel == null)
                 return true;
 
             // Clearing this collapses the title banner through its two-way binding, returning to
             // the report list.
-            item.IsReportDetailEnabled = false;
+            viewModel.IsReportDetailEnabled = false;
             return true;
         }
     }

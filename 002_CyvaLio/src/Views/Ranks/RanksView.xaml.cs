@@ -22,7 +22,7 @@ namespace CyvaLio.Views.Ranks
                 userName = $"{App.Identity.FirstName} {App.Identity.LastName}";
             }
 
-            this.Title = $"{string.Format(Labels.RanksFor, userName)}";
+            this.Title = string.Format(Labels.RanksFor, userName);
 
             this.InitializeComponent();
 

@@ -34,7 +34,7 @@ namespace CyvaLio.Views.Dashboard.Cells
 
             // Label width matches the avatar so the name wraps to at most two lines under it
             // instead of widening the card.
-            var labelOne = new LabelDarkPrimary()
+            var labelName = new LabelDarkPrimary()
             {
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 VerticalOptions = LayoutOptions.StartAndExpand,
@@ -68,7 +68,7 @@ namespace CyvaLio.Views.Dashboard.Cells
                 Children =
                 {
                     avatarImage,
-                    labelOne,
+                    labelName,
                     labelRank,
                     labelStepUp
                 }
@@ -84,7 +84,7 @@ namespace CyvaLio.Views.Dashboard.Cells
 
             //Binding
             avatarImage.SetBinding(Image.SourceProperty, "ImageSource");
-            labelOne.SetBinding(Label.TextProperty, "DisplayName");
+            labelName.SetBinding(Label.TextProperty, "DisplayName");
             labelRank.SetBinding(Label.TextProperty, "RankDescription");
             labelStepUp.SetBinding(Label.TextProperty, "StepUpMonth");
         }

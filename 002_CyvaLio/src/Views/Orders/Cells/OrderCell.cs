@@ -41,25 +41,25 @@ namespace CyvaLio.Views.Orders.Cells
         /// </summary>
         private static void OnItemsPropertyChanged(BindableObject s, object o, object n)
         {
-            OrderCell c = s as OrderCell;
-            List<OrderDetailReply> val = n as List<OrderDetailReply>;
-            if (c != null && val != null)
+            OrderCell cell = s as OrderCell;
+            List<OrderDetailReply> list = n as List<OrderDetailReply>;
+            if (cell != null && list != null)
             {
                 // Cleared first because cells are reused, so labels from the previous order would
                 // otherwise stay.
-                c.StackDetails.Children.Clear();
+                cell.StackDetails.Children.Clear();
                 int itemsCounter = 0;
-                foreach (OrderDetailReply item in val)
+                foreach (OrderDetailReply item in list)
                 {
                     // Quantity uses N0, so 3 prints as "3x" and 1200 as "1,200x" in an English
                     // culture.
-                    Label l = new LabelDarkSecondary()
+                    Label detailLabel = new LabelDarkSecondary()
                     {
                         FontSize = Fonts.SmallSize,
                         Text = String.Format("{0:N0}x {1}", item.Quantity, item.ItemDescription),
                         LineBreakMode = LineBreakMode.TailTruncation
                     };
-                    c.StackDetails.Children.Add(l);
+                    cell.StackDetails.Children.Add(detailLabel);
                     itemsCounter++;
                     // Only the first two items are shown; a list of five adds two labels, an empty
                     // list adds none.

@@ -13,8 +13,7 @@ namespace CyvaLio.Views.Orders.Cells
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // The value must be a boxed int, or the cast throws.
-            int num = (int)value;
-            switch (num)
+            switch ((int)value)
             {
                 // Ids 1, 5, 6 and 10 share the pending colour, 7 and 8 the printed colour, 9
                 // shipped.

@@ -17,8 +17,7 @@ namespace CyvaLio.Views.Orders.Cells
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             /*Convert Value to Text*/
-            string output = OrderStatuses.GetDescription((int)value).ToUpper();
-            return output; ;
+            return OrderStatuses.GetDescription((int)value).ToUpper();
         }
 
         /// <summary>

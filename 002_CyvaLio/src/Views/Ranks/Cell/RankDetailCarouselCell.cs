@@ -103,11 +103,11 @@ namespace CyvaLio.Views.Ranks.Cell
                     // Boolean qualifications show only met or not met; decimal ones show
                     // whole-number amounts, e.g. actual 1234.6 against 5000 reads "1,235 of 5,000"
                     // with the N0 format and the localized word.
-                    var vm = new TitleContentInfoPopup(rankQualification.QualificationDescription,
+                    var popup = new TitleContentInfoPopup(rankQualification.QualificationDescription,
                         rankQualification.IsBooleanQualification ? (rankQualification.Qualifies ? Labels.Accomplished : Labels.NotQualified)
                         : $"{rankQualification.ActualAsDecimal:N0} {Labels.OutOF} {rankQualification.RequiredAsDecimal:N0}");
 
-                    await vm.ShowPopup();
+                    await popup.ShowPopup();
                 })
             };
 

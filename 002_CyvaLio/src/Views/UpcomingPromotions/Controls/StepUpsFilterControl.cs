@@ -132,7 +132,7 @@ namespace CyvaLio.Views.UpcomingPromotions.Controls
 		private void ApplyFilters()
 		{
 			// With no command set, Apply does nothing.
-			if ((FilterAppliedCommand is null))
+			if (FilterAppliedCommand is null)
 				return;
 			var wrapper = new StepUpFilterWrapper();
 			// The case numbers are column indexes into _checkboxes[0]. Reordering the period boxes

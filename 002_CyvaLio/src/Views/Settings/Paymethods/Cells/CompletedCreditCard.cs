@@ -9,7 +9,7 @@ namespace CyvaLio.Views.Settings.Paymethods.Cells
 {
     public class CompletedCreditCard : BaseListCell
     {
-        FormatPayment fa = new FormatPayment();
+        FormatPayment formatPayment = new FormatPayment();
 		public CompletedCreditCard() : base()
         {
             IconLeft.Source = Styles.Icons.CreditCard;
@@ -57,7 +57,7 @@ namespace CyvaLio.Views.Settings.Paymethods.Cells
             SubTitle1.SetBinding(Label.TextProperty, new Binding {
                 Path = "CreditCardType",
                 Converter = new ValueConverter<string>(value => {
-                    return fa.FormatPaymentType((Solnenia_MobileApiModels.Shared.PaymentMethodType)value);
+                    return formatPayment.FormatPaymentType((Solnenia_MobileApiModels.Shared.PaymentMethodType)value);
                 })
             });
             IconRight.SetBinding(SvgIconButton.ClickCommandProperty, "DeleteCommand");
@@ -70,7 +70,7 @@ namespace CyvaLio.Views.Settings.Paymethods.Cells
 
     public class EmptyCreditCardCell : BaseListCell
     {
-        FormatPayment fa = new FormatPayment();
+        FormatPayment formatPayment = new FormatPayment();
         public EmptyCreditCardCell() : base()
     	{
             IconLeft.Source = Styles.Icons.CreditCard;
@@ -89,7 +89,7 @@ namespace CyvaLio.Views.Settings.Paymethods.Cells
             {
                 Path = "CreditCardType",
                 Converter = new ValueConverter<string>(value => {
-                    return fa.FormatPaymentType((Solnenia_MobileApiModels.Shared.PaymentMethodType)value);
+                    return formatPayment.FormatPaymentType((Solnenia_MobileApiModels.Shared.PaymentMethodType)value);
                 })
             });
         }
