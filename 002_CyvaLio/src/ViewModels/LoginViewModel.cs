@@ -269,13 +269,13 @@ namespace CyvaLio.ViewModels
 
 		void OnEnvironmentSelected(object param)
 		{
-			ApiEnvironmentType e = param as ApiEnvironmentType;
+			ApiEnvironmentType environment = param as ApiEnvironmentType;
 
-			if (e == null) { return; }
+			if (environment == null) { return; }
 
 			// Only sets the target; the next LoginRequest reads it, so the choice must be made
 			// before pressing login.
-			CyvaLio.Settings.ApiSettings.TargetEnvironment = e.EnvironmentType;
+			CyvaLio.Settings.ApiSettings.TargetEnvironment = environment.EnvironmentType;
 		}
 	}
 }

@@ -126,11 +126,11 @@ namespace CyvaLio.ViewModels
 
 			try
 			{
-				var request = await App.MobileApi.CompanyService.GetCompanyNews();
+				var reply = await App.MobileApi.CompanyService.GetCompanyNews();
 
 				// Newest first; the same sorted sequence feeds both the untouched copy used for
 				// search resets and the displayed list.
-				var news = request.CompanyNews.OrderByDescending(e => e.CreatedDate).AsEnumerable();
+				var news = reply.CompanyNews.OrderByDescending(e => e.CreatedDate).AsEnumerable();
 
 				_newsUnchanged = new List<CompanyNewsReply>(news);
 				NewsList = new ObservableCollection<CompanyNewsReply>(news);

@@ -262,7 +262,7 @@ namespace CyvaLio.ViewModels
                 // profile.
                 IsEnableEditing = CustomerData.CustomerId == App.Identity.CustomerID;
                 HasEnrollerData = EnrollerData != null;
-                IsDistributorCustomer = CustomerData.CustomerType == 1;
+                IsDistributorCustomer = CustomerData.CustomerType == Models.Customers.CustomerType.Distributor;
             }
             catch (Exception e)
             {
@@ -472,7 +472,7 @@ namespace CyvaLio.ViewModels
                     {
                         var value = content.Title == Labels.MainAddress ? CustomerData.FullMainAddress : content.Title == Labels.MailAddress ? CustomerData.FullMailAddress : CustomerData.FullOtherAddress;
                         // The address is escaped for the query, so a '#' or '&' in it stays part of it.
-                        var provider = Device.RuntimePlatform == "iOS" ? "apple" : "google";
+                        var provider = Device.RuntimePlatform == Device.iOS ? "apple" : "google";
                         var url = string.Format("http://maps.{0}.com/maps?q={1}", provider, Uri.EscapeDataString(value));
                         Device.OpenUri(new Uri(url));
                     }

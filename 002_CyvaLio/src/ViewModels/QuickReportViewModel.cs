@@ -57,7 +57,7 @@ namespace CyvaLio.ViewModels
         /// Only tel: links are handled here; ShowPhoneOptions picks the options by region. Other
         /// links get no handling from this method.
         /// </summary>
-        async Task ONavigating(string url)
+        async Task OnNavigating(string url)
         {
             if (url.StartsWith("tel:"))
             {
@@ -82,7 +82,7 @@ namespace CyvaLio.ViewModels
 
             SelectedItemCommand = new Command((param) => OnItemSelected(param));
 
-            NavigatingCommand = new Command<string>((param) => ONavigating(param));
+            NavigatingCommand = new Command<string>((param) => OnNavigating(param));
 
             // Not awaited, so the list fills asynchronously after construction.
             ApiRequest(reportId);

@@ -82,15 +82,13 @@ namespace CyvaLio.ViewModels
 		{
 			try
 			{
-				object _commandParam = param;
-
 				// Only an exact SettingTrigerModel is acted on; an instance of a derived type is
 				// ignored. A null parameter throws here and is reported through the catch.
-				if (_commandParam.GetType() == typeof(SettingTrigerModel))
+				if (param.GetType() == typeof(SettingTrigerModel))
 				{
-					var e = _commandParam as SettingTrigerModel;
-					if (e == null) { return; }
-					e.Action.Execute(null);
+					var setting = param as SettingTrigerModel;
+					if (setting == null) { return; }
+					setting.Action.Execute(null);
 				}
 			}
 			catch (Exception ex)
@@ -260,7 +258,7 @@ namespace CyvaLio.ViewModels
                             SelectSourceTitle = Labels.SelectSource,
                             TakePhotoTitle = Labels.TakePhoto,
                             PhotoLibraryTitle = Labels.ChooseFromLibrary,
-                            Success = async (i) =>
+                            Success = async (imagePath) =>
                             {
                                 // The crop callback sets the busy flag itself because it runs
                                 // after the user finishes cropping, outside the flow that set it
@@ -269,8 +267,8 @@ namespace CyvaLio.ViewModels
 
                                 try
                                 {
-                                    Console.WriteLine(i);
-                                    using (var tempFileStream = File.Open(i, FileMode.Open))
+                                    Console.WriteLine(imagePath);
+                                    using (var tempFileStream = File.Open(imagePath, FileMode.Open))
                                     {
                                         var imageBytes = new byte[tempFileStream.Length];
 

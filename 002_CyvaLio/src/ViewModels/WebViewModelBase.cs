@@ -199,7 +199,7 @@ namespace CyvaLio.ViewModels
                 OverrideColor = Colors.IconColor,
                 ClickCommand = new Command(() =>
                 {
-                    GoFoward();
+                    GoForward();
                 })
             };
 
@@ -340,7 +340,7 @@ namespace CyvaLio.ViewModels
                 OverrideColor = Colors.IconColor,
                 ClickCommand = new Command(() =>
                 {
-                    GoFoward();
+                    GoForward();
                 })
             };
 
@@ -401,7 +401,7 @@ namespace CyvaLio.ViewModels
             }
         }
 
-        void GoFoward()
+        void GoForward()
         {
             if (wb != null)
             {
@@ -413,7 +413,7 @@ namespace CyvaLio.ViewModels
         }
 
         /// <summary>
-        /// Reloads WebContent into the stored WebView; unlike GoBack and GoFoward, there is no null
+        /// Reloads WebContent into the stored WebView; unlike GoBack and GoForward, there is no null
         /// check on wb.
         /// </summary>
         async void GoHome()

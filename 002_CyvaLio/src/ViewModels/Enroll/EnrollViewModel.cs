@@ -98,14 +98,14 @@ namespace CyvaLio.ViewModels.Enroll
             try
             {
                 //Get Enrollment URL
-                var response = await App.MobileApi.LoginService.GetEnrollmentUrl(App.Identity.CustomerID , EnrollmentType.Autopool);
-                var response2 = await App.MobileApi.LoginService.GetEnrollmentUrl(App.Identity.CustomerID, EnrollmentType.Distributor);
+                var enrollLink = await App.MobileApi.LoginService.GetEnrollmentUrl(App.Identity.CustomerID , EnrollmentType.Autopool);
+                var distributorLink = await App.MobileApi.LoginService.GetEnrollmentUrl(App.Identity.CustomerID, EnrollmentType.Distributor);
 
-                var response3 = await App.MobileApi.LoginService.GetEnrollmentUrl(App.Identity.CustomerID, EnrollmentType.Member);
+                var memberLink = await App.MobileApi.LoginService.GetEnrollmentUrl(App.Identity.CustomerID, EnrollmentType.Member);
                 //Set the EnrollSource URL
-                this.EnrollSource.EnrollLink = response;
-                this.EnrollSource.EnrollDistributorLink = response2;
-                this.EnrollSource.EnrollMemberLink = response3;
+                this.EnrollSource.EnrollLink = enrollLink;
+                this.EnrollSource.EnrollDistributorLink = distributorLink;
+                this.EnrollSource.EnrollMemberLink = memberLink;
                 this.CreateTips();
 
                 //Get parameters for the QR downloader
@@ -113,7 +113,7 @@ namespace CyvaLio.ViewModels.Enroll
                 var foreground = GlobalUtilities.ColorToString(Colors.QRColor);
                 
                 //Get QR Code from server
-                var qrArray = await App.MobileApi.AccountService.GetQR(response , background , foreground);
+                var qrArray = await App.MobileApi.AccountService.GetQR(enrollLink , background , foreground);
 
                 // The factory makes a new stream over the same byte array each time the image
                 // source is read, so the image can be loaded more than once.

@@ -104,9 +104,9 @@ namespace CyvaLio.ViewModels.Leads
                     // empty first names. Example: "anna" and "Alex" both appear under "A".
                     var first = group[0].FirstName[0].ToString().ToUpper();
                     var item = new LeadListModel(first, first);
-                    foreach (var i in group)
+                    foreach (var lead in group)
                     {
-                        item.Add(i);
+                        item.Add(lead);
                     }
 
                     Leads.Add(item);

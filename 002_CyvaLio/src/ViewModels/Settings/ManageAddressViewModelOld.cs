@@ -111,16 +111,16 @@ namespace CyvaLio.ViewModels.Settings
             }
         }
 
-        private List<object> _states;
+        private List<object> _regions;
         public List<object> Regions
         {
             get
             {
-                return _states;
+                return _regions;
             }
             set
             {
-                _states = value;
+                _regions = value;
                 OnPropertyChanged("Regions");
             }
         }

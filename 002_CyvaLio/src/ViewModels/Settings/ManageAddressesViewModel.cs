@@ -74,29 +74,29 @@ namespace CyvaLio.ViewModels.Settings
 
             try
             {
-                // If the customer list is empty, customerAddresses is null and the next access
+                // If the customer list is empty, customer is null and the next access
                 // throws; that is caught below and shown as a load error.
-                var customerAddresses = (await App.MobileApi.CustomerService.GetCustomers(App.Identity.CustomerID)).Customers.FirstOrDefault();
+                var customer = (await App.MobileApi.CustomerService.GetCustomers(App.Identity.CustomerID)).Customers.FirstOrDefault();
 
                 var mainAddress = new Address { Type = AddressType.Main };
-                if (!String.IsNullOrEmpty(customerAddresses.MainAddress1))
+                if (!String.IsNullOrEmpty(customer.MainAddress1))
                 {
-                    mainAddress.Address1 = customerAddresses.MainAddress1;
-                    mainAddress.Address2 = customerAddresses.MainAddress2;
-                    mainAddress.City = customerAddresses.MainCity;
-                    mainAddress.Country = customerAddresses.MainCountry;
-                    mainAddress.State = customerAddresses.MainState;
-                    mainAddress.Zip = customerAddresses.MainZip;
+                    mainAddress.Address1 = customer.MainAddress1;
+                    mainAddress.Address2 = customer.MainAddress2;
+                    mainAddress.City = customer.MainCity;
+                    mainAddress.Country = customer.MainCountry;
+                    mainAddress.State = customer.MainState;
+                    mainAddress.Zip = customer.MainZip;
                 }
                 var otherAddress = new Address { Type = AddressType.Shipping };
-                if (!String.IsNullOrEmpty(customerAddresses.OtherAddress1))
+                if (!String.IsNullOrEmpty(customer.OtherAddress1))
                 {
-                    otherAddress.Address1 = customerAddresses.OtherAddress1;
-                    otherAddress.Address2 = customerAddresses.OtherAddress2;
-                    otherAddress.City = customerAddresses.OtherCity;
-                    otherAddress.State = customerAddresses.OtherState;
-                    otherAddress.Zip = customerAddresses.OtherZip;
-                    otherAddress.Country = customerAddresses.OtherCountry;
+                    otherAddress.Address1 = customer.OtherAddress1;
+                    otherAddress.Address2 = customer.OtherAddress2;
+                    otherAddress.City = customer.OtherCity;
+                    otherAddress.State = customer.OtherState;
+                    otherAddress.Zip = customer.OtherZip;
+                    otherAddress.Country = customer.OtherCountry;
                 }
 
                 AddressesList.Add(mainAddress);

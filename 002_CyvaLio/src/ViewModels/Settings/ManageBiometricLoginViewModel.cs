@@ -163,13 +163,13 @@ namespace CyvaLio.ViewModels.Settings
             {
                 IsBusy = true;
                 //Hacer el Validate de Login para saber que los datos están correctos.
-                var dataValidatio = await App.LoginByCredentials(new LoginRequest
+                var loginResult = await App.LoginByCredentials(new LoginRequest
                 {
                     UserName = Username,
                     Password = Password
                 }, false, App.Identity.CustomerID);
 
-                if (dataValidatio.Success)
+                if (loginResult.Success)
                 {
                     // Credentials are stored only after the server accepts them.
                     _biometricLoginHelper.ActivateBiometricLogin(Username, Password);
@@ -181,7 +181,7 @@ namespace CyvaLio.ViewModels.Settings
                 }
                 else //Show error and Deactivate the login
                 {
-                    await Alert.DisplayAlert(Labels.LoginFailed, dataValidatio.Error, Labels.OK);
+                    await Alert.DisplayAlert(Labels.LoginFailed, loginResult.Error, Labels.OK);
                     IsBiometricLoginActivated = false;
                 }
             }

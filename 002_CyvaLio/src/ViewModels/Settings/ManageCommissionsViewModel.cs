@@ -23,7 +23,7 @@ namespace CyvaLio.ViewModels.Settings
         PayableType _payableType = PayableType.None;
         string _selectedPayableType;
         bool _checkPropertyBool = true;
-        bool _bankingPropertyPool;
+        bool _directDepositPropertyBool;
         List<ListPickerItem> _pickerList;
         string _payableToName;
         string _nameOnAccount;
@@ -97,13 +97,13 @@ namespace CyvaLio.ViewModels.Settings
         /// </summary>
         public bool DirectDepositPropertyBool {
             get {
-                return this._bankingPropertyPool;
+                return this._directDepositPropertyBool;
             }
             set {
-                if (this._bankingPropertyPool == value)
+                if (this._directDepositPropertyBool == value)
                     return;
                 
-                this._bankingPropertyPool = value;
+                this._directDepositPropertyBool = value;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await GetCountriesAsync();

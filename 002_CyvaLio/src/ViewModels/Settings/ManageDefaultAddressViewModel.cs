@@ -38,16 +38,16 @@ namespace CyvaLio.ViewModels.Settings
         }
 
 
-        private List<object> _addressses;
+        private List<object> _addresses;
         public List<object> Addresses
         {
             get
             {
-                return _addressses;
+                return _addresses;
             }
             set
             {
-                _addressses = value;
+                _addresses = value;
                 OnPropertyChanged("Addresses");
             }
         }

@@ -124,7 +124,7 @@ namespace CyvaLio.ViewModels.Settings
                 // Changes the theme only when the stored theme and the requested state differ. If
                 // they already match, the method returns early and skips the refresh. An unknown
                 // stored theme is reset to light whatever was asked.
-                if ((string)App.Settings.GetCurrentTheme() == "LightT" && enable)
+                if (App.Settings.GetCurrentTheme() == "LightT" && enable)
                 {
                     // The color palette must switch before RefreshApp reads Styles.Colors for the
                     // preview.
@@ -132,13 +132,13 @@ namespace CyvaLio.ViewModels.Settings
                     App.Settings.SetCurrentTheme("DarkT", false);
                     DependencyService.Get<IDarkMode>().SetDarkMode(true, Colors.NavigationBarAndTabbedPageColor);
                 }
-                else if ((string)App.Settings.GetCurrentTheme() == "DarkT" && !enable)
+                else if (App.Settings.GetCurrentTheme() == "DarkT" && !enable)
                 {
                     Colors.LightT();
                     App.Settings.SetCurrentTheme("LightT", false);
                     DependencyService.Get<IDarkMode>().SetDarkMode(false, Colors.NavigationBarAndTabbedPageColor);
                 }
-                else if ((string)App.Settings.GetCurrentTheme() == "LightT" || (string)App.Settings.GetCurrentTheme() == "DarkT")
+                else if (App.Settings.GetCurrentTheme() == "LightT" || App.Settings.GetCurrentTheme() == "DarkT")
                 {
                     return;
                 }
@@ -185,7 +185,7 @@ namespace CyvaLio.ViewModels.Settings
 
         PopupPage GetAwaitStylePage()
         {
-            var popup = new PopupPage
+            return new PopupPage
             {
                 Content = new LoadingView
                 {
@@ -194,8 +194,6 @@ namespace CyvaLio.ViewModels.Settings
 
                 BackgroundColor = Styles.Colors.PopupBackground,
             };
-
-            return popup;
         }
 
 
@@ -214,7 +212,7 @@ namespace CyvaLio.ViewModels.Settings
             
             (this.context as ManageDisplayView)?.PreviewStyle(BG, MainFont, SecondaryFont, Cell, NavBG, HeaderText);
 
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == Device.Android)
             {
                 await this.context.Navigation.PushPopupAsync(GetAwaitStylePage());
             }
@@ -223,7 +221,7 @@ namespace CyvaLio.ViewModels.Settings
             // restyle while the new menu is built with the current colors.
             MessagingCenter.Send<ManageDisplayViewModel>(this, "ForceRefresh");
             App.MasterDetailPage.Master = new MainNavigationView();
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == Device.Android)
             {
                 await Navigation.PopAllPopupAsync();
             }

@@ -237,7 +237,7 @@ namespace CyvaLio.ViewModels.Settings
         {
             // MonthNames has 13 entries and the last is empty for 12-month calendars. Filtering
             // leaves the 12 real names.
-            Months = new List<object>(CultureInfo.CurrentCulture.DateTimeFormat.MonthNames.Where(mont => !string.IsNullOrEmpty(mont)));
+            Months = new List<object>(CultureInfo.CurrentCulture.DateTimeFormat.MonthNames.Where(month => !string.IsNullOrEmpty(month)));
 
             List<object> yearsList = new List<object>();
 

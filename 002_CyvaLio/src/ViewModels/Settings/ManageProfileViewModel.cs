@@ -73,8 +73,7 @@ namespace CyvaLio.ViewModels.Settings
         /// fix the input.
         /// </summary>
         async void Done() {
-            bool saveActionResult = await SaveAsync();
-            if(saveActionResult)
+            if(await SaveAsync())
                 await Navigation.PopAsync();
         }
 

@@ -160,13 +160,13 @@ namespace CyvaLio.ViewModels.Shop
             // Assumes the source is a URL source; any other source gives null here.
             var currentUrl = (webView.Source as UrlWebViewSource).Url;
 
-            var subUrl = currentUrl.IndexOf("store");
+            var storeIndex = currentUrl.IndexOf("store");
 
             string result;
 
-            if (subUrl >= 0)
+            if (storeIndex >= 0)
             {
-                result = String.Format("{0}{1}", currentUrl.Substring(0, subUrl), "store");
+                result = String.Format("{0}{1}", currentUrl.Substring(0, storeIndex), "store");
             }
             else
             {

@@ -31,7 +31,7 @@ namespace CyvaLio.ViewModels.SocialShare
         {
 
 
-            this.CopyLinkCommand = new Command(() => OnShareAction());
+            this.CopyLinkCommand = new Command(() => OnCopyLink());
 
             DownloadCommand = new Command(() => OnDownload());
 
@@ -303,7 +303,7 @@ namespace CyvaLio.ViewModels.SocialShare
         #region CopyLink
         public System.Windows.Input.ICommand CopyLinkCommand { get; set; }
 
-        async void OnShareAction()
+        async void OnCopyLink()
         {
             IClipboard clipboardService = DependencyService.Get<IClipboard>();
             if (clipboardService != null)

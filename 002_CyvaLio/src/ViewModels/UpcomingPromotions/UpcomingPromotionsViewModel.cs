@@ -92,7 +92,7 @@ namespace CyvaLio.ViewModels.UpcomingPromotions
 
             LoadMoreUPCommand = new Command(() =>
             {
-                OnLoadMoreUpcommingPromotions();
+                OnLoadMoreUpcomingPromotions();
             });
 
             FilterCommand = new Command(() =>
@@ -179,7 +179,7 @@ namespace CyvaLio.ViewModels.UpcomingPromotions
             IsBusy = false;
         }
 
-        async void OnLoadMoreUpcommingPromotions()
+        async void OnLoadMoreUpcomingPromotions()
         {
             _page++;
         }
