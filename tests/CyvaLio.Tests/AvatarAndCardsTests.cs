@@ -15,7 +15,7 @@ using Xunit;
 namespace CyvaLio.Tests
 {
     /// <summary>
-    /// J16 one's avatar, J19-J20 one's payment cards, from the Settings page.
+    /// One's avatar and one's payment cards, from the Settings page.
     /// </summary>
     public class AvatarAndCardsTests
     {

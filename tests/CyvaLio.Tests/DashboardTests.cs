@@ -12,7 +12,7 @@ using Xunit;
 namespace CyvaLio.Tests
 {
     /// <summary>
-    /// J6 the dashboard, J30 the document viewer, J26 company news, J15 the activity wall.
+    /// The dashboard, the document viewer, company news, the activity wall.
     /// </summary>
     public class DashboardTests
     {

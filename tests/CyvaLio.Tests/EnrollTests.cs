@@ -12,7 +12,7 @@ using Xunit;
 namespace CyvaLio.Tests
 {
     /// <summary>
-    /// J10: the enrolment links, their QR image, copy, share and browser.
+    /// The enrolment links, their QR image, copy, share and browser.
     /// </summary>
     public class EnrollTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 namespace CyvaLio.Tests
 {
     /// <summary>
-    /// J34-J37: the leads list, a lead's detail, the lead form, and a lead from the phone's
+    /// The leads list, a lead's detail, the lead form, and a lead from the phone's
     /// contacts.
     /// </summary>
     public class LeadsTests

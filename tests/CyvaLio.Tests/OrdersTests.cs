@@ -12,7 +12,7 @@ using Xunit;
 namespace CyvaLio.Tests
 {
     /// <summary>
-    /// J12 orders and J13 auto orders, from the side menu.
+    /// Orders and auto orders, from the side menu.
     /// </summary>
     public class OrdersTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace CyvaLio.Tests
 {
     /// <summary>
-    /// J33: the commission payout method, by check or direct deposit.
+    /// The commission payout method, by check or direct deposit.
     /// </summary>
     public class PayoutTests
     {

@@ -14,8 +14,7 @@ using ManageProfileViewModel = CyvaLio.ViewModels.Settings.ManageProfileViewMode
 namespace CyvaLio.Tests
 {
     /// <summary>
-    /// J14 a member's profile, J17-J18 the saved addresses and their form, J32 one's contact
-    /// information.
+    /// A member's profile, the saved addresses and their form, one's contact information.
     /// </summary>
     public class ProfileTests
     {

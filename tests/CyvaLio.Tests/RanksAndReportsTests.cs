@@ -17,7 +17,7 @@ using Xunit;
 namespace CyvaLio.Tests
 {
     /// <summary>
-    /// J8 ranks, J9 reports, J7 recent activity, J29 commissions.
+    /// Ranks, reports, recent activity, commissions.
     /// </summary>
     public class RanksAndReportsTests
     {

@@ -16,7 +16,7 @@ using Xunit;
 namespace CyvaLio.Tests
 {
     /// <summary>
-    /// J21-J25: the settings rows for push notifications, biometric login, display, privacy and about.
+    /// The settings rows for push notifications, biometric login, display, privacy and about.
     /// </summary>
     public class SettingsTests
     {

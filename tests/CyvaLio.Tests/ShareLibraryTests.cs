@@ -13,7 +13,7 @@ using Xunit;
 namespace CyvaLio.Tests
 {
     /// <summary>
-    /// J27: the share library's categories, file types and files, its search, and a file's
+    /// The share library's categories, file types and files, its search, and a file's
     /// download, link, share and browser.
     /// </summary>
     public class ShareLibraryTests

@@ -10,7 +10,7 @@ using Xunit;
 namespace CyvaLio.Tests
 {
     /// <summary>
-    /// J11: the store, signed in, in the Shop tab's web view.
+    /// The store, signed in, in the Shop tab's web view.
     /// </summary>
     public class ShopTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 namespace CyvaLio.Tests
 {
     /// <summary>
-    /// J1-J5: signing in, staying signed in, signing out.
+    /// Signing in, staying signed in, signing out.
     /// </summary>
     public class SignInTests
     {

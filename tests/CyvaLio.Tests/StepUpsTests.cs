@@ -13,8 +13,8 @@ using Xunit;
 namespace CyvaLio.Tests
 {
     /// <summary>
-    /// J28 upcoming promotions and their filters, J14's profile of a member reached from there,
-    /// and J31 that member's web office.
+    /// Upcoming promotions and their filters, the profile of a member reached from there, and
+    /// that member's web office.
     /// </summary>
     public class StepUpsTests
     {
