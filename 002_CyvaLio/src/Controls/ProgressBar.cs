@@ -29,7 +29,7 @@ namespace CyvaLio.Controls
                 // Converts the 0-100 scale to the 0-1 scale that ProgressTo expects; for example,
                 // 45 becomes 0.45, and 150 is first clamped to 100 and becomes 1.0.
                 var percentage = (normalized >= 0) ? normalized / 100 : normalized;
-                (s as ProgressBar).UpdateBaseColor(percentage);
+                (s as ProgressBar).AnimateProgress(percentage);
             });
 
         /// <summary>
@@ -135,7 +135,7 @@ namespace CyvaLio.Controls
         /// Animate the bar to the given percentage filled
         /// </summary>
         /// <param name="value">A double value between 0 and 1 (inclusive) representing the percentage fill</param>
-        private void UpdateBaseColor(double value)
+        private void AnimateProgress(double value)
         {
             // AnimLength is in milliseconds (1500 by default). The returned task is not awaited,
             // so a setter returns before the fill finishes.

@@ -146,8 +146,8 @@ namespace CyvaLio.Views
             // shows them.
             bool wscStore = App.Identity.Country != "LS" && App.Identity.Country != "SZ" && App.Identity.Country != "MZ";
             bool americaCountry = App.Identity.IsAmericaCustomer();
-            // Only customer type 1 gets the Rank entry.
-            bool isAssociate = App.Identity.CustomerTypeID == 1;
+            // Only distributors get the Rank entry.
+            bool isAssociate = App.Identity.CustomerTypeID == Models.Customers.CustomerType.Distributor;
 
             var stack = new StackLayout
             {

@@ -136,19 +136,19 @@ namespace CyvaLio.Models.AutoOrders
             // The estimate uses SubTotal, not Total, so tax and shipping are left out of the
             // displayed figure.
             this.EstTotal = string.Format(Labels.EstimatedTotalFormat, Utilities.GlobalUtilities.FormatCurrency(this.SubTotal, this.CurrencyCode), totalQty);
-            AutoOrderPaymentType aotoPaymentType;
+            AutoOrderPaymentType paymentType;
             // Enum.TryParse accepts any integer string, even one that names no member; on success
             // the result replaces the value copied from the reply.
-            if (Enum.TryParse(AutoOrderPaymentTypeID.ToString(), out aotoPaymentType))
+            if (Enum.TryParse(AutoOrderPaymentTypeID.ToString(), out paymentType))
             {
-                this.AutoOrderPaymentType = aotoPaymentType;
+                this.AutoOrderPaymentType = paymentType;
             }
 
             var paymentMethods = await App.DataService.GetCustomerPaymentMethodsAsync(App.Identity.CustomerID);
             // A saved method matches when its type value is one greater than the order's; for
             // example, a method whose type is 2 matches an order whose type is 1. The first match
             // wins, or null when none matches.
-            this.PaymentMethod = paymentMethods.OfType<CyvaLio.Models.PaymentMethods.Interfaces.IAutoOrderPaymentMethod>().FirstOrDefault(c => ((int)(c.AutoOrderPaymentType - 1)) == ((int)this.AutoOrderPaymentType));
+            this.PaymentMethod = paymentMethods.OfType<CyvaLio.Models.PaymentMethods.Interfaces.IAutoOrderPaymentMethod>().FirstOrDefault(c => c.AutoOrderPaymentType - 1 == this.AutoOrderPaymentType);
         }
     }
 }

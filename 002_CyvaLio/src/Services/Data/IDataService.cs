@@ -50,7 +50,7 @@ namespace CyvaLio.Services.Data
 
         Task<CustomerRankProgress[]> GetCustomerRanksProgress(int customerID);
 
-        Task<CustomerRankProgress[]> TestCustomerRanksProgress(int foo);
+        Task<CustomerRankProgress[]> TestCustomerRanksProgress(int customerID);
 
         Task<IPaymentMethod[]> GetCustomerPaymentMethodsAsync(int customerID);
 

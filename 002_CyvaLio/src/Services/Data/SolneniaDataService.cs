@@ -92,9 +92,9 @@ namespace CyvaLio.Services.Data
             return ranks;
         }
 
-        public Task<CustomerRankProgress[]> TestCustomerRanksProgress(int foo)
+        public Task<CustomerRankProgress[]> TestCustomerRanksProgress(int customerID)
         {
-            return GetCustomerRanksProgress(foo);
+            return GetCustomerRanksProgress(customerID);
         }
 
         /// <summary>

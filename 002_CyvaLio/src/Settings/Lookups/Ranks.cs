@@ -52,9 +52,9 @@ namespace CyvaLio.Settings.Lookups
 			    case NoRank:
 			        return Resources.NoRank;
 				case Distributor:
-				    // customerType 1 gets one wording; any other value, including 0, gets the "_M"
-				    // wording.
-				    if (customerType == 1)
+				    // A distributor's customer type gets one wording; any other value, including 0,
+				    // gets the "_M" wording.
+				    if (customerType == Models.Customers.CustomerType.Distributor)
 				    {
 				        // Reads App.Identity, so the identity must be set before a Distributor
 				        // title is requested.
