@@ -133,7 +133,7 @@ namespace CyvaLio.Droid
             {
                 // SetResult throws if the source was already completed or is null, so a new source
                 // must be assigned before each pick.
-                if ((int)resultCode == (int)Result.Ok && data != null)
+                if (resultCode == Result.Ok && data != null)
                 {
                     // Only a successful pick with intent data yields a URI string; cancel or
                     // missing data completes the task with null so the awaiting caller always

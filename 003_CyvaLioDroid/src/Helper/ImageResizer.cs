@@ -18,7 +18,7 @@ namespace CyvaLio.Droid.Helper
         public byte[] CropAndResizeImageBytes(byte[] byteArray, float reqWidth, float reqHeight, bool needsRotate)
         {
             var originalImage = BitmapFactory.DecodeByteArray(byteArray, 0, byteArray.Length);
-            decimal amount;
+            decimal scale;
             float scaledWidth = 0;
             float scaledHeight = 0;
 
@@ -30,15 +30,15 @@ namespace CyvaLio.Droid.Helper
                 // 1000×1000. Images within both limits keep their size.
                 if (originalImage.Width > originalImage.Height)
                 {
-                    amount = (decimal)reqHeight / (decimal)originalImage.Height;
+                    scale = (decimal)reqHeight / (decimal)originalImage.Height;
                     scaledHeight = reqHeight;
-                    scaledWidth = (int)((decimal)originalImage.Width * amount);
+                    scaledWidth = (int)((decimal)originalImage.Width * scale);
                 }
                 else
                 {
-                    amount = (decimal)reqWidth / (decimal)originalImage.Width;
-                    scaledWidth = (float)reqWidth;
-                    scaledHeight = (int)((decimal)originalImage.Height * amount);
+                    scale = (decimal)reqWidth / (decimal)originalImage.Width;
+                    scaledWidth = reqWidth;
+                    scaledHeight = (int)((decimal)originalImage.Height * scale);
                 }
             }
             if (scaledWidth == 0) scaledWidth = originalImage.Width;

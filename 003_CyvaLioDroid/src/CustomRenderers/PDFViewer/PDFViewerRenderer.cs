@@ -38,12 +38,12 @@ namespace CyvaLio.Droid.CustomRenderers.PDFViewer
 
             if (e.NewElement != null)
             {
-                var RealElemnt = Element as CyvaLio.Controls.PDFViewer;
+                var pdfViewer = Element as CyvaLio.Controls.PDFViewer;
                 Control.Settings.AllowFileAccess = true;
                 Control.Settings.AllowFileAccessFromFileURLs = false;
                 Control.Settings.AllowUniversalAccessFromFileURLs = false;
                 Control.StopLoading();
-                LoadUrl(RealElemnt.Uri, RealElemnt.IsPDFUri);
+                LoadUrl(pdfViewer.Uri, pdfViewer.IsPDFUri);
             }
         }
         protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -52,8 +52,8 @@ namespace CyvaLio.Droid.CustomRenderers.PDFViewer
 
             if (e.PropertyName == CyvaLio.Controls.PDFViewer.UriProperty.PropertyName)
             {
-                var RealElemnt = (CyvaLio.Controls.PDFViewer)sender;
-                LoadUrl(RealElemnt.Uri, RealElemnt.IsPDFUri);
+                var pdfViewer = (CyvaLio.Controls.PDFViewer)sender;
+                LoadUrl(pdfViewer.Uri, pdfViewer.IsPDFUri);
             }
         }
         void LoadUrl(string url, bool isPDF)

@@ -156,8 +156,8 @@ namespace CyvaLio.Droid.Services.Biometric
 
         /// <summary>
         /// Checks run in a fixed order and the first failure is returned. For example, a device
-        /// with a sensor, no enrolled fingers and no secure lock screen reports NotEnrolled, not
-        /// NotConfigured.
+        /// with a sensor, no enrolled fingers and no secure lock screen reports NoFingerprints, not
+        /// NoSecuredDevice.
         /// </summary>
         public BiometricAvailability GetAvailability()
         {
@@ -167,7 +167,7 @@ namespace CyvaLio.Droid.Services.Biometric
                 throw new BiometricInitializException();
 
             // API 23 is the first level with platform fingerprint support.
-            if ((int)Build.VERSION.SdkInt < 23)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.M)
             {
                 return BiometricAvailability.NoOSVersionSupported;
             }
@@ -284,8 +284,8 @@ namespace CyvaLio.Droid.Services.Biometric
         }
 
         /// <summary>
-        /// An error ends the scan. Lockout maps to Blocked, system or user cancellation to
-        /// Cancelled, and everything else to Error.
+        /// An error ends the scan. Lockout maps to TooManyAttempts, system or user cancellation to
+        /// Canceled, and everything else to Error.
         /// </summary>
         public override void OnAuthenticationError(int errMsgId, Java.Lang.ICharSequence errString)
         {
@@ -310,7 +310,7 @@ namespace CyvaLio.Droid.Services.Biometric
         }
 
         /// <summary>
-        /// Hints go to the caller as Unknown. The dialog shows its retry text, not the hint.
+        /// Hints go to the caller as TryAgain. The dialog shows its retry text, not the hint.
         /// </summary>
         public override void OnAuthenticationHelp(int helpMsgId, Java.Lang.ICharSequence helpString)
         {

@@ -70,7 +70,7 @@ namespace CyvaLio.Droid.Services.Contacts
         /// </summary>
         private List<MobileContactModel> ReadContacts()
         {
-            List<MobileContactModel> mobileconctactmodel = new List<MobileContactModel>();
+            List<MobileContactModel> mobileContacts = new List<MobileContactModel>();
             var userPhone = GetUserInfo(ContactsContract.CommonDataKinds.Phone.ContentUri, ContactsContract.Contacts.InterfaceConsts.DisplayName, ContactsContract.Data.InterfaceConsts.Data1, "contact_id").ToList();
             // For e-mail rows, both Data1 and Data2 read the Data1 column, which holds the
             // address.
@@ -85,21 +85,21 @@ namespace CyvaLio.Droid.Services.Contacts
                 // numbers are dropped.
                 string mobileName = phones[0].Data1;
                 string mobilePhone = phones[0].Data2;
-                string mobileOfficePhone = phones.Count > 1 ? phones[1].Data2 : "";
+                string mobileSecondPhone = phones.Count > 1 ? phones[1].Data2 : "";
                 string mobileMail = userMailTmp.Count > 0 ? userMailTmp[0].Data1 : "";
-                mobileconctactmodel.Add(new MobileContactModel
+                mobileContacts.Add(new MobileContactModel
                 {
                     DisplayName = mobileName,
                     FirstName = mobileName,
                     MainPhone = mobilePhone,
-                    MobilePhone = mobileOfficePhone,
+                    MobilePhone = mobileSecondPhone,
                     EMail = mobileMail
                 });
             }
-            return mobileconctactmodel;
+            return mobileContacts;
         }
 
-        private List<EntityUserData> GetUserInfo(Android.Net.Uri uri, string data1Path, string data2Path, string data3Path)
+        private List<EntityUserData> GetUserInfo(Android.Net.Uri uri, string data1Column, string data2Column, string idColumn)
         {
             List<EntityUserData> entityUserData = new List<EntityUserData>();
             // Queries all columns with no filter. A null cursor gives an empty list.
@@ -114,9 +114,9 @@ namespace CyvaLio.Droid.Services.Contacts
                         {
                             entityUserData.Add(new EntityUserData
                             {
-                                Data1 = phoneCursor.GetString(phoneCursor.GetColumnIndex(data1Path)),
-                                Data2 = phoneCursor.GetString(phoneCursor.GetColumnIndex(data2Path)),
-                                ID = phoneCursor.GetString(phoneCursor.GetColumnIndex(data3Path))
+                                Data1 = phoneCursor.GetString(phoneCursor.GetColumnIndex(data1Column)),
+                                Data2 = phoneCursor.GetString(phoneCursor.GetColumnIndex(data2Column)),
+                                ID = phoneCursor.GetString(phoneCursor.GetColumnIndex(idColumn))
                             });
                         }
                         catch (Exception) { }
